@@ -4,7 +4,6 @@ using System.Web;
 using System.Reflection;
 
 using DaldeZo.Strings;
-using Common;
 
 namespace DaldeZo
 {
@@ -123,7 +122,7 @@ namespace DaldeZo
 
         private static void GetApplicationName()
         {
-            string	strName	=	ConfigInfo.SiteName;
+            string	strName	=	Common.ConfigInfo.SiteName;
             // This is re-read on every access. The config value is used only when SiteName is
             // null; an empty SiteName is kept.
             AppName	=	(null == strName ) ? ConfigurationManager.AppSettings["ApplicationName"] : strName;

@@ -3,7 +3,6 @@ using System.Web;
 using System.Web.SessionState;
 using System.Web.UI.WebControls;
 using System.Web.UI.HtmlControls;
-using DaldeZo.Common;
 using DaldeZo.Function;
 using FreeTextBoxControls;
 using DaldeZo.Data;

@@ -13,7 +13,6 @@ namespace DaldeZo.Admin {
 	using JRO;
 	using DaldeZo.Data;
 	using DaldeZo.Function;
-	using Common;
 	using DaldeZo.Strings;
 
 	/// <summary>
@@ -142,7 +141,7 @@ namespace DaldeZo.Admin {
 
 			DateTime Yesterday= DateTime.Today.AddDays(-1);
 
-			Common.ConfigInfo.DateInfo=Yesterday.DayOfWeek;
+			DaldeZo.Common.ConfigInfo.DateInfo=Yesterday.DayOfWeek;
 
 			//----重建导航树缓存
 			WebSiteInfo s = new WebSiteInfo();

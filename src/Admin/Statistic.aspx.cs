@@ -9,7 +9,6 @@ using System.Web.UI.HtmlControls;
 using System.Xml;
 using DaldeZo.Data;
 using DaldeZo.Function;
-using Common;
 
 namespace DaldeZo.Admin
 {
@@ -21,7 +20,7 @@ namespace DaldeZo.Admin
         #region 方法
         private void DataLoad()
         {
-            if (ConfigInfo.Statistic)
+            if (Common.ConfigInfo.Statistic)
             {
                 int iCurrentPage = 1;
                 if (Convert.ToInt32(Request.QueryString["page"]) > 0)

@@ -9,7 +9,6 @@ namespace DaldeZo.Admin
 	using System.Web.UI;
 	using System.Web.UI.WebControls;
 	using System.Web.UI.HtmlControls;
-	using DaldeZo.Admin.AdminPageTypes;
 	using DaldeZo.Data;
 	using DaldeZo.Function;
 	using DaldeZo.Strings;

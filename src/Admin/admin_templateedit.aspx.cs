@@ -9,7 +9,6 @@ using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
 using DaldeZo.Data;
 using DaldeZo.Function;
-using Common;
 
 namespace DaldeZo.Admin
 {

@@ -5,7 +5,6 @@ using System.Web.UI.WebControls;
 using System.Web.UI.HtmlControls;
 using DaldeZo.Data;
 using DaldeZo.Function;
-using Common;
 
 namespace DaldeZo.Controls
 {

@@ -4,7 +4,6 @@ using System.Web;
 using System.Web.UI.WebControls;
 using System.Web.UI.HtmlControls;
 using System.Xml;
-using Common;
 using DaldeZo.Data;
 using DaldeZo.Function;
 

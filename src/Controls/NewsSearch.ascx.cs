@@ -1,6 +1,6 @@
 namespace DaldeZo.Controls
 {
-    using DaldeZo.Function.NavigateTree;
+    using static DaldeZo.Function.NavigateTree;
     using System;
     using System.Text;
     using System.Web;

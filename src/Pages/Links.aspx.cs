@@ -59,7 +59,7 @@ namespace DaldeZo.Pages
 			Ds.Dispose();
 			Header.Title = ApplicationInfo.ApplicationName + @" - 友情链接";
 			HeaderTextInfo myHeaderTextInfo=new HeaderTextInfo();
-			myHeaderTextInfo.DefaultStyle=Common.ConfigInfo.StyleSheet;
+			myHeaderTextInfo.DefaultStyle=DaldeZo.Common.ConfigInfo.StyleSheet;
 			myHeaderTextInfo.GetDefaultHeader(this,null);
 			//禁止回发，用于加快简单网页的显示速度。
 			EnableViewState=false;

@@ -4,7 +4,7 @@ namespace DaldeZo.Pages
 	using System.Text;
 	using System.Data;
 
-	public class MemberModify : Common.BasePage, System.Web.SessionState.IRequiresSessionState
+	public class MemberModify : BasePage, System.Web.SessionState.IRequiresSessionState
 	{
 		protected System.Web.UI.WebControls.TextBox AddressTxt, AnswerTxt, BirthdayTxt, CityTxt, CountryTxt, EmailTxt, IcqTxt, IntroductionTxt, MemberPassTxt, MsnTxt, PhoneTxt, PhotoTxt, PostcodeTxt, ProvinceTxt, QQTxt, QuestionTxt, RealNameTxt, ReMemberPassTxt, SchoolTxt;
 		protected System.Web.UI.WebControls.DropDownList BloodTypeDrop, EduDrop, GroupDrop, JobDrop;

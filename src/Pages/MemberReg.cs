@@ -15,7 +15,7 @@ namespace DaldeZo.Pages
 	///        则表示该用户名已经存在,这样可以给出该用户名已经存在的提示
 	///完成日期: 2005-2-28
 	///</summary>
-	public class MemberReg : DaldeZo.Pages.BasePage, IRequiresSessionState
+	public class MemberReg : BasePage, IRequiresSessionState
 	{
 		#region 数据定义
 

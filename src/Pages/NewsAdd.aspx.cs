@@ -9,7 +9,6 @@ namespace DaldeZo.Pages
 	using System.Web.UI.HtmlControls;
 	using System.Web.UI.WebControls;
 	using System.Web.SessionState;
-	using System.Management;
 	using DaldeZo.Data;
 	using DaldeZo.Function;
     #endregion 引用命名空间
@@ -74,7 +73,7 @@ namespace DaldeZo.Pages
 				string sourceUrl=(SourceUrlTxt.Text !="") ? @"'"+TextFormat.InStrUrl(SourceUrlTxt.Text)+@"'" : "null";
 				string author=(AuthorTxt.Text !="") ? @"'"+TextFormat.InString(AuthorTxt.Text)+@"'" : "null";
 				string authorEmail=(AuthorEmailTxt.Text !="") ? @"'"+TextFormat.InStrUrl(AuthorEmailTxt.Text)+@"'" : "null";			
-				bool passed=!Common.ConfigInfo.Passed;
+				bool passed=!DaldeZo.Common.ConfigInfo.Passed;
 				if (PageDrop.Items.Count == 1)
 				{
 					Content=@"'"+TextFormat.InString(PageTxt.Text)+@"<caption>"+PageContent.InDataBaseText+@"'";
@@ -131,7 +130,7 @@ namespace DaldeZo.Pages
 		private void DataLoad()
 		{			
 			bool TmpCanAdd=false;
-			if (Common.ConfigInfo.AddNews) TmpCanAdd=true;
+			if (DaldeZo.Common.ConfigInfo.AddNews) TmpCanAdd=true;
 			else
 			{
 				DataReader=OleDbHelper.ExecuteReader(@"Select Memberid From Member Where MemberName='"+TextFormat.InString(Request.Cookies["MemberName"].Value)+@"' And MemberPass='"+TextFormat.InString(Request.Cookies["MemberPass"].Value)+@"' And Vip=true");
@@ -182,7 +181,7 @@ namespace DaldeZo.Pages
 			{
 				Header.Title = ApplicationInfo.ApplicationName + @" - 添加新闻";
 				HeaderTextInfo myHeaderTextInfo=new HeaderTextInfo();
-				myHeaderTextInfo.DefaultStyle=Common.ConfigInfo.StyleSheet;
+				myHeaderTextInfo.DefaultStyle=DaldeZo.Common.ConfigInfo.StyleSheet;
 				myHeaderTextInfo.GetDefaultHeader(this,null);
 				if (!Page.IsPostBack)
 				{

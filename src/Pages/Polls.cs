@@ -8,7 +8,6 @@ using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
 using DaldeZo.Data;
 using DaldeZo.Function;
-using Common;
 
 namespace DaldeZo.Pages
 {
@@ -43,7 +42,7 @@ namespace DaldeZo.Pages
 
             Header.Title = ApplicationInfo.ApplicationName + " - 网站调查";
             HeaderTextInfo HeaderText = new HeaderTextInfo();
-            HeaderText.DefaultStyle = ConfigInfo.StyleSheet;
+            HeaderText.DefaultStyle = Common.ConfigInfo.StyleSheet;
             HeaderText.GetDefaultHeader(this, null);
             EnableViewState = false;
         }

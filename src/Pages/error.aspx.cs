@@ -6,7 +6,6 @@ using System.Web.UI;
 using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
-using Common;
 using System.Xml;
 
 namespace DaldeZo.Pages
@@ -107,7 +106,7 @@ namespace DaldeZo.Pages
             Header.Title = ApplicationInfo.ApplicationName;
             
             HeaderTextInfo MyHeaderText = new HeaderTextInfo();
-            MyHeaderText.DefaultStyle = ConfigInfo.StyleSheet;
+            MyHeaderText.DefaultStyle = Common.ConfigInfo.StyleSheet;
             MyHeaderText.GetDefaultHeader(this, null);
             //页面与ViewState无关
             this.EnableViewState = false;

@@ -63,7 +63,7 @@ namespace DaldeZo.Pages
 						LinkIndexChk.Checked = DataReader.GetBoolean(4);
 						Header.Title = ApplicationInfo.ApplicationName + " - 友情链接";
 						HeaderTextInfo info1 = new HeaderTextInfo();
-						info1.DefaultStyle = Common.ConfigInfo.StyleSheet;
+						info1.DefaultStyle = DaldeZo.Common.ConfigInfo.StyleSheet;
 						info1.GetDefaultHeader(this, null);
 						LinkEditBtn.OnClientClick = "if (this.value == '请稍候……') this.disabled = true; else if (Page_ClientValidate()) this.value = '请稍候……';";
 						LinkNameValR.ControlToValidate = "LinkNameTxt";

@@ -14,7 +14,7 @@ namespace DaldeZo.Pages
 			Response.Cookies["MemberPass"].Expires = DateTime.Now;
 			Header.Title = ApplicationInfo.ApplicationName + " - 用户注销";			
 			HeaderTextInfo Info=new HeaderTextInfo();
-			Info.DefaultStyle = Common.ConfigInfo.StyleSheet;
+			Info.DefaultStyle = DaldeZo.Common.ConfigInfo.StyleSheet;
 			string AppendHead = "\r\n\t<meta content=\"5; url=index.aspx\" http-equiv=\"refresh\" />\r\n\t"+
 				"<script language=\"javascript\" type=\"text/javascript\">\r\n\t\t<!--\r\n\t\t"+
 				"var time = 5;\r\n\t\t"+

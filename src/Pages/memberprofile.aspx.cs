@@ -74,7 +74,7 @@ namespace DaldeZo.Pages
 				EnableViewState = false;
 				Header.Title = ApplicationInfo.ApplicationName + " - 会员资料";
 				HeaderTextInfo info1 = new HeaderTextInfo();
-				info1.DefaultStyle = Common.ConfigInfo.StyleSheet;
+				info1.DefaultStyle = DaldeZo.Common.ConfigInfo.StyleSheet;
 				info1.GetDefaultHeader(this, null);
 				string SqlString;
 				if (Convert.ToInt32(Request.QueryString["Memberid"]) <= 0)

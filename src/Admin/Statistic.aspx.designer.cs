@@ -1,0 +1,7 @@
+namespace DaldeZo.Admin
+{
+	public partial class Statistic
+	{
+		protected global::System.Web.UI.WebControls.DataGrid StatisticGrid;
+	}
+}
