@@ -11,23 +11,23 @@ namespace DaldeZo {
         #region 地址生成
         private static string ClassUrl(int Pageid) {
             if (Common.ConfigInfo.Rewriter) {
-                return "/c" + Pageid + "." + Common.ConfigInfo.UrlRewriteExt;
+                return "c" + Pageid + "." + Common.ConfigInfo.UrlRewriteExt;
             }
-            return "/newslist.aspx?Classid=" + Pageid;
+            return "newslist.aspx?Classid=" + Pageid;
         }
 
         private static string NewsUrl(int Pageid) {
             if (Common.ConfigInfo.Rewriter) {
-                return "/n" + Pageid + "." + Common.ConfigInfo.UrlRewriteExt;
+                return "n" + Pageid + "." + Common.ConfigInfo.UrlRewriteExt;
             }
-            return "/shownews.aspx?Newsid=" + Pageid;
+            return "shownews.aspx?Newsid=" + Pageid;
         }
 
         private static string TopicUrl(int Pageid) {
             if (Common.ConfigInfo.Rewriter) {
-                return "/t" + Pageid + "." + Common.ConfigInfo.UrlRewriteExt;
+                return "t" + Pageid + "." + Common.ConfigInfo.UrlRewriteExt;
             }
-            return "/showtopic.aspx?Topicid=" + Pageid;
+            return "showtopic.aspx?Topicid=" + Pageid;
         }
         #endregion
 
@@ -36,7 +36,7 @@ namespace DaldeZo {
         }
 
         public static string GetClassImgLink(int Pageid, string PageTitle, string TitleImg, int Height, int Width, bool target) {
-            string ImgSrc = TitleImg != string.Empty ? TitleImg : ApplicationInfo.ApplicationPath + "/Images/no_picture.gif";
+            string ImgSrc = TitleImg != string.Empty ? TitleImg : ApplicationInfo.ApplicationPath + "Images/no_picture.gif";
             return "<a href=\"" + ApplicationInfo.ApplicationPath + ClassUrl(Pageid) + "\"" + (target ? " target=\"_blank\"" : null) + " title=\"" + PageTitle + "\"><img alt=\"" + PageTitle + "\" height=\"" + Height + "\" src=\"" + ImgSrc + "\" width=\"" + Width + "\" /></a>";
         }
 
@@ -67,7 +67,7 @@ namespace DaldeZo {
         }
 
         public static string GetNewsImgLink(int Pageid, string PageTitle, string TitleImg, int Height, int Width) {
-            string ImgSrc = TitleImg != string.Empty ? TitleImg : ApplicationInfo.ApplicationPath + "/Images/no_picture.gif";
+            string ImgSrc = TitleImg != string.Empty ? TitleImg : ApplicationInfo.ApplicationPath + "Images/no_picture.gif";
             string ImgSize;
             if (Height != 0 || Width != 0) {
                 ImgSize = "\" height=\"" + Height + "\" width=\"" + Width;

@@ -26,7 +26,7 @@ namespace DaldeZo
 		/// </summary>
 		public void SiteNavTreeInit() 
 		{
-			NavTreeCreator ntc = new NavTreeCreator(ApplicationInfo.ApplicationPath + (Common.ConfigInfo.Rewriter ? "/c" : "/newslist.aspx?Classid"),Common.ConfigInfo.Rewriter ? Common.ConfigInfo.UrlRewriteExt : null,ApplicationInfo.PhysicalApplicationPath + "Config\\Web.sitemap",ApplicationInfo.ApplicationPath + "/Images");
+			NavTreeCreator ntc = new NavTreeCreator(ApplicationInfo.ApplicationPath + (Common.ConfigInfo.Rewriter ? "c" : "newslist.aspx?Classid"),Common.ConfigInfo.Rewriter ? Common.ConfigInfo.UrlRewriteExt : null,ApplicationInfo.PhysicalApplicationPath + "Config/Web.sitemap",ApplicationInfo.ApplicationPath + "Images");
 			ClassDataSet = new DataSet();
 			OleDbHelper.FillDataset("Select Classid,ClassName,Parentid,LastNode,CanAdd From aClass Where OnClass=True Order By Orderid",ClassDataSet,"Class");
 			OleDbHelper.FillDataset("Select Classid,ClassName,Parentid,LastNode,CanAdd From aClass Order By Orderid",ClassDataSet,"AdminClass");

@@ -85,7 +85,7 @@ namespace DaldeZo.Admin
             {
                 char[] trimChars = new char[] { '/' };
                 string LogoUrl = Logo.ToString().TrimStart(trimChars);
-                return ("<img alt='友情链接' src='" + ApplicationInfo.ApplicationPath + "/" + LogoUrl + "' width='88' height='31' />");
+                return ("<img alt='友情链接' src='" + ApplicationInfo.ApplicationPath + LogoUrl + "' width='88' height='31' />");
             }
             return null;
         }

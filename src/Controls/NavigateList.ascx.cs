@@ -58,7 +58,7 @@ namespace DaldeZo.Controls {
 					    }
 					    SbJs.Append("	linkset["+ Ds.Tables["ParentClass"].Rows[i]["Classid"] +"]["+ ii.ToString() +"] = \"<div class='menuitems'><a" +	
 						    (Ds.Tables["ChildClass"].Rows[j]["LinkUrl"]==DBNull.Value
-							    ? " href='"+ApplicationInfo.ApplicationPath+(!Common.ConfigInfo.Rewriter ? "/newslist.aspx?Classid="+ Ds.Tables["ChildClass"].Rows[j]["Classid"] : "/c" + Ds.Tables["ChildClass"].Rows[j]["Classid"] + "." + Common.ConfigInfo.UrlRewriteExt)+"'"
+							    ? " href='"+ApplicationInfo.ApplicationPath+(!Common.ConfigInfo.Rewriter ? "newslist.aspx?Classid="+ Ds.Tables["ChildClass"].Rows[j]["Classid"] : "c" + Ds.Tables["ChildClass"].Rows[j]["Classid"] + "." + Common.ConfigInfo.UrlRewriteExt)+"'"
 							    : " href='" + Ds.Tables["ChildClass"].Rows[j]["LinkUrl"] + "'")
 						    +" title='"+ Ds.Tables["ChildClass"].Rows[j]["ClassSummary"] +"'"
 						    + (Convert.ToBoolean(Ds.Tables["ChildClass"].Rows[j]["Target"]) ? " target='_blank'" : null) + ">"
@@ -71,7 +71,7 @@ namespace DaldeZo.Controls {
 				    Ds.Tables["ParentClass"].Rows[i]["ClassName"] = "<a onmouseover=\"showmenu(event," + Ds.Tables["ParentClass"].Rows[i]["Classid"] + ",1,false)\" onmouseout=\"delayhidemenu()\"" 
 					    + (Ds.Tables["ParentClass"].Rows[i]["LinkUrl"]!=DBNull.Value
 						    ? " href=\"" + Ds.Tables["ParentClass"].Rows[i]["LinkUrl"]
-						    : " href=\"" + ApplicationInfo.ApplicationPath + (!Common.ConfigInfo.Rewriter ? "/newslist.aspx?Classid=" + Ds.Tables["ParentClass"].Rows[i]["Classid"] : "/c" + Ds.Tables["ParentClass"].Rows[i]["Classid"] + "." + Common.ConfigInfo.UrlRewriteExt))
+						    : " href=\"" + ApplicationInfo.ApplicationPath + (!Common.ConfigInfo.Rewriter ? "newslist.aspx?Classid=" + Ds.Tables["ParentClass"].Rows[i]["Classid"] : "c" + Ds.Tables["ParentClass"].Rows[i]["Classid"] + "." + Common.ConfigInfo.UrlRewriteExt))
 					    +"\"" 
 					    +" title=\""+ Ds.Tables["ParentClass"].Rows[i]["ClassSummary"]+"\""
 					    + (Convert.ToBoolean(Ds.Tables["ParentClass"].Rows[i]["Target"]) ? " target=\"_blank\"" : null)+">"
@@ -82,7 +82,7 @@ namespace DaldeZo.Controls {
 				    Ds.Tables["ParentClass"].Rows[i]["ClassName"] = "<a" 
 					    +(Ds.Tables["ParentClass"].Rows[i]["LinkUrl"]!=DBNull.Value
 						    ? " href=\"" + Ds.Tables["ParentClass"].Rows[i]["LinkUrl"]
-						    : " href=\"" + ApplicationInfo.ApplicationPath + (!Common.ConfigInfo.Rewriter ? "/newslist.aspx?Classid=" + Ds.Tables["ParentClass"].Rows[i]["Classid"] : "/c" + Ds.Tables["ParentClass"].Rows[i]["Classid"] + "." + Common.ConfigInfo.UrlRewriteExt))
+						    : " href=\"" + ApplicationInfo.ApplicationPath + (!Common.ConfigInfo.Rewriter ? "newslist.aspx?Classid=" + Ds.Tables["ParentClass"].Rows[i]["Classid"] : "c" + Ds.Tables["ParentClass"].Rows[i]["Classid"] + "." + Common.ConfigInfo.UrlRewriteExt))
 					    +"\"" 
 					    +" title=\""+ Ds.Tables["ParentClass"].Rows[i]["ClassSummary"] +"\""
 					    + (Convert.ToBoolean(Ds.Tables["ParentClass"].Rows[i]["Target"]) ? " target=\"_blank\"" : null)

@@ -126,7 +126,7 @@ namespace DaldeZo.Pages
     /// <param name="Time">发布时间</param>
     protected static string HeighLight(int Pageid,string PageTitle,int Count,DateTime Time)
     {
-			return "<a href=\""+ApplicationInfo.ApplicationPath+((Common.ConfigInfo.Rewriter==false)?"/shownews.aspx?Newsid="+Pageid:"/n"+Pageid+"."+Common.ConfigInfo.UrlRewriteExt)+"\" target=\"_blank\" title=\""+PageTitle+"\">"+TextConvert.KeyWordHeighLight(TextFormat.OutString(PageTitle,Count,true),sArray)+"</a>"+TextConvert.GetNewImage(Time);
+			return "<a href=\""+ApplicationInfo.ApplicationPath+((Common.ConfigInfo.Rewriter==false)?"shownews.aspx?Newsid="+Pageid:"n"+Pageid+"."+Common.ConfigInfo.UrlRewriteExt)+"\" target=\"_blank\" title=\""+PageTitle+"\">"+TextConvert.KeyWordHeighLight(TextFormat.OutString(PageTitle,Count,true),sArray)+"</a>"+TextConvert.GetNewImage(Time);
 		}
     #endregion
     

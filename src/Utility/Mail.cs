@@ -106,7 +106,7 @@ namespace DaldeZo.Utility
                 StringBuilder.Append("<body>");
                 StringBuilder.Append("您的朋友：<strong>" + TextFormat.InString(UserNameTxt.Text) + "</strong>" + Environment.NewLine);
                 StringBuilder.Append("从<a href=\"http://" + Request.Url.Authority + "\" target=\"_blank\">〖" + ApplicationInfo.ApplicationName + "〗</a>给您推荐了一篇文章：<br />" + Environment.NewLine);
-                StringBuilder.Append("<a href=\"http://" + Request.Url.Authority + ApplicationInfo.ApplicationPath + (Common.ConfigInfo.Rewriter ? "n" + Request.QueryString["Newsid"] + "." + Common.ConfigInfo.UrlRewriteExt : "/shownews.aspx?Newsid=" + Request.QueryString["Newsid"]) + "\" target=\"_blank\">《" + DataReader.GetString(0) + "》请点击此处查看文章详细内容。</a>" + Environment.NewLine);
+                StringBuilder.Append("<a href=\"http://" + Request.Url.Authority + ApplicationInfo.ApplicationPath + (Common.ConfigInfo.Rewriter ? "n" + Request.QueryString["Newsid"] + "." + Common.ConfigInfo.UrlRewriteExt : "shownews.aspx?Newsid=" + Request.QueryString["Newsid"]) + "\" target=\"_blank\">《" + DataReader.GetString(0) + "》请点击此处查看文章详细内容。</a>" + Environment.NewLine);
                 StringBuilder.Append("</body>" + Environment.NewLine);
                 StringBuilder.Append("</html>" + Environment.NewLine);
                 XmlDocument XmlDoc = new XmlDocument();

@@ -1,0 +1,1 @@
+<%@ Application Inherits="DaldeZo.Global" Language="C#" %>
