@@ -27,7 +27,7 @@ namespace DaldeZo.Utility
 				if (DataReader.Read())
 				{
 					MemberName = DataReader.GetString(0);
-					AdminLink = (Convert.ToInt32(DataReader.GetValue(2)) > 0) ? "<a href=\"admin/admin_login.aspx\" target=\"_blank\">进入管理</a>" : ((DataReader.GetBoolean(3) == true) ? "<a href=\"memberlist.aspx\" target=\"_blank\">您是本站VIP会员</a>" : "<a href=\"memberlist.aspx\" target=\"_blank\">您是本站普通会员</a>");
+					AdminLink = (Convert.ToInt32(DataReader.GetValue(2)) > 0) ? "<a href=\"Admin/admin_login.aspx\" target=\"_blank\">进入管理</a>" : ((DataReader.GetBoolean(3) == true) ? "<a href=\"memberlist.aspx\" target=\"_blank\">您是本站VIP会员</a>" : "<a href=\"memberlist.aspx\" target=\"_blank\">您是本站普通会员</a>");
 					VipLink = (DataReader.GetBoolean(3) == true && Convert.ToInt32(DataReader.GetValue(2)) <= 0 || Common.ConfigInfo.AddNews) ? "<a href=\"newsadd.aspx\" target=\"_blank\">我要推荐新闻</a>&nbsp;<a href=\"memberprofile.aspx\" target=\"_blank\" title=\"我添加的新闻\">(" + DataReader.GetValue(1) + ")</a>" : "<a href=\"memberprofile.aspx\" target=\"_blank\" title=\"我添加的新闻\">我添加的新闻</a>&nbsp;(" + DataReader.GetValue(1) + ")";
 					LogPH.Visible = false;
 				}

@@ -52,9 +52,9 @@ namespace System.Data.OleDb
 		public override void Open()
 		{
 			if (Inner != null) throw new InvalidOperationException("The connection is already open.");
-			SqliteConnection conn = new SqliteConnection("Data Source=" + DataSource);
+			SqliteConnection conn = new SqliteConnection("Data Source=" + DataSource + ";Journal Mode=WAL;Default Timeout=30");
 			conn.Open();
-			using (SqliteCommand pragma = new SqliteCommand("PRAGMA busy_timeout=30000; PRAGMA journal_mode=WAL;", conn))
+			using (SqliteCommand pragma = new SqliteCommand("PRAGMA busy_timeout=30000", conn))
 				pragma.ExecuteNonQuery();
 			Inner = conn;
 		}

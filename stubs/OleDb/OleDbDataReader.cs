@@ -1,5 +1,6 @@
 // Stand-in for System.Data.OleDb.OleDbDataReader: holds the rows of a SQLite result, read
-// at once, with the types Jet gave: whole numbers as Int32, Yes/No as Boolean.
+// at once, with the types Jet gave: whole numbers as Int32 (also an expression column
+// without rows), Yes/No as Boolean.
 using System;
 using System.Collections;
 using System.Data;
@@ -33,7 +34,7 @@ namespace System.Data.OleDb
 					if (type == null && row[i] != DBNull.Value) type = JetType(null, row[i]);
 				string name = reader.GetName(i);
 				for (int n = 1; table.Columns.Contains(name); n++) name = reader.GetName(i) + n;
-				table.Columns.Add(name, type ?? typeof(string));
+				table.Columns.Add(name, type ?? typeof(int));
 			}
 			foreach (object[] row in list)
 			{

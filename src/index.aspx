@@ -1,0 +1,2 @@
+<%@ Page Language="C#" Inherits="DaldeZo.Pages.TempTrans" %>
+<% Trans(TemplateType.Index); %>

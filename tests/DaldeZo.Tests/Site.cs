@@ -1,0 +1,228 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Http;
+using System.Net.Sockets;
+using System.Text;
+using System.Text.RegularExpressions;
+using System.Threading;
+using System.Web;
+using Mono.Data.Sqlite;
+using Xunit;
+
+namespace DaldeZo.Tests
+{
+	/// <summary>
+	/// A copy of src/ with a fresh database from schema.sql, served by start.sh (fastcgi-mono-server4
+	/// behind nginx) on free loopback ports for the whole test run.
+	/// </summary>
+	public class SiteFixture : IDisposable
+	{
+		public static readonly Encoding Gb2312 = Encoding.GetEncoding("gb2312");
+		public readonly string Root;
+		public readonly string Url;
+		public readonly int Port;
+		private readonly Process server;
+
+		public SiteFixture()
+		{
+			string repo = AppDomain.CurrentDomain.BaseDirectory;
+			while (!File.Exists(Path.Combine(repo, "start.sh"))) repo = Path.GetDirectoryName(repo.TrimEnd('/'));
+			Root = Path.Combine(Path.GetTempPath(), "daldezo-" + Guid.NewGuid().ToString("N"));
+			Copy(Path.Combine(repo, "src"), Root);
+			Run("sqlite3", "\"" + Db + "\" \".read '" + Root + "/App_Data/schema.sql'\"");
+			Port = FreePort();
+			Url = "http://127.0.0.1:" + Port + "/";
+			ProcessStartInfo start = new ProcessStartInfo("bash", "\"" + Path.Combine(repo, "start.sh") + "\"") { UseShellExecute = false, RedirectStandardOutput = true };
+			start.EnvironmentVariables["SITE_ROOT"] = Root;
+			start.EnvironmentVariables["PORT"] = Port.ToString();
+			start.EnvironmentVariables["FCGI_PORT"] = FreePort().ToString();
+			server = Process.Start(start);
+			server.OutputDataReceived += (s, e) => { };
+			server.BeginOutputReadLine();
+			DateTime until = DateTime.Now.AddMinutes(5);
+			while (true)
+			{
+				try
+				{
+					using (WebClient probe = new WebClient()) probe.DownloadData(Url + "Styles/Default.css");
+					break;
+				}
+				catch (WebException) when (DateTime.Now < until) { Thread.Sleep(500); }
+			}
+		}
+
+		public string Db { get { return Path.Combine(Root, "App_Data/news.mdb"); } }
+
+		public void Dispose()
+		{
+			Run("kill", server.Id.ToString());
+			server.WaitForExit(20000);
+			Directory.Delete(Root, true);
+		}
+
+		/// <summary>Runs SQL on the site's database; gives the first column of the first row.</summary>
+		public object Sql(string sql)
+		{
+			using (SqliteConnection conn = new SqliteConnection("Data Source=" + Db))
+			{
+				conn.Open();
+				using (SqliteCommand cmd = new SqliteCommand("PRAGMA busy_timeout=30000", conn)) cmd.ExecuteNonQuery();
+				using (SqliteCommand cmd = new SqliteCommand(sql, conn)) return cmd.ExecuteScalar();
+			}
+		}
+
+		public long Count(string sql) { return Convert.ToInt64(Sql(sql)); }
+
+		/// <summary>Sets value="..." of an element of Config/AppConfig.config; the site reads it at its next day or cache rebuild.</summary>
+		public void SetConfig(string element, string value)
+		{
+			string file = Path.Combine(Root, "Config/AppConfig.config");
+			File.WriteAllText(file, Regex.Replace(File.ReadAllText(file), "<" + element + " value=\"[^\"]*\"", "<" + element + " value=\"" + value + "\""));
+		}
+
+		public static void Run(string file, string args)
+		{
+			using (Process p = Process.Start(new ProcessStartInfo(file, args) { UseShellExecute = false }))
+				p.WaitForExit();
+		}
+
+		public static int FreePort()
+		{
+			TcpListener l = new TcpListener(IPAddress.Loopback, 0);
+			l.Start();
+			int port = ((IPEndPoint)l.LocalEndpoint).Port;
+			l.Stop();
+			return port;
+		}
+
+		private static void Copy(string from, string to)
+		{
+			Directory.CreateDirectory(to);
+			foreach (string f in Directory.GetFiles(from))
+				if (!Path.GetFileName(f).StartsWith("news.mdb")) File.Copy(f, Path.Combine(to, Path.GetFileName(f)));
+			foreach (string d in Directory.GetDirectories(from))
+				if (Path.GetFileName(d) != "obj") Copy(d, Path.Combine(to, Path.GetFileName(d)));
+		}
+	}
+
+	[CollectionDefinition("Site")]
+	public class SiteCollection : ICollectionFixture<SiteFixture> { }
+
+	/// <summary>A visitor's browser: cookies, gb2312 pages, forms posted back as the browser posts them.</summary>
+	public class Browser
+	{
+		private readonly SiteFixture site;
+		public readonly CookieContainer Cookies = new CookieContainer();
+		private readonly HttpClient http;
+		public string Html;
+		public Uri Location;
+
+		public Browser(SiteFixture site)
+		{
+			this.site = site;
+			http = new HttpClient(new HttpClientHandler { CookieContainer = Cookies, AllowAutoRedirect = true });
+			http.Timeout = TimeSpan.FromMinutes(3);
+		}
+
+		public string Get(string path)
+		{
+			return Send(new HttpRequestMessage(HttpMethod.Get, new Uri(new Uri(site.Url), path)));
+		}
+
+		public string Post(string path, IEnumerable<KeyValuePair<string, string>> fields)
+		{
+			string body = string.Join("&", fields.Select(f => HttpUtility.UrlEncode(f.Key, SiteFixture.Gb2312) + "=" + HttpUtility.UrlEncode(f.Value ?? "", SiteFixture.Gb2312)));
+			HttpRequestMessage request = new HttpRequestMessage(HttpMethod.Post, new Uri(Location ?? new Uri(site.Url), path));
+			request.Content = new StringContent(body, Encoding.ASCII, "application/x-www-form-urlencoded");
+			return Send(request);
+		}
+
+		/// <summary>
+		/// Posts the form of the current page that holds the named button (or the first form): its
+		/// fields as they stand, then the given ones, and the button.
+		/// </summary>
+		public string Submit(string button, params string[] nameValues)
+		{
+			string form = Regex.Matches(Html, @"<form\b.*?</form>", RegexOptions.Singleline | RegexOptions.IgnoreCase).Cast<Match>()
+				.Select(m => m.Value).FirstOrDefault(f => button == null || f.Contains("name=\"" + button + "\"")) ?? "";
+			List<KeyValuePair<string, string>> fields = new List<KeyValuePair<string, string>>();
+			foreach (Match m in Regex.Matches(form, @"<input\b[^>]*>", RegexOptions.IgnoreCase))
+			{
+				string type = (Attr(m.Value, "type") ?? "text").ToLower(), name = Attr(m.Value, "name");
+				if (name == null || type == "submit" || type == "image" || type == "button" || type == "file") continue;
+				if ((type == "checkbox" || type == "radio") && !Regex.IsMatch(m.Value, @"\bchecked\b")) continue;
+				fields.Add(new KeyValuePair<string, string>(name, Attr(m.Value, "value") ?? (type == "checkbox" ? "on" : "")));
+			}
+			foreach (Match m in Regex.Matches(form, @"<textarea\b([^>]*)>(.*?)</textarea>", RegexOptions.Singleline | RegexOptions.IgnoreCase))
+				fields.Add(new KeyValuePair<string, string>(Attr(m.Value, "name"), HttpUtility.HtmlDecode(m.Groups[2].Value.TrimStart('\r', '\n'))));
+			foreach (Match m in Regex.Matches(form, @"<select\b[^>]*>.*?</select>", RegexOptions.Singleline | RegexOptions.IgnoreCase))
+			{
+				MatchCollection options = Regex.Matches(m.Value, @"<option\b[^>]*>", RegexOptions.IgnoreCase);
+				Match chosen = options.Cast<Match>().FirstOrDefault(o => Regex.IsMatch(o.Value, @"\bselected\b")) ?? options.Cast<Match>().FirstOrDefault();
+				if (chosen != null) fields.Add(new KeyValuePair<string, string>(Attr(m.Value, "name"), Attr(chosen.Value, "value")));
+			}
+			for (int i = 0; i < nameValues.Length; i += 2)
+			{
+				fields.RemoveAll(f => f.Key == nameValues[i]);
+				if (nameValues[i + 1] != null) fields.Add(new KeyValuePair<string, string>(nameValues[i], nameValues[i + 1]));
+			}
+			if (button != null)
+			{
+				Match b = Regex.Match(form, "<input\\b[^>]*name=\"" + Regex.Escape(button) + "\"[^>]*>");
+				fields.Add(new KeyValuePair<string, string>(button, b.Success ? Attr(b.Value, "value") ?? "" : ""));
+			}
+			string action = HttpUtility.HtmlDecode(Attr(Regex.Match(form, @"<form\b[^>]*>", RegexOptions.IgnoreCase).Value, "action") ?? "");
+			return Post(action, fields);
+		}
+
+		public static string Attr(string tag, string name)
+		{
+			Match m = Regex.Match(tag, @"\s" + name + @"\s*=\s*(""([^""]*)""|'([^']*)')", RegexOptions.IgnoreCase);
+			return m.Success ? HttpUtility.HtmlDecode(m.Groups[2].Success ? m.Groups[2].Value : m.Groups[3].Value) : null;
+		}
+
+		public string Cookie(string name)
+		{
+			Cookie c = Cookies.GetCookies(new Uri(site.Url))[name];
+			return c == null ? null : c.Value;
+		}
+
+		/// <summary>Logs in on the site through the login page's form.</summary>
+		public string LogIn(string name, string password)
+		{
+			Get("memberlogin.aspx");
+			return Submit("LoginBtn", "MemberNameTxt", name, "MemberPassTxt", password);
+		}
+
+		/// <summary>
+		/// Logs in on the site, then to the admin area: the captcha is read as a user reads the picture,
+		/// by trying the codes the page can draw against the ValiCode cookie.
+		/// </summary>
+		public string LogInAdmin(string name = "admin", string password = "admin888", bool rightCode = true)
+		{
+			LogIn(name, password);
+			Get("Admin/admin_login.aspx");
+			string html = Html;
+			Get("verifyimg.aspx");
+			string hash = Cookie("ValiCode");
+			string code = Enumerable.Range(0, 10000).Select(n => n.ToString("0000")).First(c => Function.TextFormat.EncryptPassWord(c) == hash);
+			Html = html;
+			Location = new Uri(new Uri(site.Url), "Admin/admin_login.aspx");
+			return Submit("LoginBtn", "AdminNameTxt", name, "AdminPwdTxt", password, "ValidateTxt", rightCode ? code : (code == "0000" ? "1111" : "0000"));
+		}
+
+		private string Send(HttpRequestMessage request)
+		{
+			HttpResponseMessage response = http.SendAsync(request).Result;
+			Location = response.RequestMessage.RequestUri;
+			Html = Gb2312.GetString(response.Content.ReadAsByteArrayAsync().Result);
+			return Html;
+		}
+
+		private static Encoding Gb2312 { get { return SiteFixture.Gb2312; } }
+	}
+}
