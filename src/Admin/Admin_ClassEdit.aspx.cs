@@ -105,7 +105,7 @@ namespace DaldeZo.Admin
 			}
 			else
 			{
-				Response.Redirect("Admin_Error.aspx?error=dataload");
+				Response.Redirect("admin_error.aspx?error=dataload");
 			}
 		}
 

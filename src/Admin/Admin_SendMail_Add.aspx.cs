@@ -132,7 +132,7 @@ namespace DaldeZo.Admin {
                     SendMailToAll();
                     break;
                 default:
-                    Response.Redirect("Admin_Error.aspx?error=noreceive");
+                    Response.Redirect("admin_error.aspx?error=noreceive");
                     break;
             }
         }

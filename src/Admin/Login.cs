@@ -93,7 +93,7 @@ namespace DaldeZo.Admin
 			}
 			else
 			{
-				Response.Redirect("Admin_Error.aspx?error=logout");
+				Response.Redirect("admin_error.aspx?error=logout");
 			}
 		}
 	}

@@ -26,6 +26,9 @@ namespace DaldeZo.Tests
 		public readonly string Url;
 		public readonly int Port;
 		private readonly Process server;
+		private readonly Process smtp;
+		public readonly string SmtpHost;
+		private readonly string MailLog;
 
 		public SiteFixture()
 		{
@@ -34,6 +37,12 @@ namespace DaldeZo.Tests
 			Root = Path.Combine(Path.GetTempPath(), "daldezo-" + Guid.NewGuid().ToString("N"));
 			Copy(Path.Combine(repo, "src"), Root);
 			Run("sqlite3", "\"" + Db + "\" \".read '" + Root + "/App_Data/schema.sql'\"");
+			// a local SMTP server, which prints each message it gets, on a loopback address of its own
+			SmtpHost = "127.0.0." + new Random().Next(2, 250);
+			MailLog = Path.Combine(Root, "App_Data/mail.log");
+			SetConfig("SmtpServer", SmtpHost);
+			ProcessStartInfo smtpStart = new ProcessStartInfo("bash", "-c \"exec /usr/bin/python3 -u -m aiosmtpd -n -l " + SmtpHost + ":25 > '" + MailLog + "' 2>&1\"") { UseShellExecute = false };
+			smtp = Process.Start(smtpStart);
 			Port = FreePort();
 			Url = "http://127.0.0.1:" + Port + "/";
 			ProcessStartInfo start = new ProcessStartInfo("bash", "\"" + Path.Combine(repo, "start.sh") + "\"") { UseShellExecute = false, RedirectStandardOutput = true };
@@ -57,17 +66,41 @@ namespace DaldeZo.Tests
 
 		public string Db { get { return Path.Combine(Root, "App_Data/news.mdb"); } }
 
+		private Browser admin;
+
+		/// <summary>A browser logged in as the seeded administrator.</summary>
+		public Browser Admin
+		{
+			get
+			{
+				if (admin == null)
+				{
+					admin = new Browser(this);
+					admin.LogInAdmin();
+				}
+				return admin;
+			}
+		}
+
+		/// <summary>Rebuilds the site's caches as the administrator does, through admin_maintain.aspx.</summary>
+		public void RebuildCaches()
+		{
+			Admin.Get("Admin/admin_maintain.aspx");
+			Admin.Submit("UpdateCacheBtn");
+		}
+
 		public void Dispose()
 		{
 			Run("kill", server.Id.ToString());
 			server.WaitForExit(20000);
+			smtp.Kill();
 			Directory.Delete(Root, true);
 		}
 
 		/// <summary>Runs SQL on the site's database; gives the first column of the first row.</summary>
 		public object Sql(string sql)
 		{
-			using (SqliteConnection conn = new SqliteConnection("Data Source=" + Db))
+			using (SqliteConnection conn = new SqliteConnection("Data Source=" + Db + ";Journal Mode=WAL"))
 			{
 				conn.Open();
 				using (SqliteCommand cmd = new SqliteCommand("PRAGMA busy_timeout=30000", conn)) cmd.ExecuteNonQuery();
@@ -77,7 +110,14 @@ namespace DaldeZo.Tests
 
 		public long Count(string sql) { return Convert.ToInt64(Sql(sql)); }
 
-		/// <summary>Sets value="..." of an element of Config/AppConfig.config; the site reads it at its next day or cache rebuild.</summary>
+		/// <summary>What the local SMTP server has printed of the messages it got.</summary>
+		public string Mail()
+		{
+			using (FileStream f = new FileStream(MailLog, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
+			using (StreamReader r = new StreamReader(f)) return r.ReadToEnd();
+		}
+
+		/// <summary>Sets value="..." of an element of Config/AppConfig.config; the site reads it on its next day, or after RebuildCaches.</summary>
 		public void SetConfig(string element, string value)
 		{
 			string file = Path.Combine(Root, "Config/AppConfig.config");
@@ -207,7 +247,7 @@ namespace DaldeZo.Tests
 			LogIn(name, password);
 			Get("Admin/admin_login.aspx");
 			string html = Html;
-			Get("verifyimg.aspx");
+			Get("Admin/verifyimg.aspx");
 			string hash = Cookie("ValiCode");
 			string code = Enumerable.Range(0, 10000).Select(n => n.ToString("0000")).First(c => Function.TextFormat.EncryptPassWord(c) == hash);
 			Html = html;
