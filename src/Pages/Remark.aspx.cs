@@ -27,8 +27,8 @@ namespace DaldeZo.Pages
 					//********绑定数据表格
 					Function.PagedDataSet pds=new Function.PagedDataSet();
 					pds.DataSource("Remark","Remarkid","*","Articleid="+Articleid,"Remarkid",Function.PagedDataSet.SortBy.Desc,20,Convert.ToInt32(Request.QueryString["page"]));
-					NextPrev=Function.PagedLink.GetNextPrev("remark.aspx",pds.PageCount,pds.CurrentPage,true);
-					Pagination=Function.PagedLink.GetNumericPages("remark.aspx",pds.PageCount,pds.CurrentPage,false,true);
+					NextPrev=Function.PagedLink.GetNextPrev("remark.aspx","Newsid="+Articleid,pds.PageCount,pds.CurrentPage,true);
+					Pagination=Function.PagedLink.GetNumericPages("remark.aspx","Newsid="+Articleid,pds.PageCount,pds.CurrentPage,false,true);
 					Layer=pds.RowsCount-((pds.CurrentPage-1)*20);
 					pds.Connection.Open();
 					RemarkList.DataSource=pds.SelectCommand.ExecuteReader();
@@ -37,7 +37,7 @@ namespace DaldeZo.Pages
 					pds.Dispose();
 				}
 				//********载入文件头尾
-				Header.Title=ApplicationInfo.ApplicationName;
+				Header.Title+=ApplicationInfo.ApplicationName;
 				HeaderTextInfo header=new HeaderTextInfo();
 				header.DefaultStyle=Common.ConfigInfo.StyleSheet;
 				header.GetDefaultHeader(this,"\t<script language=\"javascript\" src=\"JScript/TextManage.js\" type=\"text/javascript\"></script>\r\n");

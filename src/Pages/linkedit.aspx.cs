@@ -36,7 +36,7 @@ namespace DaldeZo.Pages
 
 		private void DataLoad()
 		{
-			if (StringHandler.CheckIsNumberAndValiable(Request.QueryString["Linkid"]))
+			if (StringHandler.CheckIsNumberAndValiable(Request.QueryString["id"]))
 			{
 				string UserName = null;
 				int Group = 0;
@@ -50,11 +50,11 @@ namespace DaldeZo.Pages
 				}
 
 				DataReader.Close();
-				cmd.CommandText = "Select LinkName,LinkUrl,LinkRemark,LinkLogo,LinkIndex From aLink Where Linkid=" + Convert.ToInt32(Request.QueryString["id"]);
+				cmd.CommandText = "Select LinkName,LinkUrl,LinkRemark,LinkLogo,LinkIndex,MemberName From aLink Where Linkid=" + Convert.ToInt32(Request.QueryString["id"]);
 				DataReader = cmd.ExecuteReader();
 				if (DataReader.Read())
 				{
-					if (DataReader.GetString(1) == UserName || Group == 1)
+					if (DataReader.GetValue(5).ToString() == UserName || Group == 1)
 					{
 						LinkNameTxt.Text = TextFormat.OutString(DataReader.GetString(0));
 						LinkUrlTxt.Text = DataReader.GetString(1);

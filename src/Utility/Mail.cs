@@ -123,12 +123,12 @@ namespace DaldeZo.Utility
                     mail.Send(MailFromTxt.Text, TextFormat.InString(MailToTxt.Text).Replace(",", ";"), "来自〖" + ApplicationInfo.ApplicationName + "〗的消息", StringBuilder.ToString(), STRSERVER, STRSENDNAME, STRSENDPWD);
                     Response.Cookies["SendMail"].Expires = DateTime.Now.AddMinutes(1);
                     Response.Cookies["SendMail"].Value = "Sended";
-                    MessageBox.Show("感谢您对本站的支持，邮件已发送成功。", true);
                 }
                 catch
                 {
                     MessageBox.Show("邮件未能正确发送。", true);
                 }
+                MessageBox.Show("感谢您对本站的支持，邮件已发送成功。", true);
             }
             else
             {

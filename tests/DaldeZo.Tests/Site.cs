@@ -177,7 +177,9 @@ namespace DaldeZo.Tests
 		{
 			string body = string.Join("&", fields.Select(f => HttpUtility.UrlEncode(f.Key, SiteFixture.Gb2312) + "=" + HttpUtility.UrlEncode(f.Value ?? "", SiteFixture.Gb2312)));
 			HttpRequestMessage request = new HttpRequestMessage(HttpMethod.Post, new Uri(Location ?? new Uri(site.Url), path));
-			request.Content = new StringContent(body, Encoding.ASCII, "application/x-www-form-urlencoded");
+			request.Content = new ByteArrayContent(Encoding.ASCII.GetBytes(body));
+			request.Content.Headers.ContentType = new System.Net.Http.Headers.MediaTypeHeaderValue("application/x-www-form-urlencoded");
+			request.Content.Headers.ContentType.CharSet = null;	// as a browser posts it, so the site reads the form as gb2312
 			return Send(request);
 		}
 

@@ -1,0 +1,171 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Text;
+using System.Text.RegularExpressions;
+using System.Threading;
+using Xunit;
+
+namespace DaldeZo.Tests
+{
+	[Collection("Site")]
+	public class InteractionTests
+	{
+		private readonly SiteFixture site;
+
+		public InteractionTests(SiteFixture site) { this.site = site; }
+
+		/// <summary>A browser logged in as a member of this class's own, made in the database when missing.</summary>
+		private Browser Member(string name)
+		{
+			if (site.Count("SELECT COUNT(*) FROM Member WHERE MemberName='" + name + "'") == 0)
+				site.Sql("INSERT INTO Member (MemberName,MemberPass,Email) VALUES ('" + name + "','" + Function.TextFormat.EncryptPassWord("pass123") + "','" + name + "@example.com')");
+			Browser b = new Browser(site);
+			b.LogIn(name, "pass123");
+			return b;
+		}
+
+		private long Article(string title, bool remark = true)
+		{
+			site.Sql("INSERT INTO Article (Classid,Title,Content,Passed,ReMark) VALUES (1,'" + title + "','正文',-1," + (remark ? -1 : 0) + ")");
+			return site.Count("SELECT MAX(Articleid) FROM Article WHERE Title='" + title + "'");
+		}
+
+		/// <summary>Keeps only the form that holds the text, so Submit(null) posts that one.</summary>
+		private static void OnlyForm(Browser b, string text)
+		{
+			b.Html = Regex.Matches(b.Html, @"<form\b.*?</form>", RegexOptions.Singleline).Cast<Match>().First(m => m.Value.Contains(text)).Value;
+		}
+
+		[Fact]
+		public void SubmittedLinkWaitsThenShowsOnceApproved()
+		{
+			Browser b = Member("iact_owner");
+			Assert.Contains("linkadd.aspx", b.Get("links.aspx"));
+			b.Get("linkadd.aspx");
+			string html = b.Submit("LinkAddBtn", "LinkNameTxt", "iact pending link", "LinkUrlTxt", "http://iact.example/", "LinkRemarkTxt", "a link");
+
+			Assert.Contains("请等待管理员审核", html);
+			Assert.Equal(0L, site.Count("SELECT LinkPassed FROM aLink WHERE LinkName='iact pending link' AND MemberName='iact_owner'"));
+			Assert.DoesNotContain("iact pending link", b.Get("links.aspx"));
+			site.Sql("UPDATE aLink SET LinkPassed=-1 WHERE LinkName='iact pending link'");
+			Assert.Contains("<a href=\"http://iact.example/\" target=\"_blank\">iact pending link</a>", b.Get("links.aspx"));
+		}
+
+		[Fact]
+		public void OwnerEditsLinkOthersAreRefused()
+		{
+			Browser owner = Member("iact_owner");
+			site.Sql("INSERT INTO aLink (LinkName,LinkUrl,LinkRemark,MemberName,LinkPassed) VALUES ('互动旧名','http://edit.example/','说明','iact_owner',-1)");
+			long id = site.Count("SELECT Linkid FROM aLink WHERE LinkName='互动旧名'");
+			string edit = "linkedit.aspx?id=" + id;
+
+			Assert.Contains(edit + "\">修改</a>", owner.Get("links.aspx"));
+			owner.Get(edit);
+			owner.Submit("LinkEditBtn", "LinkNameTxt", "iact new name");
+			Assert.Equal("iact new name", site.Sql("SELECT LinkName FROM aLink WHERE Linkid=" + id));
+			Assert.Contains("iact new name", owner.Html);
+
+			Browser other = Member("iact_other");
+			Assert.Contains(edit + "\"></a>", other.Get("links.aspx"));
+			other.Get(edit);
+			Assert.Contains("error=dataload", other.Location.Query);
+		}
+
+		[Fact]
+		public void HomeBallotCountsOnceAndRefusesSecondVote()
+		{
+			site.Sql("INSERT INTO aPoll (VoteTitle,VoteItems,VoteNum,Multiple,inIndex) VALUES ('互动单选','是\n否','0\n0',0,-1)");
+			site.Sql("INSERT INTO aPoll (VoteTitle,VoteItems,VoteNum,Multiple,inIndex) VALUES ('互动多选','甲\n乙\n丙','0\n0\n0',-1,-1)");
+			Browser b = new Browser(site);
+			b.Get("index.aspx");
+			OnlyForm(b, "互动多选");
+			b.Html = b.Html.Replace("value=\"0\" />", "value=\"0\" checked />").Replace("value=\"2\" />", "value=\"2\" checked />");
+			Assert.Contains("总投票数：2", b.Submit(null));
+			Assert.Equal("1\n0\n1", site.Sql("SELECT VoteNum FROM aPoll WHERE VoteTitle='互动多选'"));
+			Assert.Equal("0\n0", site.Sql("SELECT VoteNum FROM aPoll WHERE VoteTitle='互动单选'"));
+
+			b.Get("index.aspx");
+			OnlyForm(b, "互动多选");
+			b.Html = b.Html.Replace("value=\"1\" />", "value=\"1\" checked />");
+			Assert.Contains("总投票数：2", b.Submit(null));
+			Assert.Equal("1\n0\n1", site.Sql("SELECT VoteNum FROM aPoll WHERE VoteTitle='互动多选'"));
+		}
+
+		[Fact]
+		public void PollListShowsTotals()
+		{
+			site.Sql("INSERT INTO aPoll (VoteTitle,VoteItems,VoteNum) VALUES ('互动合计','一\n二\n三','2\n3\n4')");
+			long id = site.Count("SELECT Voteid FROM aPoll WHERE VoteTitle='互动合计'");
+			Assert.Contains("<a href=\"pollview.aspx?Pollid=" + id + "&amp;poll=view\">互动合计</a></td><td>9</td>", new Browser(site).Get("polls.aspx"));
+		}
+
+		[Fact]
+		public void CommentIsPostedShownAndPaged()
+		{
+			long id = Article("互动评论文章");
+			Browser b = Member("iact_owner");
+			string html = b.Post("remark.aspx", new[] { new KeyValuePair<string, string>("Newsid", id.ToString()), new KeyValuePair<string, string>("body", "iact first comment"), new KeyValuePair<string, string>("face", "") });
+			Assert.Contains("iact first comment", html);
+			Assert.Contains("iact_owner", html);
+
+			for (int i = 0; i < 20; i++)
+				site.Sql("INSERT INTO Remark (Articleid,MemberName,RemarkBody) VALUES (" + id + ",'iact_other','后来的评论')");
+			Assert.DoesNotContain("iact first comment", b.Get("remark.aspx?Newsid=" + id));
+			string next = System.Web.HttpUtility.HtmlDecode(Regex.Match(b.Html, "href=\"([^\"]*)\">下一页").Groups[1].Value);
+			Assert.Contains("iact first comment", b.Get(next));
+		}
+
+		[Fact]
+		public void CommentsClosedShowNoForm()
+		{
+			long open = Article("互动可评论"), closed = Article("互动禁评论", false);
+			Browser b = Member("iact_owner");
+			Assert.Contains("name=\"body\"", b.Get("remark.aspx?Newsid=" + open));
+			Assert.DoesNotContain("name=\"body\"", b.Get("remark.aspx?Newsid=" + closed));
+		}
+
+		[Fact]
+		public void GuestBookMessageIsPostedAndListed()
+		{
+			Browser b = new Browser(site);
+			b.Get("message.aspx");
+			string html = b.Submit("MessageAddBtn", "TitleTxt", "iact guest title", "UserNameTxt", "iact guest", "EmailTxt", "guest@example.com", "ContentTxt", "iact guest body");
+			Assert.Contains("iact guest title", html);
+			Assert.Contains("iact guest body", html);
+		}
+
+		[Fact]
+		public void GuestBookRefusesEmptyTitle()
+		{
+			Browser b = new Browser(site);
+			b.Get("message.aspx");
+			b.Submit("MessageAddBtn", "TitleTxt", "", "UserNameTxt", "iact untitled", "EmailTxt", "guest@example.com", "ContentTxt", "untitled body");
+			Assert.Equal(0L, site.Count("SELECT COUNT(*) FROM GuestBook WHERE Caller='iact untitled'"));
+		}
+
+		[Fact]
+		public void MemberMailsArticleToFriend()
+		{
+			long id = Article("互动推荐文章");
+			Browser b = Member("iact_owner");
+			b.Get("Utility/Mail.aspx?Newsid=" + id);
+			string html = b.Submit("MailSendBtn", "UserNameTxt", "iact member", "MailFromTxt", "iact@example.com", "MailToTxt", "friend@example.com");
+			Assert.Contains("邮件已发送成功", html);
+			Assert.DoesNotContain("邮件未能正确发送", html);
+
+			string mail = null;
+			for (int i = 0; i < 50 && (mail == null || !mail.Contains("《互动推荐文章》")); i++, Thread.Sleep(200))
+				mail = Decoded(site.Mail());
+			Assert.Contains("《互动推荐文章》", mail);
+			Assert.Contains("To: friend@example.com", mail);
+		}
+
+		/// <summary>The SMTP server's log with each base64 body decoded in its charset.</summary>
+		private static string Decoded(string log)
+		{
+			return Regex.Replace(log, @"charset=([\w-]+)\s+Content-Transfer-Encoding: base64\s+(?:X-Peer:[^\n]*\n)?\s*([A-Za-z0-9+/=\s]+?)\n-{5,}", m =>
+				m.Value + Encoding.GetEncoding(m.Groups[1].Value).GetString(Convert.FromBase64String(Regex.Replace(m.Groups[2].Value, @"\s", ""))));
+		}
+	}
+}
