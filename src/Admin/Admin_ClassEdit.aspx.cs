@@ -97,7 +97,7 @@ namespace DaldeZo.Admin
 					OnClassChk.Checked=DataReader.GetBoolean(8);
 					ClassPicTxt.Text=DataReader.GetValue(11).ToString();
 					LinkUrlTxt.Text=DataReader.GetValue(12).ToString();
-					ClassSummaryTxt.Text=DataReader.GetValue(14).ToString();
+					ClassSummaryTxt.Text=TextFormat.OutString(DataReader.GetValue(14).ToString());
 					HeadCodeTxt.Text=DataReader.GetValue(15).ToString();
 					FootCodeTxt.Text=DataReader.GetValue(16).ToString();
 					ViewState["Pid"]=Convert.ToInt32(DataReader.GetValue(3));

@@ -67,21 +67,23 @@ namespace DaldeZo.Admin
 
         private void DataLoad()
         {
-            string SearchStr = "Passed = True";
+            string SearchStr = "Passed = True", Collect = null;
             if (Request.QueryString["id"] != null && Convert.ToInt32(Request.QueryString["id"]) > 0)
             {
                 SearchStr = SearchStr + " And Classid=" + Convert.ToInt32(Request.QueryString["id"]);
+                Collect = "id=" + Convert.ToInt32(Request.QueryString["id"]);
             }
             else if (Request.QueryString["keyword"] != null && Request.QueryString["keyword"].Trim().Length != 0)
             {
                 SearchStr = SearchStr + " And Title Like '%" + TextFormat.InString(Request.QueryString["keyword"]).Replace(" ", "%") + "%'";
+                Collect = "keyword=" + Server.UrlEncode(Request.QueryString["keyword"]);
             }
 
             PagedDataSet ds = new PagedDataSet();
             ds.DataSource("Article", "Articleid", "Articleid,Classid,Title,AddTime,ImgNews", SearchStr, "Articleid", PagedDataSet.SortBy.Desc, 20, Convert.ToInt32(Request.QueryString["page"]));
             ds.DataBind();
-            NextPrev = PagedLink.GetNextPrev("admin_article.aspx", UrlParameter, ds.PageCount, ds.CurrentPage, true);
-            Pagination = PagedLink.GetNumericPages("admin_article.aspx", UrlParameter, ds.PageCount, ds.CurrentPage, false, true);
+            NextPrev = PagedLink.GetNextPrev("admin_article.aspx", Collect, ds.PageCount, ds.CurrentPage, true);
+            Pagination = PagedLink.GetNumericPages("admin_article.aspx", Collect, ds.PageCount, ds.CurrentPage, false, true);
             UrlParameter = Request.Url.Query == string.Empty ? null : "&url=" + Server.UrlEncode(Request.Url.Query.TrimStart('?'));
 
             ds.PagedTable.Columns.Add("ClassName", System.Type.GetType("System.String"));
@@ -148,7 +150,7 @@ namespace DaldeZo.Admin
             }
             command.Connection.Close();
             command.Dispose();
-            Response.Redirect("admin_Article.aspx");
+            Response.Redirect("admin_article.aspx");
         }
 
         protected void DeleteBtn_Click(object sender, EventArgs e)

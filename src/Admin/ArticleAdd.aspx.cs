@@ -272,7 +272,7 @@ namespace DaldeZo.Admin
                     string tmpContent = "";
                     for (int i = 0; i < PageDrop.Items.Count; i++)
                     {
-                        if (i == 0 && PageDrop.SelectedIndex != 0)
+                        if (i == (PageDrop.SelectedIndex == 0 ? 1 : 0))
                         {
                             Content = temp[i].Replace("'", "''");
                         }

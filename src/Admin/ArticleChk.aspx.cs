@@ -76,14 +76,16 @@ namespace DaldeZo.Admin
         private void DataLoad()
         {
             //添加查询条件
-            string QueryCondition = "Passed = False";
+            string QueryCondition = "Passed = False", Collect = null;
             if ((Request.QueryString["id"] != null) && (Convert.ToInt32(Request.QueryString["id"]) > 0))
             {
                 QueryCondition = QueryCondition + " And Classid=" + Convert.ToInt32(Request.QueryString["id"]);
+                Collect = "id=" + Convert.ToInt32(Request.QueryString["id"]);
             }
             else if ((Request.QueryString["keyword"] != null) && (Request.QueryString["keyword"].Trim().Length != 0))
             {
                 QueryCondition = QueryCondition + " And Title Like '%" + TextFormat.InString(Request.QueryString["keyword"]).Replace(" ", "%") + "%'";
+                Collect = "keyword=" + Server.UrlEncode(Request.QueryString["keyword"]);
             }
 
             //取出记录
@@ -91,8 +93,8 @@ namespace DaldeZo.Admin
             pd.DataSource("Article", "Articleid", "Articleid,Classid,Title,AddTime,ImgNews", QueryCondition, "Articleid", PagedDataSet.SortBy.Desc, 20, Convert.ToInt32(Request.QueryString["page"]));
             pd.DataBind();
 
-            NextPrev = PagedLink.GetNextPrev("admin_articlechk.aspx", UrlParameter, pd.PageCount, pd.CurrentPage, true);
-            Pagination = PagedLink.GetNumericPages("admin_articlechk.aspx", UrlParameter, pd.PageCount, pd.CurrentPage, false, true);
+            NextPrev = PagedLink.GetNextPrev("admin_articlechk.aspx", Collect, pd.PageCount, pd.CurrentPage, true);
+            Pagination = PagedLink.GetNumericPages("admin_articlechk.aspx", Collect, pd.PageCount, pd.CurrentPage, false, true);
 
             //需要查询分类，需要先加入分类列
             UrlParameter = (Request.Url.Query != string.Empty) ? ("&url=" + Server.UrlEncode(Request.Url.Query.TrimStart('?'))) : null;

@@ -58,7 +58,7 @@ namespace DaldeZo.Admin {
                         }
                         TopicTxt.Text = Function.TextFormat.OutString(DataReader.GetValue(0).ToString());
                         TopicPicTxt.Text = DataReader.GetValue(3).ToString();
-                        TopicSummaryTxt.Text = DataReader.GetValue(4).ToString();
+                        TopicSummaryTxt.Text = Function.TextFormat.OutString(DataReader.GetValue(4).ToString());
 
                         HeadCodeTxt.Text = DataReader.GetValue(5).ToString();
                         FootCodeTxt.Text = DataReader.GetValue(6).ToString();

@@ -74,7 +74,7 @@ namespace DaldeZo.Admin
                 else
                 {
                     this.DataReader.Close();
-                    OleDbHelper.ExecuteNonQuery(string.Concat(new object[] { "Update aKey Set KeyName='", TextFormat.InString(this.KeyNameTxt.Text), "',KeyUrl='", TextFormat.InString(this.KeyUrlTxt.Text), "',KeyAlt=", this.KeyAltTxt.Text, " Where Keyid=", Convert.ToInt32(this.Request.QueryString["id"]) }));
+                    OleDbHelper.ExecuteNonQuery(string.Concat(new object[] { "Update aKey Set KeyName='", TextFormat.InString(this.KeyNameTxt.Text), "',KeyUrl='", TextFormat.InStrUrl(this.KeyUrlTxt.Text), "',KeyAlt=", this.KeyAltTxt.Text, " Where Keyid=", Convert.ToInt32(this.Request.QueryString["id"]) }));
                 }
                 OleDbHelper.ExecuteNonQuery("Insert Into Logs (MemberName,LogContent) Values('" + TextFormat.InString(this.Request.Cookies["MemberName"].Value) + "','修改关键字')");
             }

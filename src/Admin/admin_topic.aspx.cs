@@ -62,7 +62,7 @@ namespace DaldeZo.Admin
 			if (e.CommandName == "Delete")
 			{
 				OleDbHelper.ExecuteNonQuery("Delete From aTopic Where Topicid=" + Convert.ToInt32(TopicGrid.DataKeys[e.Item.ItemIndex]));
-				OleDbHelper.ExecuteNonQuery("Update Article Set Topicid=null Where Topicid=" + Convert.ToInt32(TopicGrid.DataKeys[e.Item.ItemIndex]));
+				OleDbHelper.ExecuteNonQuery("Update Article Set Topicid=0 Where Topicid=" + Convert.ToInt32(TopicGrid.DataKeys[e.Item.ItemIndex]));
 				OleDbHelper.ExecuteNonQuery("Insert Into Logs (MemberName,LogContent) Values('" + TextFormat.InString(Request.Cookies["MemberName"].Value) + "','删除新闻专题')");
 			}
 

@@ -196,7 +196,7 @@ namespace DaldeZo.Tests
 			{
 				string type = (Attr(m.Value, "type") ?? "text").ToLower(), name = Attr(m.Value, "name");
 				if (name == null || type == "submit" || type == "image" || type == "button" || type == "file") continue;
-				if ((type == "checkbox" || type == "radio") && !Regex.IsMatch(m.Value, @"\bchecked\b")) continue;
+				if ((type == "checkbox" || type == "radio") && !Regex.IsMatch(m.Value, @"\schecked\b(?!\s*[.(])")) continue;
 				fields.Add(new KeyValuePair<string, string>(name, Attr(m.Value, "value") ?? (type == "checkbox" ? "on" : "")));
 			}
 			foreach (Match m in Regex.Matches(form, @"<textarea\b([^>]*)>(.*?)</textarea>", RegexOptions.Singleline | RegexOptions.IgnoreCase))
