@@ -36,6 +36,8 @@ http {
 			include /etc/nginx/fastcgi_params;
 			fastcgi_param PATH_INFO "";
 			fastcgi_param SCRIPT_FILENAME \$document_root\$fastcgi_script_name;
+			# pages with Response.BufferOutput=false make Mono send empty FastCGI records, which end the page when nginx buffers
+			fastcgi_buffering off;
 		}
 	}
 }

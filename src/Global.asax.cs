@@ -95,7 +95,7 @@ namespace DaldeZo
 					_Page = Convert.ToInt32(Request.QueryString["page"]);
 				}
 
-				ReWriteUrl = Expressions.Replace(Request.Url.ToString(), "~/utility/htmlcreator.aspx?file=$2&$3=$4&page=" + _Page);
+				ReWriteUrl = Expressions.Replace(Request.Url.ToString(), "~/Utility/htmlcreator.aspx?file=$2&$3=$4&page=" + _Page);
 				Context.RewritePath(ReWriteUrl);
 			}
 		}
@@ -307,16 +307,16 @@ namespace DaldeZo
 				switch (Expressions.Match(Request.Url.ToString()).Groups[2].Value.ToLower())
 				{
                     case "newslist":
-                        ReWriteUrl = Expressions.Replace(Request.Url.ToString(), "c$3." + Common.ConfigInfo.UrlRewriteExt);
+                        ReWriteUrl = Expressions.Replace(Request.Url.ToString(), "c$4." + Common.ConfigInfo.UrlRewriteExt);
                         break;
                     case "shownews":
-                        ReWriteUrl = Expressions.Replace(Request.Url.ToString(), "n$3." + Common.ConfigInfo.UrlRewriteExt);
+                        ReWriteUrl = Expressions.Replace(Request.Url.ToString(), "n$4." + Common.ConfigInfo.UrlRewriteExt);
                         break;
                     case "showtopic":
-                        ReWriteUrl = Expressions.Replace(Request.Url.ToString(), "t$3." + Common.ConfigInfo.UrlRewriteExt);
+                        ReWriteUrl = Expressions.Replace(Request.Url.ToString(), "t$4." + Common.ConfigInfo.UrlRewriteExt);
                         break;
 				}
-				Context.RewritePath(ReWriteUrl);
+				Context.RewritePath(ReWriteUrl + "?");
 			}
 
             OldUrlPath = "(.*)/([cnt])(\\d+)(p)?(\\d+)?\\." + Common.ConfigInfo.UrlRewriteExt;

@@ -184,7 +184,7 @@ namespace DaldeZo.Function
 					+" In (Select Top "+ (CurrPage * PageSize) + " "+PrimaryKey+" From "+SelectTable
 					+SelectWhere
 					+" Order By "+ OrderField+" "+((Sort == SortBy.Desc) ? "Desc" : "Asc")
-					+") Order By "+OrderField+" "+((Sort == SortBy.Desc) ? "Asc" : "Desc")
+					+") Order By "+OrderField.Replace(","," Desc,")+" "+((Sort == SortBy.Desc) ? "Asc" : "Desc")
 					+") Order By "+OrderField+" "+((Sort == SortBy.Desc) ? "Desc" : "Asc");
 			}
 			else

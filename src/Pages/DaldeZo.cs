@@ -169,7 +169,7 @@ namespace DaldeZo.Pages {
                         this.PrevArticle = DaldeZo.Pages.ShowNews.GetNewsLink(System.Convert.ToInt32(read.GetValue(0)), read.GetString(1), 26, false);
                     }
                     read.Close();
-                    oLeCmd.CommandText = (((("Select Top 1 Articleid,Title From Article Where Articleid>" + this.Articleid) + " And Classid=" + intonlyId) + " And Passed=true"));
+                    oLeCmd.CommandText = (((("Select Top 1 Articleid,Title From Article Where Articleid>" + this.Articleid) + " And Classid=" + intonlyId) + " And Passed=true Order By Articleid"));
                     read = oLeCmd.ExecuteReader();
                     if (read.Read()) {
                         this.NextArticle = DaldeZo.Pages.ShowNews.GetNewsLink(System.Convert.ToInt32(read.GetValue(0)), read.GetString(1), 26, false);

@@ -38,7 +38,7 @@ namespace DaldeZo.Pages
 					SqlText = ("Select Top 10"+
 						" Articleid,Classid,Title,AddTime,HighLight,Hits,"+RootDataSet.Tables["ParentClass"].Rows[i]["Classid"]+" As Parentid"+
 						" From Article"+
-						" Where Classid in ("+Classid+")"+
+						" Where Classid in ("+Classid+") And Passed=true"+
 						" Order By Hits Desc,Articleid Desc");
 					//查询并填充数据集
 					OleDbHelper.FillDataset(SqlText,RootDataSet,"Article");

@@ -87,7 +87,7 @@ namespace DaldeZo.Pages
                 // missing "page" value converts to 0.
                 MyPage.DataSource("Article", "Articleid", ColumnName, @"Passed=true and Topicid=" + Topicid, "Articleid", PagedDataSet.SortBy.Desc, (int)Common.ConfigInfo.ListNum, System.Convert.ToInt32(Request.QueryString["page"]));
                 // Rewritten links are built from "t" plus the id, for example "t12", with the
-                // rewrite extension. Otherwise they point to ShowTopic.aspx with a Topicid query.
+                // rewrite extension. Otherwise they point to showtopic.aspx with a Topicid query.
                 if (Common.ConfigInfo.Rewriter)
                 {
                     NextPrev = ReWriteLink.GetNextPrev(@"t" + Topicid, Common.ConfigInfo.UrlRewriteExt, MyPage.PageCount, MyPage.CurrentPage, true);
@@ -95,8 +95,8 @@ namespace DaldeZo.Pages
                 }
                 else
                 {
-                    NextPrev = PagedLink.GetNextPrev(@"ShowTopic.aspx", @"Topicid=" + Topicid, MyPage.PageCount, MyPage.CurrentPage, true);
-                    Pagination = PagedLink.GetNumericPages(@"ShowTopic.aspx", @"Topicid=" + Topicid, MyPage.PageCount, MyPage.CurrentPage, false, true);
+                    NextPrev = PagedLink.GetNextPrev(@"showtopic.aspx", @"Topicid=" + Topicid, MyPage.PageCount, MyPage.CurrentPage, true);
+                    Pagination = PagedLink.GetNumericPages(@"showtopic.aspx", @"Topicid=" + Topicid, MyPage.PageCount, MyPage.CurrentPage, false, true);
                 }
                 // DataBind reads the whole reader, so the connection can close right after it.
                 MyPage.Connection.Open();

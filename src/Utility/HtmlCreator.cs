@@ -63,10 +63,10 @@ namespace DaldeZo.Utility
 		{
 			WebRequest webrequest = WebRequest.Create("http://" + Request.Url.Authority + RequestPath);
 			WebResponse webresponse = webrequest.GetResponse();
-			StreamReader sr = new StreamReader(webresponse.GetResponseStream(), Encoding.Default);
+			StreamReader sr = new StreamReader(webresponse.GetResponseStream(), Encoding.GetEncoding("gb2312"));
 			string webcontent = sr.ReadToEnd();
 			sr.Close();
-			StreamWriter sw = new StreamWriter(Server.MapPath(WritePath), false, Encoding.Default);
+			StreamWriter sw = new StreamWriter(Server.MapPath(WritePath), false, Encoding.GetEncoding("gb2312"));
 			sw.Write(webcontent);
 			sw.Close();
 		}

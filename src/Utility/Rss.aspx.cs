@@ -40,12 +40,12 @@ namespace DaldeZo.Utility
                         break;
                     }
                 }
-                SqlWhere = " Where Classid in  (" + ClassCollect + ")";
+                SqlWhere = " And A.Classid in  (" + ClassCollect + ")";
             }
             ds = new DataSet();
             OleDbHelper.
                 FillDataset(
-                    "Select Top 20 A.Articleid,A.Title,C.ClassName,A.Summary,A.Hits,A.Author,A.AddTime From Article as A Inner Join aClass as C On A.Classid=C.Classid" +
+                    "Select Top 20 A.Articleid,A.Title,C.ClassName,A.Summary,A.Hits,A.Author,A.AddTime From Article as A Inner Join aClass as C On A.Classid=C.Classid Where A.Passed=true" +
                     SqlWhere + " Order By Articleid Desc", ds, new[] {"Article"});
             ApplicationUrl = ApplicationInfo.ApplicationUrl;
             Response.ContentType = "text/xml";
@@ -77,8 +77,8 @@ namespace DaldeZo.Utility
                           Environment.NewLine);
                 sb.Append("\t\t\t<link><![CDATA[" + ApplicationUrl +
                           ((!Common.ConfigInfo.Rewriter)
-                               ? "/shownews.aspx?Newsid=" + ds.Tables["Article"].Rows[i]["Articleid"]
-                               : "/n" + ds.Tables["Article"].Rows[i]["Articleid"] + "." +
+                               ? "shownews.aspx?Newsid=" + ds.Tables["Article"].Rows[i]["Articleid"]
+                               : "n" + ds.Tables["Article"].Rows[i]["Articleid"] + "." +
                                  Common.ConfigInfo.UrlRewriteExt) + "]]></link>" + Environment.NewLine);
                 sb.Append("\t\t\t<author><![CDATA[" + ds.Tables["Article"].Rows[i]["Author"] + "]]></author>" +
                           Environment.NewLine);
