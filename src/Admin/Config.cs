@@ -182,6 +182,7 @@ namespace DaldeZo.Admin
 
             OleDbHelper.ExecuteNonQuery("Insert Into Logs (MemberName,LogContent) Values('" + TextFormat.InString(Request.Cookies["MemberName"].Value) + "','修改系统设置')");
 
+            DaldeZo.Common.ConfigInfo.DateInfo = DateTime.Today.AddDays(-1).DayOfWeek;
             Response.Redirect("admin_main.aspx");
         }
 

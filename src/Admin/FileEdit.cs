@@ -64,7 +64,7 @@ namespace DaldeZo.Admin
 		/// <returns>返回文件路径</returns>
 		private string GetFilePath()
 		{
-			FilePath = Request.QueryString["filepath"];
+			FilePath = Request.QueryString["filepath"] ?? "";
 			FilePath = FilePath.StartsWith("/") ? FilePath : "/" + FilePath;
 			FilePath = Path.GetFullPath(Server.MapPath(ApplicationInfo.ApplicationPath + FilePath));
 			if (!IsInsideApplication(FilePath))

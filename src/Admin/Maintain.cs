@@ -56,8 +56,8 @@ namespace DaldeZo.Admin {
 				LogCmd.ExecuteNonQuery();
 			}
 
-			//----清除ConfigInfo
-			Application.Remove("ConfigInfo");
+			//----重读ConfigInfo
+			DaldeZo.Common.ConfigInfo.DateInfo=DateTime.Today.AddDays(-1).DayOfWeek;
 			Response.Redirect("admin_maintain.aspx");
 		}
 
@@ -116,7 +116,6 @@ namespace DaldeZo.Admin {
 
 
 			MessageTxt.EnableViewState=false;
-			CloseBtn.EnableViewState=false;
 			CompressBtn.EnableViewState=false;
 			UpdateCacheBtn.EnableViewState=false;
 			UpdateHtmlBtn.EnableViewState=false;

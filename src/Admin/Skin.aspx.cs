@@ -67,7 +67,7 @@ namespace DaldeZo.Admin
                 Data.OleDbHelper.ExecuteNonQuery("Insert Into Logs (MemberName,LogContent) Values('" + Function.TextFormat.InString(Request.Cookies["MemberName"].Value) + "','删除皮肤')");
             }
 
-            Response.Redirect("admin_Skin.aspx");
+            Response.Redirect("admin_skin.aspx");
         }
 
         protected void Page_Load(object sender, System.EventArgs e)
@@ -105,7 +105,7 @@ namespace DaldeZo.Admin
             command.Connection.Close();
             command.Dispose();
 
-            Response.Redirect("admin_Skin.aspx");
+            Response.Redirect("admin_skin.aspx");
         }
 
         protected void SkinGrid_ItemDataBound(object sender, System.Web.UI.WebControls.DataGridItemEventArgs e)

@@ -73,7 +73,7 @@ namespace DaldeZo.Admin
                 OleDbHelper.ExecuteNonQuery("Insert Into Logs (MemberName,LogContent) Values('" + TextFormat.InString(Request.Cookies["MemberName"].Value)
                         + "','修改皮肤')");
             }
-            Response.Redirect("admin_Skin.aspx");
+            Response.Redirect("admin_skin.aspx");
         }
     }
 }

@@ -37,7 +37,7 @@ namespace DaldeZo.Admin
         private void DataLoad()
         {
             FilesInfo FI = new FilesInfo();
-            FI.FilesDataBind(Server.MapPath("../upload"));
+            FI.FilesDataBind(Server.MapPath("../UpLoad"));
 
             PagedDataSource myPds = new PagedDataSource();
             System.Data.DataView DV = FI.FilesTable.DefaultView;

@@ -60,8 +60,8 @@ namespace DaldeZo.Admin
 		{
 			PagedDataSet PagedSet = new PagedDataSet();
 			PagedSet.DataSource("aTemplate", "Templateid", "*", "TemplateSort", PagedDataSet.SortBy.Asc, 20, Convert.ToInt32(Request.QueryString["page"]));
-			NextPrev = PagedLink.GetNextPrev("admin_template.aspx", PagedSet.PageCount, PagedSet.CurrentPage, true);
-			Pagination = PagedLink.GetNumericPages("admin_template.aspx", PagedSet.PageCount, PagedSet.CurrentPage, false, true);
+			NextPrev = PagedLink.GetNextPrev("admin_Template.aspx", PagedSet.PageCount, PagedSet.CurrentPage, true);
+			Pagination = PagedLink.GetNumericPages("admin_Template.aspx", PagedSet.PageCount, PagedSet.CurrentPage, false, true);
 			PagedSet.Connection.Open();
 			TemplateGrid.DataSource = PagedSet.SelectCommand.ExecuteReader();
 			TemplateGrid.DataKeyField = "Templateid";
