@@ -206,7 +206,7 @@ namespace DaldeZo
                     this.DataReader = OleDbHelper.ExecuteReader("Select Memberid From Member Where Memberid<>" + Convert.ToInt32(base.Request.QueryString["id"]) + " And (MemberName='" + this.MemberNameTxt.Text + "' Or Email='" + this.EmailTxt.Text + "')");
                     if (this.DataReader.Read())
                     {
-                        base.Response.Redirect("error.aspx?error=modify");
+                        base.Response.Redirect("admin_error.aspx?error=modify");
                     }
                     else
                     {

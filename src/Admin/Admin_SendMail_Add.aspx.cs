@@ -174,6 +174,7 @@ namespace DaldeZo.Admin {
                         LastID = DataReader.GetValue(0).ToString();
                     } else {
                         MemberIDStr.Append("," + DataReader.GetValue(0).ToString());
+                        if (Convert.ToInt32(DataReader.GetValue(0)) < Convert.ToInt32(LastID)) LastID = DataReader.GetValue(0).ToString();
                     }
                 } else {
                     EmptyMember = true;

@@ -98,7 +98,6 @@ namespace DaldeZo.Admin
             HideEmailChk.EnableViewState = false;
             QuestionTxt.EnableViewState = false;
             AnswerTxt.EnableViewState = false;
-            GroupDrop.EnableViewState = false;
             QQTxt.EnableViewState = false;
             IcqTxt.EnableViewState = false;
             MsnTxt.EnableViewState = false;
@@ -223,7 +222,6 @@ namespace DaldeZo.Admin
                     {
                         str15 = "'" + PhotoTxt.Text + "'";
                     }
-                    IntroductionTxt.Text = DaldeZo.Function.TextFormat.InString(IntroductionTxt.Text);
                     if (IntroductionTxt.Text != "")
                     {
                         str16 = "'" + DaldeZo.Function.TextFormat.InMultiLine(IntroductionTxt.Text, 0xff) + "'";

@@ -27,8 +27,8 @@ namespace DaldeZo.Admin
                 ds.DataSource("Remark", "Remarkid", "*", "Articleid=" + Convert.ToInt32(NewsidStr), "Remarkid", PagedDataSet.SortBy.Desc, 20, Convert.ToInt32(Request.QueryString["page"]));
             else
                 ds.DataSource("Remark", "Remarkid", "*", "Remarkid", PagedDataSet.SortBy.Desc, 20, Convert.ToInt32(Request.QueryString["page"]));
-		    NextPrev = PagedLink.GetNextPrev("admin_remark.aspx", ds.PageCount, ds.CurrentPage, true);
-		    Pagination = PagedLink.GetNumericPages("admin_remark.aspx", ds.PageCount, ds.CurrentPage, false, true);
+		    NextPrev = PagedLink.GetNextPrev("admin_remark.aspx", "Newsid=" + NewsidStr, ds.PageCount, ds.CurrentPage, true);
+		    Pagination = PagedLink.GetNumericPages("admin_remark.aspx", "Newsid=" + NewsidStr, ds.PageCount, ds.CurrentPage, false, true);
 
             ds.Connection.Open();
             RemarkGrid.DataSource = ds.SelectCommand.ExecuteReader();
@@ -73,7 +73,7 @@ namespace DaldeZo.Admin
                 Conn.Dispose();
                 command.Dispose();
             }
-            Response.Redirect("admin_remark.aspx");
+            Response.Redirect("admin_remark.aspx?Newsid=" + Convert.ToInt32(Request.QueryString["Newsid"]));
         }
 
         protected static string Format(string instr, int Count)

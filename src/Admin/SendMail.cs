@@ -98,7 +98,6 @@ namespace DaldeZo.Admin
             HeaderTextInfo.Initialization();
             HeaderTextInfo.GetAdminHeader(this, "\t<script language=\"javascript\" src=\"../JScript/CheckAll.js\" type=\"text/javascript\"></script>\r\n");
             DeleteBtn.OnClientClick = "return confirm('执行后不可还原，确实要删除吗？')";
-            SendMailGrid.Controls[0].EnableViewState = false;
             DeleteBtn.EnableViewState = false;
         }
 
@@ -194,12 +193,12 @@ namespace DaldeZo.Admin
             try
             {
                 mail.Send(MailFrom, TextFormat.InString(mailAddress.ToString()).Replace(",", ";"), mailSubject, mailBody, STRSERVER, STRSENDNAME, STRSENDPWD);
-                MessageBox.Show("邮件已成功发送。", false);
             }
             catch
             {
                 MessageBox.Show("邮件未能正确发送。"+mailAddress.ToString(), false);
             }
+            MessageBox.Show("邮件已成功发送。", false);
 
         }
         #endregion

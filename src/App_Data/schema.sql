@@ -65,7 +65,7 @@ CREATE TABLE Logs (Logid INTEGER PRIMARY KEY AUTOINCREMENT, MemberName TEXT, Log
 -- one column, and the skin and templates that Config/AppConfig.config names
 INSERT INTO Groups (Groupid, GroupName, MemberNum, Article, Bulletin, Class, Member, Link, Maintain) VALUES (1, '超级管理员', 1, -1, -1, -1, -1, -1, -1);
 INSERT INTO Member (Memberid, MemberName, MemberPass, Groupid, Email, Question, Answer, Job, Edu)
-  VALUES (1, 'admin', '7FEF6171469E80D32C0559F88B377245', 1, 'admin@localhost', '', '', '', '');
+  VALUES (1, 'admin', '7FEF6171469E80D32C0559F88B377245', 1, 'admin@news.example', '', '', '', '');
 INSERT INTO aClass (Classid, ClassName, Parentid, Orderid, Depth) VALUES (1, '新闻', 0, 1, 0);
 INSERT INTO Skin (SkinName, StyleUrl) VALUES ('默认皮肤', 'Skins/Obrelin/Style.css');
 INSERT INTO aTemplate (TemplateName, TemplateSort, FileUrl, [Default]) VALUES ('默认首页', 'index', 'Template/Index.aspx', -1);
