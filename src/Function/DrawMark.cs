@@ -39,7 +39,7 @@ namespace DaldeZo.Function
 			{
 				img.Dispose();
 				markImage.Dispose();
-				File.Delete(ImagePath + ".bak");
+				File.Move(ImagePath + ".bak", ImagePath);
 				return false;
 			}
 			Graphics gh = Graphics.FromImage(img);

@@ -344,9 +344,9 @@ namespace DaldeZo.Pages
 					UpdateCommand.Connection.Close();
 					UpdateCommand.Dispose();
 				}
+				
+				Response.Redirect("index.aspx");
 			}
-			
-			Response.Redirect("index.aspx");
 		}
 
 		private static void AddParameter(IDbCommand Command, object Value)

@@ -146,7 +146,7 @@ namespace DaldeZo.Pages
                 Header.Title = ApplicationInfo.ApplicationName + " - 会员注册";
                 HeaderTextInfo header = new HeaderTextInfo();
                 header.DefaultStyle = Common.ConfigInfo.StyleSheet;
-                header.GetDefaultHeader(this, "	<script language=\"javascript\" src=\"jscript/dateinput.js\" type=\"text/javascript\"></script>\r\n");
+                header.GetDefaultHeader(this, "	<script language=\"javascript\" src=\"JScript/DateInput.js\" type=\"text/javascript\"></script>\r\n");
             }
             else
             {
@@ -241,8 +241,8 @@ namespace DaldeZo.Pages
                     Response.Cookies["MemberName"].Value = MemberNameTxt.Text;
                     Response.Cookies["MemberPass"].Value = MemberPassTxt.Text;
                 }
+                Response.Redirect("index.aspx");
             }
-            Response.Redirect("index.aspx");
         }
         #endregion
 	}

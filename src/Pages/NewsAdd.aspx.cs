@@ -74,11 +74,8 @@ namespace DaldeZo.Pages
 				string author=(AuthorTxt.Text !="") ? @"'"+TextFormat.InString(AuthorTxt.Text)+@"'" : "null";
 				string authorEmail=(AuthorEmailTxt.Text !="") ? @"'"+TextFormat.InStrUrl(AuthorEmailTxt.Text)+@"'" : "null";			
 				bool passed=!DaldeZo.Common.ConfigInfo.Passed;
-				if (PageDrop.Items.Count == 1)
-				{
-					Content=@"'"+TextFormat.InString(PageTxt.Text)+@"<caption>"+PageContent.InDataBaseText+@"'";
-				}
-				else
+				Content=@"'"+TextFormat.InString(PageTxt.Text)+@"<caption>"+PageContent.InDataBaseText+@"'";
+				if (PageDrop.Items.Count > 1)
 				{
 					DataReader=OleDbHelper.ExecuteReader(@"Select Content From Article_temp Where MemberName="+MemberName);
 					if(DataReader.Read())
@@ -200,7 +197,7 @@ namespace DaldeZo.Pages
 				MemberName=@"'"+TextFormat.InString(Request.Cookies["MemberName"].Value)+@"'";
 				if (PageDrop.Items.Count == 1)
 				{
-					Content=@"'"+TextFormat.InString(PageTxt.Text)+@"<caption>"+PageContent.InDataBaseText+@"'";
+					Content=@"'"+TextFormat.InString(PageTxt.Text)+@"<caption>"+PageContent.InDataBaseText+@"<page><caption>'";
 					DataReader=OleDbHelper.ExecuteReader(@"Select MemberName From Article_temp Where MemberName="+MemberName);
 					bool exist=DataReader.Read();
 					DataReader.Close();
@@ -271,7 +268,7 @@ namespace DaldeZo.Pages
 					string TmpC="";
 					for(int i=0; i<PageDrop.Items.Count;i++)
 					{
-						if (i==0 && PageDrop.SelectedIndex!=0)
+						if (i==(PageDrop.SelectedIndex==0?1:0))
 						{
 							Content=Page[i].Replace(@"'",@"''");
 						}

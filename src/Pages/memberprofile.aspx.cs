@@ -69,7 +69,7 @@ namespace DaldeZo.Pages
 
 		private void DataLoad()
 		{
-			if (StringHandler.CheckValiable(Request.Cookies["MemberName"]) && StringHandler.CheckValiable(Request.Cookies["MemberPass"]) && StringHandler.CheckIsNumberAndValiable(Request.QueryString["Memberid"]))
+			if (StringHandler.CheckValiable(Request.Cookies["MemberName"]) && StringHandler.CheckValiable(Request.Cookies["MemberPass"]) && StringHandler.CheckIsNumberAndValiable(Request.QueryString["Memberid"] ?? "0"))
 			{
 				EnableViewState = false;
 				Header.Title = ApplicationInfo.ApplicationName + " - 会员资料";

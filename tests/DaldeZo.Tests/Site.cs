@@ -179,7 +179,6 @@ namespace DaldeZo.Tests
 			HttpRequestMessage request = new HttpRequestMessage(HttpMethod.Post, new Uri(Location ?? new Uri(site.Url), path));
 			request.Content = new ByteArrayContent(Encoding.ASCII.GetBytes(body));
 			request.Content.Headers.ContentType = new System.Net.Http.Headers.MediaTypeHeaderValue("application/x-www-form-urlencoded");
-			request.Content.Headers.ContentType.CharSet = null;	// as a browser posts it, so the site reads the form as gb2312
 			return Send(request);
 		}
 
