@@ -18,7 +18,6 @@ namespace System.Data.OleDb
 		{
 			this.closeWith = closeWith;
 			DataTable table = new DataTable();
-			table.Locale = System.Globalization.CultureInfo.CurrentCulture;
 			ArrayList list = new ArrayList();
 			while (reader.Read())
 			{
@@ -51,7 +50,7 @@ namespace System.Data.OleDb
 		{
 			switch ((declared ?? "").ToUpperInvariant())
 			{
-				case "INT": case "INTEGER": case "LONG": case "COUNTER": return typeof(int);
+				case "INT": case "INTEGER": return typeof(int);
 				case "BIT": return typeof(bool);
 				case "DATETIME": return typeof(DateTime);
 				case "TEXT": return typeof(string);

@@ -17,7 +17,7 @@ namespace DaldeZo.Tests
 		/// <summary>The grid row of the current page that shows the text (entities decoded).</summary>
 		private static string Row(Browser b, string text)
 		{
-			return Regex.Matches(HttpUtility.HtmlDecode(b.Html), @"<tr\b.*?</tr>", RegexOptions.Singleline).Cast<Match>().First(m => m.Value.Contains(text)).Value;
+			return HttpUtility.HtmlDecode(b.Row(text));
 		}
 
 		/// <summary>The name of the row's check box whose ID is the given one.</summary>
@@ -32,24 +32,12 @@ namespace DaldeZo.Tests
 			return b.Submit(null, "__EVENTTARGET", Regex.Match(Row(b, text), @"__doPostBack\('([^']*\$" + id + ")'").Groups[1].Value);
 		}
 
-		/// <summary>A member of the given group (0: none), password "pass123"; an ASCII name, since the cookie holds it.</summary>
-		private void Member(string name, int group)
-		{
-			site.Sql("INSERT INTO Member (MemberName,MemberPass,Groupid,Email) VALUES ('" + name + "','" + Function.TextFormat.EncryptPassWord("pass123") + "'," + group + ",'" + name + "@localhost')");
-		}
-
 		/// <summary>A top-level column added through the add page.</summary>
 		private int AddColumn(string name)
 		{
 			site.Admin.Get("Admin/admin_classadd.aspx");
 			site.Admin.Submit("ClassAddBtn", "ClassNameTxt", name);
 			return Convert.ToInt32(site.Sql("SELECT Classid FROM aClass WHERE ClassName='" + name + "'"));
-		}
-
-		private int Article(string title, string content, bool passed, int column = 1, int topic = 0)
-		{
-			site.Sql("INSERT INTO Article (Classid,Title,Content,Summary,Passed,Topicid) VALUES (" + column + ",'" + title + "','" + content + "','摘要'," + (passed ? -1 : 0) + "," + topic + ")");
-			return Convert.ToInt32(site.Sql("SELECT max(Articleid) FROM Article"));
 		}
 
 		private string Home()
@@ -85,7 +73,7 @@ namespace DaldeZo.Tests
 		[Fact]
 		public void MemberOutsideAdminGroupsIsRefused()
 		{
-			Member("memberACT", 0);
+			site.AddMember("memberACT", "pass123");
 			Browser b = new Browser(site);
 			b.LogIn("memberACT", "pass123");
 			Assert.Contains("您不是网站管理员", b.Get("Admin/admin_login.aspx"));
@@ -105,7 +93,7 @@ namespace DaldeZo.Tests
 		public void GroupAdminSeesItsRightsAndIsRefusedOtherAreas()
 		{
 			site.Sql("INSERT INTO Groups (GroupName,Bulletin) VALUES ('公告组ACT',-1)");
-			Member("bulletinACT", Convert.ToInt32(site.Sql("SELECT Groupid FROM Groups WHERE GroupName='公告组ACT'")));
+			site.AddMember("bulletinACT", "pass123", Convert.ToInt32(site.Sql("SELECT Groupid FROM Groups WHERE GroupName='公告组ACT'")));
 			Browser b = new Browser(site);
 			b.LogInAdmin("bulletinACT", "pass123");
 			Assert.Contains("所属用户组：公告组ACT", b.Get("Admin/admin_main.aspx"));
@@ -132,7 +120,7 @@ namespace DaldeZo.Tests
 		[Fact]
 		public void AdminEditsArticleSeenOnHomePage()
 		{
-			int id = Article("改前新闻ACT", "一<caption>甲<page>二<caption>乙", true);
+			int id = site.AddArticle("改前新闻ACT", content: "一<caption>甲<page>二<caption>乙");
 			site.Admin.Get("Admin/admin_articleedit.aspx?id=" + id);
 			site.Admin.Submit("ArticleBtn", "TitleTxt", "改后新闻ACT", "VipNewsChk", null, "MemberNewsChk", null);
 			Assert.Equal("一<caption>甲<page>二<caption>乙", site.Sql("SELECT Content FROM Article WHERE Articleid=" + id));
@@ -144,7 +132,7 @@ namespace DaldeZo.Tests
 		[Fact]
 		public void DeletingTheFirstPageOfAnArticleKeepsTheOthers()
 		{
-			int id = Article("三页新闻ACT", "一<caption>甲<page>二<caption>乙<page>三<caption>丙", true);
+			int id = site.AddArticle("三页新闻ACT", content: "一<caption>甲<page>二<caption>乙<page>三<caption>丙");
 			Browser a = site.Admin;
 			a.Get("Admin/admin_articleedit.aspx?id=" + id);
 			a.Submit("PageDel");
@@ -156,7 +144,7 @@ namespace DaldeZo.Tests
 		[Fact]
 		public void AdminApprovesArticleSeenOnHomePage()
 		{
-			int id = Article("待审新闻ACT", "一<caption>甲", false);
+			int id = site.AddArticle("待审新闻ACT", content: "一<caption>甲", passed: false);
 			Assert.DoesNotContain("待审新闻ACT", Home());
 			site.Admin.Get("Admin/admin_articlechk.aspx");
 			site.Admin.Submit("CheckBtn", Box(site.Admin, "待审新闻ACT", "ArticleChk"), "on");
@@ -168,7 +156,7 @@ namespace DaldeZo.Tests
 		public void AdminMovesAColumnsArticlesSeenUnderTheOther()
 		{
 			int from = AddColumn("移出栏目ACT"), to = AddColumn("移入栏目ACT");
-			Article("移动新闻ACT", "一<caption>甲", true, from);
+			site.AddArticle("移动新闻ACT", from, "一<caption>甲");
 			site.Admin.Get("Admin/admin_articlemove.aspx");
 			site.Admin.Submit("MoveBtn", "OldClassDrop", from.ToString(), "NewClassDrop", to.ToString());
 			string block = Regex.Matches(Home(), "<div class=\"lastnews\">.*?</div>", RegexOptions.Singleline).Cast<Match>().Single(m => m.Value.Contains("移动新闻ACT")).Value;
@@ -178,7 +166,7 @@ namespace DaldeZo.Tests
 		[Fact]
 		public void AdminDeletesArticleGoneFromHomePage()
 		{
-			int id = Article("删除新闻ACT", "一<caption>甲", true);
+			int id = site.AddArticle("删除新闻ACT", content: "一<caption>甲");
 			Assert.Contains("删除新闻ACT", Home());
 			site.Admin.Get("Admin/admin_article.aspx");
 			site.Admin.Submit("DeleteBtn", Box(site.Admin, "删除新闻ACT", "ArticleChk"), "on");
@@ -237,7 +225,7 @@ namespace DaldeZo.Tests
 		public void AdminDeletesColumnGoneFromNavigation()
 		{
 			int column = AddColumn("删除栏目ACT");
-			Article("删除栏目新闻ACT", "一<caption>甲", true, column);
+			site.AddArticle("删除栏目新闻ACT", column, "一<caption>甲");
 			Click(site.Admin, "删除栏目ACT", "DeleteBtn");
 			Assert.Equal(0L, site.Count("SELECT count(*) FROM aClass WHERE Classid=" + column) + site.Count("SELECT count(*) FROM Article WHERE Classid=" + column));
 			Assert.DoesNotContain("删除栏目ACT", Home());
@@ -261,7 +249,7 @@ namespace DaldeZo.Tests
 		public void DeletedTopicLeavesItsArticlesEditable()
 		{
 			site.Sql("INSERT INTO aTopic (Topic) VALUES ('删除专题ACT')");
-			int article = Article("专题新闻ACT", "一<caption>甲", true, 1, Convert.ToInt32(site.Sql("SELECT Topicid FROM aTopic WHERE Topic='删除专题ACT'")));
+			int article = site.AddArticle("专题新闻ACT", 1, "一<caption>甲", topic: Convert.ToInt32(site.Sql("SELECT Topicid FROM aTopic WHERE Topic='删除专题ACT'")));
 			site.Admin.Get("Admin/admin_topic.aspx");
 			Click(site.Admin, "删除专题ACT", "DeleteBtn");
 			Assert.Equal(0L, site.Count("SELECT count(*) FROM aTopic WHERE Topic='删除专题ACT'"));

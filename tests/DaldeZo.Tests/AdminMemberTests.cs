@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Text;
 using System.Text.RegularExpressions;
 using System.Web;
 using Xunit;
@@ -23,7 +22,7 @@ namespace DaldeZo.Tests
 			Browser admin = site.Admin;
 			admin.Get("Admin/admin_member.aspx?who=amlocked");
 			PostBack(admin, "amlocked", "冻结");
-			Assert.Contains("解冻", Row(admin.Html, "amlocked"));
+			Assert.Contains("解冻", admin.Row("amlocked"));
 
 			Browser member = new Browser(site);
 			member.LogIn("amlocked", "ampass01");
@@ -42,7 +41,7 @@ namespace DaldeZo.Tests
 			site.Admin.Get("Admin/admin_member.aspx?who=amvipman");
 			PostBack(site.Admin, "amvipman", "设为VIP");
 
-			Assert.Contains("取消VIP", Row(site.Admin.Html, "amvipman"));
+			Assert.Contains("取消VIP", site.Admin.Row("amvipman"));
 			Assert.True(Convert.ToBoolean(site.Sql("SELECT Vip FROM Member WHERE Memberid=" + id)));
 		}
 
@@ -117,11 +116,11 @@ namespace DaldeZo.Tests
 			Assert.DoesNotContain("待审的友情链接", new Browser(site).Get("links.aspx"));
 
 			site.Admin.Get("Admin/admin_link.aspx");
-			Assert.Contains("未审核", Row(site.Admin.Html, "待审的友情链接"));
-			Assert.Contains("src='/Images/am-logo.gif'", Row(site.Admin.Html, "待审的友情链接"));
-			site.Admin.Submit("LinkChkBtn", CheckBox(site.Admin.Html, "待审的友情链接"), "on");
+			Assert.Contains("未审核", site.Admin.Row("待审的友情链接"));
+			Assert.Contains("src='/Images/am-logo.gif'", site.Admin.Row("待审的友情链接"));
+			site.Admin.Submit("LinkChkBtn", CheckBox(site.Admin, "待审的友情链接"), "on");
 
-			Assert.Contains("已审核", Row(site.Admin.Html, "待审的友情链接"));
+			Assert.Contains("已审核", site.Admin.Row("待审的友情链接"));
 			Assert.Contains("待审的友情链接", new Browser(site).Get("links.aspx"));
 		}
 
@@ -156,7 +155,7 @@ namespace DaldeZo.Tests
 			Assert.Equal("改过的评论", site.Sql("SELECT RemarkBody FROM Remark WHERE Remarkid=" + id));
 
 			site.Admin.Get("Admin/admin_remark.aspx?Newsid=9101");
-			site.Admin.Submit("DeleteBtn", CheckBox(site.Admin.Html, "改过的评论"), "on");
+			site.Admin.Submit("DeleteBtn", CheckBox(site.Admin, "改过的评论"), "on");
 			Assert.Equal(0L, site.Count("SELECT COUNT(*) FROM Remark WHERE Remarkid=" + id));
 			Assert.Equal("/Admin/admin_remark.aspx?Newsid=9101", site.Admin.Location.PathAndQuery);
 		}
@@ -179,7 +178,7 @@ namespace DaldeZo.Tests
 		{
 			site.Sql("INSERT INTO GuestBook (Title,Caller,Content) VALUES ('要删的留言','amcaller','留言内容')");
 			site.Admin.Get("Admin/admin_message.aspx");
-			site.Admin.Submit("DeleteBtn", CheckBox(site.Admin.Html, "要删的留言"), "on");
+			site.Admin.Submit("DeleteBtn", CheckBox(site.Admin, "要删的留言"), "on");
 
 			Assert.DoesNotContain("要删的留言", site.Admin.Html);
 			Assert.Equal(0L, site.Count("SELECT COUNT(*) FROM GuestBook WHERE Title='要删的留言'"));
@@ -194,12 +193,12 @@ namespace DaldeZo.Tests
 			// the first named member has the larger id: the one before must not be skipped
 			site.Admin.Submit("SendBtn", "UserTypeRbl", "0", "MemberNameTxt", "ammailtwo,ammailone", "MailSubjectTxt", "会员群发测试", "MailBodyTxt", "<p>群发正文</p>");
 			Assert.EndsWith("/Admin/Admin_SendMail.aspx", site.Admin.Location.AbsolutePath);
-			string send = Regex.Match(Row(site.Admin.Html, "会员群发测试"), "href=\"(Admin_SendMail.aspx\\?AddTime=[^\"]*)\"").Groups[1].Value;
+			string send = Regex.Match(site.Admin.Row("会员群发测试"), "href=\"(Admin_SendMail.aspx\\?AddTime=[^\"]*)\"").Groups[1].Value;
 
 			string alert = site.Admin.Get("Admin/" + HttpUtility.HtmlDecode(send));
 			Assert.Contains("邮件已成功发送", alert);
 			Assert.DoesNotContain("未能正确发送", alert);
-			string[] mails = Regex.Split(site.Mail(), "-+ MESSAGE FOLLOWS -+").Where(m => Decode(m).Contains("会员群发测试")).ToArray();
+			string[] mails = site.Mails().Where(m => m.Contains("会员群发测试")).ToArray();
 			Assert.Equal(2, mails.Length);
 			Assert.Contains(mails, m => m.Contains("To: ammailone@mail.example"));
 			Assert.Contains(mails, m => m.Contains("To: ammailtwo@mail.example"));
@@ -222,9 +221,7 @@ namespace DaldeZo.Tests
 
 		private int AddMember(string name, int group = 0)
 		{
-			site.Sql("INSERT INTO Member (MemberName,MemberPass,Groupid,Email,Question,Answer,Job,Edu) VALUES ('" + name + "','"
-				+ Function.TextFormat.EncryptPassWord("ampass01") + "'," + group + ",'" + name + "@mail.example','问题','答案','保密','保密')");
-			return (int)site.Count("SELECT Memberid FROM Member WHERE MemberName='" + name + "'");
+			return site.AddMember(name, "ampass01", group, name + "@mail.example");
 		}
 
 		private int AddGroup(string name)
@@ -233,35 +230,18 @@ namespace DaldeZo.Tests
 			return (int)site.Count("SELECT Groupid FROM Groups WHERE GroupName='" + name + "'");
 		}
 
-		/// <summary>The grid row that shows the text.</summary>
-		private static string Row(string html, string text)
-		{
-			return Regex.Matches(html, @"<tr\b.*?</tr>", RegexOptions.Singleline).Cast<Match>().Select(m => m.Value).First(r => r.Contains(text));
-		}
-
 		/// <summary>The name of the check box in the grid row that shows the text.</summary>
-		private static string CheckBox(string html, string text)
+		private static string CheckBox(Browser b, string text)
 		{
-			return Browser.Attr(Regex.Match(Row(html, text), "<input\\b[^>]*type=\"checkbox\"[^>]*>").Value, "name");
+			return Browser.Attr(Regex.Match(b.Row(text), "<input\\b[^>]*type=\"checkbox\"[^>]*>").Value, "name");
 		}
 
 		/// <summary>Clicks the link button with the caption in the grid row that shows the text.</summary>
 		private static void PostBack(Browser b, string text, string caption)
 		{
-			string target = Regex.Match(Row(b.Html, text), "__doPostBack\\(&#39;([^&]*)&#39;,&#39;&#39;\\)\">" + caption + "<").Groups[1].Value;
+			string target = Regex.Match(b.Row(text), "__doPostBack\\(&#39;([^&]*)&#39;,&#39;&#39;\\)\">" + caption + "<").Groups[1].Value;
 			Assert.NotEqual("", target);
 			b.Submit(null, "__EVENTTARGET", target);
-		}
-
-		/// <summary>A message with its encoded words and base64 body decoded.</summary>
-		private static string Decode(string message)
-		{
-			string text = Regex.Replace(message, @"=\?([^?]+)\?([QqBb])\?([^?]*)\?=", w => Encoding.GetEncoding(w.Groups[1].Value).GetString(w.Groups[2].Value.ToUpper() == "B"
-				? Convert.FromBase64String(w.Groups[3].Value)
-				: Regex.Matches(w.Groups[3].Value.Replace('_', ' '), "=([0-9A-Fa-f]{2})|.", RegexOptions.Singleline).Cast<Match>()
-					.SelectMany(c => c.Groups[1].Success ? new[] { Convert.ToByte(c.Groups[1].Value, 16) } : Encoding.ASCII.GetBytes(c.Value)).ToArray()));
-			Match body = Regex.Match(text, @"Content-Transfer-Encoding: base64.*?\r?\n\r?\n([A-Za-z0-9+/=\r\n]+)", RegexOptions.Singleline);
-			return body.Success ? text + Encoding.UTF8.GetString(Convert.FromBase64String(body.Groups[1].Value.Replace("\r", "").Replace("\n", ""))) : text;
 		}
 	}
 }

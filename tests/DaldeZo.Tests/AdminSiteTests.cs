@@ -24,11 +24,10 @@ namespace DaldeZo.Tests
 			return site.Admin.Submit("ConfigBtn", new[] { "RewriterChk", null, "CreateHtmlChk", null }.Concat(nameValues).ToArray());
 		}
 
-		/// <summary>The name of the input whose name ends in <paramref name="id"/> in the grid row that shows <paramref name="text"/>.</summary>
-		private static string RowInput(string html, string text, string id)
+		/// <summary>The name of the input whose name ends in <paramref name="id"/> in the grid row of the current page that shows <paramref name="text"/>.</summary>
+		private static string RowInput(Browser b, string text, string id)
 		{
-			string row = Regex.Matches(html, @"<tr\b.*?</tr>", RegexOptions.Singleline).Cast<Match>().First(m => m.Value.Contains(text)).Value;
-			return Regex.Match(row, "(?:name=\"|__doPostBack\\(&#39;)([^\"&]*\\$" + id + ")").Groups[1].Value;
+			return Regex.Match(b.Row(text), "(?:name=\"|__doPostBack\\(&#39;)([^\"&]*\\$" + id + ")").Groups[1].Value;
 		}
 
 		private string State { get { return File.ReadAllText(Path.Combine(site.Root, "Config/State.xml")); } }
@@ -70,8 +69,8 @@ namespace DaldeZo.Tests
 			{
 				SaveConfig("ClassTempDrop", "Template/NewsList.aspx");
 			}
-			list = site.Admin.Get("Admin/admin_Template.aspx");
-			site.Admin.Submit(null, "__EVENTTARGET", RowInput(list, "栏目模板AST改", "DeleteBtn"));
+			site.Admin.Get("Admin/admin_Template.aspx");
+			site.Admin.Submit(null, "__EVENTTARGET", RowInput(site.Admin, "栏目模板AST改", "DeleteBtn"));
 			Assert.Equal(0, site.Count("SELECT COUNT(*) FROM aTemplate WHERE TemplateName LIKE '栏目模板AST%'"));
 			File.Delete(Path.Combine(site.Root, "Template/AdminSiteTests.aspx"));
 		}
@@ -87,7 +86,7 @@ namespace DaldeZo.Tests
 			Assert.EndsWith("/Admin/admin_skin.aspx", site.Admin.Location.AbsolutePath);
 			Assert.Contains("皮肤AST改", list);
 			Assert.Equal("Skins/AST/Style.css", site.Sql("SELECT StyleUrl FROM Skin WHERE Skinid=" + id));
-			list = site.Admin.Submit("DeleteBtn", RowInput(list, "皮肤AST改", "SkinChk"), "on");
+			list = site.Admin.Submit("DeleteBtn", RowInput(site.Admin, "皮肤AST改", "SkinChk"), "on");
 			Assert.DoesNotContain("皮肤AST", list);
 			Assert.Equal(0, site.Count("SELECT COUNT(*) FROM Skin WHERE Skinid=" + id));
 		}
@@ -131,7 +130,7 @@ namespace DaldeZo.Tests
 			File.WriteAllText(file, "上传");
 			string list = site.Admin.Get("Admin/admin_upfiles.aspx");
 			Assert.Contains("AdminSiteTests.txt", list);
-			Assert.DoesNotContain("AdminSiteTests.txt", site.Admin.Submit("DeleteBtn", RowInput(list, "AdminSiteTests.txt", "FileChk"), "on"));
+			Assert.DoesNotContain("AdminSiteTests.txt", site.Admin.Submit("DeleteBtn", RowInput(site.Admin, "AdminSiteTests.txt", "FileChk"), "on"));
 			Assert.False(File.Exists(file));
 		}
 
@@ -167,7 +166,7 @@ namespace DaldeZo.Tests
 			site.Sql("INSERT INTO Logs (MemberName,LogContent) VALUES ('admin','日志一AST'),('admin','日志二AST')");
 			string list = site.Admin.Get("Admin/admin_logs.aspx");
 			Assert.Contains("日志二AST", list);
-			list = site.Admin.Submit("DeleteBtn", RowInput(list, "日志一AST", "LogChk"), "on");
+			list = site.Admin.Submit("DeleteBtn", RowInput(site.Admin, "日志一AST", "LogChk"), "on");
 			Assert.DoesNotContain("日志一AST", list);
 			Assert.Contains("日志二AST", list);
 			Assert.Contains("删除管理日志", list);

@@ -1,9 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Text;
 using System.Text.RegularExpressions;
-using System.Threading;
 using Xunit;
 
 namespace DaldeZo.Tests
@@ -19,16 +17,10 @@ namespace DaldeZo.Tests
 		private Browser Member(string name)
 		{
 			if (site.Count("SELECT COUNT(*) FROM Member WHERE MemberName='" + name + "'") == 0)
-				site.Sql("INSERT INTO Member (MemberName,MemberPass,Email) VALUES ('" + name + "','" + Function.TextFormat.EncryptPassWord("pass123") + "','" + name + "@example.com')");
+				site.AddMember(name, "pass123");
 			Browser b = new Browser(site);
 			b.LogIn(name, "pass123");
 			return b;
-		}
-
-		private long Article(string title, bool remark = true)
-		{
-			site.Sql("INSERT INTO Article (Classid,Title,Content,Passed,ReMark) VALUES (1,'" + title + "','正文',-1," + (remark ? -1 : 0) + ")");
-			return site.Count("SELECT MAX(Articleid) FROM Article WHERE Title='" + title + "'");
 		}
 
 		/// <summary>Keeps only the form that holds the text, so Submit(null) posts that one.</summary>
@@ -103,7 +95,7 @@ namespace DaldeZo.Tests
 		[Fact]
 		public void CommentIsPostedShownAndPaged()
 		{
-			long id = Article("互动评论文章");
+			int id = site.AddArticle("互动评论文章");
 			Browser b = Member("iact_owner");
 			string html = b.Post("remark.aspx", new[] { new KeyValuePair<string, string>("Newsid", id.ToString()), new KeyValuePair<string, string>("body", "iact first comment"), new KeyValuePair<string, string>("face", "") });
 			Assert.Contains("iact first comment", html);
@@ -119,7 +111,7 @@ namespace DaldeZo.Tests
 		[Fact]
 		public void CommentsClosedShowNoForm()
 		{
-			long open = Article("互动可评论"), closed = Article("互动禁评论", false);
+			int open = site.AddArticle("互动可评论"), closed = site.AddArticle("互动禁评论", remark: false);
 			Browser b = Member("iact_owner");
 			Assert.Contains("name=\"body\"", b.Get("remark.aspx?Newsid=" + open));
 			Assert.DoesNotContain("name=\"body\"", b.Get("remark.aspx?Newsid=" + closed));
@@ -147,25 +139,16 @@ namespace DaldeZo.Tests
 		[Fact]
 		public void MemberMailsArticleToFriend()
 		{
-			long id = Article("互动推荐文章");
+			int id = site.AddArticle("互动推荐文章");
 			Browser b = Member("iact_owner");
 			b.Get("Utility/Mail.aspx?Newsid=" + id);
 			string html = b.Submit("MailSendBtn", "UserNameTxt", "iact member", "MailFromTxt", "iact@example.com", "MailToTxt", "friend@example.com");
 			Assert.Contains("邮件已发送成功", html);
 			Assert.DoesNotContain("邮件未能正确发送", html);
 
-			string mail = null;
-			for (int i = 0; i < 50 && (mail == null || !mail.Contains("《互动推荐文章》")); i++, Thread.Sleep(200))
-				mail = Decoded(site.Mail());
+			string mail = site.Mails().FirstOrDefault(m => m.Contains("《互动推荐文章》")) ?? "";
 			Assert.Contains("《互动推荐文章》", mail);
 			Assert.Contains("To: friend@example.com", mail);
-		}
-
-		/// <summary>The SMTP server's log with each base64 body decoded in its charset.</summary>
-		private static string Decoded(string log)
-		{
-			return Regex.Replace(log, @"charset=([\w-]+)\s+Content-Transfer-Encoding: base64\s+(?:X-Peer:[^\n]*\n)?\s*([A-Za-z0-9+/=\s]+?)\n-{5,}", m =>
-				m.Value + Encoding.GetEncoding(m.Groups[1].Value).GetString(Convert.FromBase64String(Regex.Replace(m.Groups[2].Value, @"\s", ""))));
 		}
 	}
 }

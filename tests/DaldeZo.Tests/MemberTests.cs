@@ -15,13 +15,6 @@ namespace DaldeZo.Tests
 
 		public MemberTests(SiteFixture site) { this.site = site; }
 
-		/// <summary>A member made as registration stores one; gives its id.</summary>
-		private long Member(string name, string password, string email = null, string answer = "answer")
-		{
-			site.Sql("INSERT INTO Member (MemberName,MemberPass,Email,Question,Answer) VALUES ('" + name + "','" + TextFormat.EncryptPassWord(password) + "','" + (email ?? name + "@example.com") + "','" + name + "的问题','" + TextFormat.InString(answer) + "')");
-			return site.Count("SELECT Memberid FROM Member WHERE MemberName='" + name + "'");
-		}
-
 		private Browser LoggedIn(string name, string password)
 		{
 			Browser b = new Browser(site);
@@ -57,7 +50,7 @@ namespace DaldeZo.Tests
 		[Fact]
 		public void LogInThroughTheHomePageBoxAndTheBoxGreetsTheMember()
 		{
-			Member("mtlogin", "secret1");
+			site.AddMember("mtlogin", "secret1");
 			Browser b = new Browser(site);
 			b.Get("Utility/LoginFrame.aspx");
 			b.Location = new Uri(new Uri(site.Url), "index.aspx");	// the box is shown inside the home page
@@ -71,7 +64,7 @@ namespace DaldeZo.Tests
 		[Fact]
 		public void LogInWithAWrongPasswordOrLockedIsRefused()
 		{
-			Member("mtwrongpass", "secret1");
+			site.AddMember("mtwrongpass", "secret1");
 			Browser b = LoggedIn("mtwrongpass", "secret2");
 			Assert.Contains("用户名或密码错误", b.Html);
 			Assert.Null(b.Cookie("MemberName"));
@@ -85,7 +78,7 @@ namespace DaldeZo.Tests
 		[Fact]
 		public void LogOutForgetsTheMember()
 		{
-			Member("mtlogout", "secret1");
+			site.AddMember("mtlogout", "secret1");
 			Browser b = LoggedIn("mtlogout", "secret1");
 			Assert.Contains("欢迎您，mtlogout", b.Get("Utility/LoginFrame.aspx"));
 			Assert.Contains("您已退出登陆", b.Get("memberlogout.aspx"));
@@ -96,7 +89,7 @@ namespace DaldeZo.Tests
 		[Fact]
 		public void ModifyChangesTheProfileAndThePassword()
 		{
-			Member("mtmodify", "secret1");
+			site.AddMember("mtmodify", "secret1");
 			Browser b = LoggedIn("mtmodify", "secret1");
 			Assert.Contains("mtmodify", b.Get("membermodify.aspx"));
 			b.Submit("EditBtn", "CityTxt", "Hangzhou", "MemberPassTxt", "secret9", "ReMemberPassTxt", "secret9");
@@ -107,8 +100,8 @@ namespace DaldeZo.Tests
 		[Fact]
 		public void ProfileShowsTheMemberAndTheirArticlesAndNoIdMeansMe()
 		{
-			Member("mtviewer", "secret1");
-			long id = Member("mtauthor", "secret1");
+			site.AddMember("mtviewer", "secret1");
+			int id = site.AddMember("mtauthor", "secret1");
 			site.Sql("INSERT INTO Article (Classid,Title,Content,Passed,AddUserName) VALUES (1,'mt作者的新闻','正文<caption>正文',-1,'mtauthor')");
 			Browser b = LoggedIn("mtviewer", "secret1");
 			string html = b.Get("memberprofile.aspx?Memberid=" + id);
@@ -120,8 +113,8 @@ namespace DaldeZo.Tests
 		[Fact]
 		public void MemberListFindsMembersByName()
 		{
-			Member("mtlistalpha", "secret1");
-			Member("mtlistbeta", "secret1");
+			site.AddMember("mtlistalpha", "secret1");
+			site.AddMember("mtlistbeta", "secret1");
 			Browser b = new Browser(site);
 			Assert.Contains("name=\"who\"", b.Get("memberlist.aspx"));
 			string html = b.Get("memberlist.aspx?who=mtlistal");
@@ -132,7 +125,7 @@ namespace DaldeZo.Tests
 		[Fact]
 		public void LostPasswordAnsweredRightSetsTheNewOne()
 		{
-			Member("mtlost", "secret1", "mtlost@example.com", "blue");
+			site.AddMember("mtlost", "secret1", email: "mtlost@example.com", answer: "blue");
 			Browser b = new Browser(site);
 			string page = b.Get("memberlostpass.aspx");
 			Assert.Contains("mtlost的问题", b.Submit(null, "__CALLBACKID", "__Page", "__CALLBACKPARAM", "mtlost@example.com"));
@@ -146,7 +139,7 @@ namespace DaldeZo.Tests
 		[Fact]
 		public void MemberSubmitsATwoPageArticleThatWaitsForReview()
 		{
-			Member("mtwriter", "secret1");
+			site.AddMember("mtwriter", "secret1");
 			Browser b = LoggedIn("mtwriter", "secret1");
 			b.Get("newsadd.aspx");
 			b.Submit("PageAdd", "TitleTxt", "mtTwoPages", "SummaryTxt", "summary", "PageTxt", "first", "PageContent", "one body");
@@ -159,7 +152,7 @@ namespace DaldeZo.Tests
 		[Fact]
 		public void DeletingTheFirstPageKeepsTheOthersOnce()
 		{
-			Member("mtdeleter", "secret1");
+			site.AddMember("mtdeleter", "secret1");
 			Browser b = LoggedIn("mtdeleter", "secret1");
 			b.Get("newsadd.aspx");
 			b.Submit("PageAdd", "TitleTxt", "mtDeleteFirst", "SummaryTxt", "summary", "PageTxt", "first", "PageContent", "one body");

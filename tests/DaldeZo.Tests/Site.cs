@@ -110,11 +110,35 @@ namespace DaldeZo.Tests
 
 		public long Count(string sql) { return Convert.ToInt64(Sql(sql)); }
 
-		/// <summary>What the local SMTP server has printed of the messages it got.</summary>
-		public string Mail()
+		/// <summary>A member as registration stores one, in the group (0: none); an ASCII name, since the cookie holds it. Gives its id.</summary>
+		public int AddMember(string name, string password, int group = 0, string email = null, string answer = "answer")
 		{
+			return Convert.ToInt32(Sql("INSERT INTO Member (MemberName,MemberPass,Groupid,Email,Question,Answer,Job,Edu) VALUES ('" + name + "','" + Function.TextFormat.EncryptPassWord(password) + "'," + group + ",'"
+				+ (email ?? name + "@example.com") + "','" + name + "的问题','" + Function.TextFormat.InString(answer) + "','保密','保密'); SELECT last_insert_rowid()"));
+		}
+
+		/// <summary>An article of one page (or the given pages) in the column; gives its id.</summary>
+		public int AddArticle(string title, int classid = 1, string content = null, bool passed = true, int topic = 0, bool remark = true)
+		{
+			return Convert.ToInt32(Sql("INSERT INTO Article (Classid,Title,Content,Summary,Passed,Topicid,ReMark) VALUES (" + classid + ",'" + title + "','" + (content ?? title + "<caption>正文") + "','摘要',"
+				+ (passed ? -1 : 0) + "," + topic + "," + (remark ? -1 : 0) + "); SELECT last_insert_rowid()"));
+		}
+
+		/// <summary>The messages the local SMTP server has received, each with its encoded words and base64 body decoded after it.</summary>
+		public string[] Mails()
+		{
+			string log;
 			using (FileStream f = new FileStream(MailLog, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
-			using (StreamReader r = new StreamReader(f)) return r.ReadToEnd();
+			using (StreamReader r = new StreamReader(f)) log = r.ReadToEnd();
+			return Regex.Split(log, "-+ MESSAGE FOLLOWS -+").Skip(1).Select(message =>
+			{
+				string text = Regex.Replace(message, @"=\?([^?]+)\?([QqBb])\?([^?]*)\?=", w => Encoding.GetEncoding(w.Groups[1].Value).GetString(w.Groups[2].Value.ToUpper() == "B"
+					? Convert.FromBase64String(w.Groups[3].Value)
+					: Regex.Matches(w.Groups[3].Value.Replace('_', ' '), "=([0-9A-Fa-f]{2})|.", RegexOptions.Singleline).Cast<Match>()
+						.SelectMany(c => c.Groups[1].Success ? new[] { Convert.ToByte(c.Groups[1].Value, 16) } : Encoding.ASCII.GetBytes(c.Value)).ToArray()));
+				Match body = Regex.Match(text, @"Content-Transfer-Encoding: base64.*?\r?\n\r?\n([A-Za-z0-9+/=\r\n]+)", RegexOptions.Singleline);
+				return body.Success ? text + Encoding.UTF8.GetString(Convert.FromBase64String(body.Groups[1].Value.Replace("\r", "").Replace("\n", ""))) : text;
+			}).ToArray();
 		}
 
 		/// <summary>Sets value="..." of an element of Config/AppConfig.config; the site reads it on its next day, or after RebuildCaches.</summary>
@@ -224,6 +248,12 @@ namespace DaldeZo.Tests
 		{
 			Match m = Regex.Match(tag, @"\s" + name + @"\s*=\s*(""([^""]*)""|'([^']*)')", RegexOptions.IgnoreCase);
 			return m.Success ? HttpUtility.HtmlDecode(m.Groups[2].Success ? m.Groups[2].Value : m.Groups[3].Value) : null;
+		}
+
+		/// <summary>The table row of the current page that shows the text.</summary>
+		public string Row(string text)
+		{
+			return Regex.Matches(Html, @"<tr\b.*?</tr>", RegexOptions.Singleline).Cast<Match>().First(m => m.Value.Contains(text)).Value;
 		}
 
 		public string Cookie(string name)

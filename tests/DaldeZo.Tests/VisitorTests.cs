@@ -23,16 +23,11 @@ namespace DaldeZo.Tests
 			return Insert("INSERT INTO aClass (ClassName,Parentid,Orderid,Depth) VALUES ('" + name + "',0,90,0)");
 		}
 
-		private int Article(int classid, string title, string content = null, bool passed = true)
-		{
-			return Insert("INSERT INTO Article (Classid,Title,Content,Passed) VALUES (" + classid + ",'" + title + "','" + (content ?? title + "<caption>正文") + "'," + (passed ? -1 : 0) + ")");
-		}
-
 		[Fact]
 		public void ColumnListShowsEachPageItsOwnSlicePinnedFirst()
 		{
 			int classid = Column("访客分页栏目");
-			for (int i = 1; i <= 12; i++) Article(classid, "分页新闻" + i.ToString("00"));
+			for (int i = 1; i <= 12; i++) site.AddArticle("分页新闻" + i.ToString("00"), classid);
 			site.Sql("UPDATE Article SET SortTop=-1 WHERE Title='分页新闻03'");
 			Browser b = new Browser(site);
 
@@ -54,10 +49,10 @@ namespace DaldeZo.Tests
 		public void ArticleShowsItsPagesCountsHitsAndCarriesTheCommentForm()
 		{
 			int classid = Column("访客文章栏目");
-			int prev = Article(classid, "文章上一篇");
-			int id = Article(classid, "两页文章", "第一页标题<caption>第一页正文<page>第二页标题<caption>第二页正文");
-			int next = Article(classid, "文章下一篇");
-			Article(classid, "文章再下一篇");
+			int prev = site.AddArticle("文章上一篇", classid);
+			int id = site.AddArticle("两页文章", classid, "第一页标题<caption>第一页正文<page>第二页标题<caption>第二页正文");
+			int next = site.AddArticle("文章下一篇", classid);
+			site.AddArticle("文章再下一篇", classid);
 			site.Sql("INSERT INTO Remark (Articleid,MemberName,RemarkBody,Face) VALUES (" + id + ",'admin','访客看到的评论',':)')");
 			Browser b = new Browser(site);
 			b.LogIn("admin", "admin888");
@@ -83,7 +78,7 @@ namespace DaldeZo.Tests
 		public void TopicListLeadsToTheTopicAndItsArticles()
 		{
 			int topicid = Insert("INSERT INTO aTopic (Topic,TopicSummary) VALUES ('访客专题','专题的摘要')");
-			int id = Article(1, "专题里的新闻");
+			int id = site.AddArticle("专题里的新闻");
 			site.Sql("UPDATE Article SET Topicid=" + topicid + " WHERE Articleid=" + id);
 			Browser b = new Browser(site);
 
@@ -101,9 +96,9 @@ namespace DaldeZo.Tests
 		public void HotListsTheMostReadPassedArticlesOfEachSection()
 		{
 			int classid = Column("访客热点栏目");
-			site.Sql("UPDATE Article SET Hits=5 WHERE Articleid=" + Article(classid, "少读的热点"));
-			site.Sql("UPDATE Article SET Hits=50 WHERE Articleid=" + Article(classid, "多读的热点"));
-			site.Sql("UPDATE Article SET Hits=500 WHERE Articleid=" + Article(classid, "未审的热点", passed: false));
+			site.Sql("UPDATE Article SET Hits=5 WHERE Articleid=" + site.AddArticle("少读的热点", classid));
+			site.Sql("UPDATE Article SET Hits=50 WHERE Articleid=" + site.AddArticle("多读的热点", classid));
+			site.Sql("UPDATE Article SET Hits=500 WHERE Articleid=" + site.AddArticle("未审的热点", classid, passed: false));
 
 			string html = new Browser(site).Get("hot.aspx");
 
@@ -115,8 +110,8 @@ namespace DaldeZo.Tests
 		[Fact]
 		public void SearchFindsOneOfTwoTitles()
 		{
-			Article(1, "搜索红苹果");
-			Article(1, "搜索青香蕉");
+			site.AddArticle("搜索红苹果");
+			site.AddArticle("搜索青香蕉");
 			Browser b = new Browser(site);
 			string form = b.Get("search.aspx");
 			Assert.Contains("<form method=\"get\" action=\"search.aspx\">", form);
@@ -160,7 +155,7 @@ namespace DaldeZo.Tests
 		[Fact]
 		public void UnpassedArticleLeadsToItsErrorMessage()
 		{
-			int id = Article(1, "访客未审新闻", passed: false);
+			int id = site.AddArticle("访客未审新闻", passed: false);
 			Browser b = new Browser(site);
 
 			string html = b.Get("shownews.aspx?Newsid=" + id);
@@ -195,9 +190,9 @@ namespace DaldeZo.Tests
 		public void RssFeedOfAColumnListsItsPassedArticles()
 		{
 			int classid = Column("访客订阅栏目");
-			int id = Article(classid, "订阅里的新闻");
-			Article(classid, "订阅里未审的新闻", passed: false);
-			Article(1, "别的栏目的新闻");
+			int id = site.AddArticle("订阅里的新闻", classid);
+			site.AddArticle("订阅里未审的新闻", classid, passed: false);
+			site.AddArticle("别的栏目的新闻");
 			Browser b = new Browser(site);
 
 			string xml = b.Get("Utility/Rss.aspx?Classid=" + classid);
@@ -224,7 +219,7 @@ namespace DaldeZo.Tests
 		[Fact]
 		public void ArticleIsServedAsAStaticPageWhenCreateHtmlIsOn()
 		{
-			int id = Article(1, "静态页新闻");
+			int id = site.AddArticle("静态页新闻");
 			try
 			{
 				site.SetConfig("CreateHtml", "True");
@@ -248,7 +243,7 @@ namespace DaldeZo.Tests
 		public void RewrittenUrlsReachTheColumn()
 		{
 			int classid = Column("访客重写栏目");
-			int id = Article(classid, "重写里的新闻");
+			int id = site.AddArticle("重写里的新闻", classid);
 			try
 			{
 				site.SetConfig("Rewriter", "True");
