@@ -4,6 +4,6 @@
 <body>
 <h3><%= BulletinTitle %></h3>
 <div><%= BulletinBody %></div>
-<div class="info">å‘å¸ƒï¼š<%= MemberName %> æ—¶é—´ï¼š<%= AddDate %> æœ‰æ•ˆæœŸè‡³ï¼š<%= EndDate %></div>
+<div class="info">·¢²¼£º<%= MemberName %> Ê±¼ä£º<%= AddDate %> ÓÐÐ§ÆÚÖÁ£º<%= EndDate %></div>
 </body>
 </html>

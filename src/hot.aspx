@@ -9,7 +9,7 @@
 <ItemTemplate><div class="hot"><strong><%# GetClassLink((int)Eval("Classid"), (string)Eval("ClassName"), false) %></strong>
 <asp:Repeater ID="ArticleRpt" runat="server" DataSource='<%# ((System.Data.DataRowView)Container.DataItem).CreateChildView("Relation_Article") %>'>
 <HeaderTemplate><ul></HeaderTemplate>
-<ItemTemplate><li><%# GetNewsLink((int)Eval("Articleid"), (string)Eval("Title"), 40, (DateTime)Eval("AddTime"), (bool)Eval("HighLight")) %> ç‚¹å‡»ï¼š<%# Eval("Hits") %></li></ItemTemplate>
+<ItemTemplate><li><%# GetNewsLink((int)Eval("Articleid"), (string)Eval("Title"), 40, (DateTime)Eval("AddTime"), (bool)Eval("HighLight")) %> µã»÷£º<%# Eval("Hits") %></li></ItemTemplate>
 <FooterTemplate></ul></FooterTemplate>
 </asp:Repeater></div></ItemTemplate>
 </asp:Repeater>

@@ -5,12 +5,12 @@
 <body>
 <form id="LinkEditForm" runat="server">
 <table>
-<tr><td>ç½‘ç«™åç§°ï¼š</td><td><asp:TextBox ID="LinkNameTxt" runat="server" /><asp:RequiredFieldValidator ID="LinkNameValR" runat="server" ControlToValidate="LinkNameTxt" ErrorMessage="è¯·è¾“å…¥ç½‘ç«™åç§°" /></td></tr>
-<tr><td>ç½‘å€ï¼š</td><td><asp:TextBox ID="LinkUrlTxt" runat="server" /><asp:RequiredFieldValidator ID="LinkUrlValR" runat="server" ControlToValidate="LinkUrlTxt" ErrorMessage="è¯·è¾“å…¥ç½‘å€" /><asp:RegularExpressionValidator ID="LinkUrlValRE" runat="server" ControlToValidate="LinkUrlTxt" ErrorMessage="ç½‘å€æ ¼å¼ä¸æ­£ç¡®" /></td></tr>
-<tr><td>Logoåœ°å€ï¼š</td><td><asp:TextBox ID="LinkLogoTxt" runat="server" /></td></tr>
-<tr><td>ç®€ä»‹ï¼š</td><td><asp:TextBox ID="LinkRemarkTxt" runat="server" TextMode="MultiLine" Rows="4" Columns="40" /><asp:RequiredFieldValidator ID="LinkRemarkValR" runat="server" ControlToValidate="LinkRemarkTxt" ErrorMessage="è¯·è¾“å…¥ç®€ä»‹" /></td></tr>
-<tr><td></td><td><asp:CheckBox ID="LinkIndexChk" runat="server" Text="é¦–é¡µæ˜¾ç¤º" /></td></tr>
-<tr><td></td><td><asp:Button ID="LinkEditBtn" runat="server" Text="ä¿®æ”¹" OnClick="LinkEditBtn_Click" /></td></tr>
+<tr><td>ÍøÕ¾Ãû³Æ£º</td><td><asp:TextBox ID="LinkNameTxt" runat="server" /><asp:RequiredFieldValidator ID="LinkNameValR" runat="server" ControlToValidate="LinkNameTxt" ErrorMessage="ÇëÊäÈëÍøÕ¾Ãû³Æ" /></td></tr>
+<tr><td>ÍøÖ·£º</td><td><asp:TextBox ID="LinkUrlTxt" runat="server" /><asp:RequiredFieldValidator ID="LinkUrlValR" runat="server" ControlToValidate="LinkUrlTxt" ErrorMessage="ÇëÊäÈëÍøÖ·" /><asp:RegularExpressionValidator ID="LinkUrlValRE" runat="server" ControlToValidate="LinkUrlTxt" ErrorMessage="ÍøÖ·¸ñÊ½²»ÕýÈ·" /></td></tr>
+<tr><td>LogoµØÖ·£º</td><td><asp:TextBox ID="LinkLogoTxt" runat="server" /></td></tr>
+<tr><td>¼ò½é£º</td><td><asp:TextBox ID="LinkRemarkTxt" runat="server" TextMode="MultiLine" Rows="4" Columns="40" /><asp:RequiredFieldValidator ID="LinkRemarkValR" runat="server" ControlToValidate="LinkRemarkTxt" ErrorMessage="ÇëÊäÈë¼ò½é" /></td></tr>
+<tr><td></td><td><asp:CheckBox ID="LinkIndexChk" runat="server" Text="Ê×Ò³ÏÔÊ¾" /></td></tr>
+<tr><td></td><td><asp:Button ID="LinkEditBtn" runat="server" Text="ÐÞ¸Ä" OnClick="LinkEditBtn_Click" /></td></tr>
 </table>
 </form>
 <uc:CopyRight ID="UC_CopyRight" runat="server" />

@@ -5,13 +5,13 @@
 <head runat="server"><title></title></head>
 <body>
 <uc:NavigateList ID="UC_NavigateList" runat="server" />
-<p><a href="linkadd.aspx">ç”³è¯·å‹æƒ…é“¾æŽ¥</a></p>
+<p><a href="linkadd.aspx">ÉêÇëÓÑÇéÁ´½Ó</a></p>
 <asp:DataGrid ID="LinkGrid" runat="server" OnItemDataBound="LinkGrid_ItemDataBound">
 <Columns>
 <asp:TemplateColumn HeaderText="Logo"><ItemTemplate><%# GetLogo(Eval("LinkLogo")) %></ItemTemplate></asp:TemplateColumn>
-<asp:TemplateColumn HeaderText="ç½‘ç«™"><ItemTemplate><a href="<%# Eval("LinkUrl") %>" target="_blank"><%# Eval("LinkName") %></a></ItemTemplate></asp:TemplateColumn>
-<asp:TemplateColumn HeaderText="ç®€ä»‹"><ItemTemplate><%# Eval("LinkRemark") %></ItemTemplate></asp:TemplateColumn>
-<asp:TemplateColumn HeaderText="ä¼šå‘˜"><ItemTemplate><a href="memberprofile.aspx?Memberid=<%# Eval("Memberid") %>"><%# Eval("MemberName") %></a></ItemTemplate></asp:TemplateColumn>
+<asp:TemplateColumn HeaderText="ÍøÕ¾"><ItemTemplate><a href="<%# Eval("LinkUrl") %>" target="_blank"><%# Eval("LinkName") %></a></ItemTemplate></asp:TemplateColumn>
+<asp:TemplateColumn HeaderText="¼ò½é"><ItemTemplate><%# Eval("LinkRemark") %></ItemTemplate></asp:TemplateColumn>
+<asp:TemplateColumn HeaderText="»áÔ±"><ItemTemplate><a href="memberprofile.aspx?Memberid=<%# Eval("Memberid") %>"><%# Eval("MemberName") %></a></ItemTemplate></asp:TemplateColumn>
 <asp:TemplateColumn><ItemTemplate><a href="linkedit.aspx?id=<%# Eval("Linkid") %>"><%# CanEdit(Eval("MemberName")) %></a></ItemTemplate></asp:TemplateColumn>
 </Columns>
 </asp:DataGrid>

@@ -5,16 +5,16 @@
 <head runat="server"><title></title></head>
 <body>
 <uc:NavigateList ID="UC_NavigateList" runat="server" />
-<form method="get" action="memberlist.aspx">ä¼šå‘˜åï¼š<input name="who" type="text" /> <input type="submit" value="æœç´¢" /> <%= MemberGroup %></form>
+<form method="get" action="memberlist.aspx">»áÔ±Ãû£º<input name="who" type="text" /> <input type="submit" value="ËÑË÷" /> <%= MemberGroup %></form>
 <asp:DataGrid ID="MemberGrid" runat="server" OnItemDataBound="MemberGrid_ItemDataBound">
 <Columns>
-<asp:TemplateColumn HeaderText="ä¼šå‘˜å"><ItemTemplate><a href="memberprofile.aspx?Memberid=<%# Eval("Memberid") %>"><%# Eval("MemberName") %></a></ItemTemplate></asp:TemplateColumn>
-<asp:BoundColumn HeaderText="ä¼šå‘˜ç»„" DataField="GroupName" />
-<asp:TemplateColumn HeaderText="æ€§åˆ«"><ItemTemplate><%# (bool)Eval("Sex") ? "ç”·" : "å¥³" %></ItemTemplate></asp:TemplateColumn>
+<asp:TemplateColumn HeaderText="»áÔ±Ãû"><ItemTemplate><a href="memberprofile.aspx?Memberid=<%# Eval("Memberid") %>"><%# Eval("MemberName") %></a></ItemTemplate></asp:TemplateColumn>
+<asp:BoundColumn HeaderText="»áÔ±×é" DataField="GroupName" />
+<asp:TemplateColumn HeaderText="ÐÔ±ð"><ItemTemplate><%# (bool)Eval("Sex") ? "ÄÐ" : "Å®" %></ItemTemplate></asp:TemplateColumn>
 <asp:TemplateColumn HeaderText="Email"><ItemTemplate><%# GetEmail((string)Eval("Email"), (bool)Eval("HideEmail"), 30) %></ItemTemplate></asp:TemplateColumn>
-<asp:BoundColumn HeaderText="ç™»é™†æ¬¡æ•°" DataField="LogTimes" />
-<asp:BoundColumn HeaderText="æ³¨å†Œæ—¥æœŸ" DataField="AddDate" DataFormatString="{0:d}" />
-<asp:TemplateColumn HeaderText="çŠ¶æ€"><ItemTemplate><%# (bool)Eval("MemberLock") ? "å†»ç»“" : ((bool)Eval("Vip") ? "VIP" : "") %></ItemTemplate></asp:TemplateColumn>
+<asp:BoundColumn HeaderText="µÇÂ½´ÎÊý" DataField="LogTimes" />
+<asp:BoundColumn HeaderText="×¢²áÈÕÆÚ" DataField="AddDate" DataFormatString="{0:d}" />
+<asp:TemplateColumn HeaderText="×´Ì¬"><ItemTemplate><%# (bool)Eval("MemberLock") ? "¶³½á" : ((bool)Eval("Vip") ? "VIP" : "") %></ItemTemplate></asp:TemplateColumn>
 </Columns>
 </asp:DataGrid>
 <%= NextPrev %> <%= Pagination %>

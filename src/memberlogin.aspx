@@ -8,16 +8,16 @@
 <%= LogInfo %>
 <form id="LogForm" runat="server">
 <table>
-<tr><td>ä¼šå‘˜åï¼š</td><td><asp:TextBox ID="MemberNameTxt" runat="server" /><asp:RequiredFieldValidator ID="MemberNameValR" runat="server" ControlToValidate="MemberNameTxt" ErrorMessage="è¯·è¾“å…¥ä¼šå‘˜å" /></td></tr>
-<tr><td>å¯†ã€€ç ï¼š</td><td><asp:TextBox ID="MemberPassTxt" runat="server" TextMode="Password" /><asp:RequiredFieldValidator ID="MemberPassValR" runat="server" ControlToValidate="MemberPassTxt" ErrorMessage="è¯·è¾“å…¥å¯†ç " /></td></tr>
-<tr><td>ä¿å­˜ï¼š</td><td><asp:DropDownList ID="KeepLoginDrop" runat="server">
-<asp:ListItem Value="0">ä¸ä¿å­˜</asp:ListItem>
-<asp:ListItem Value="1">ä¿å­˜ä¸€å¤©</asp:ListItem>
-<asp:ListItem Value="2">ä¿å­˜ä¸€å‘¨</asp:ListItem>
-<asp:ListItem Value="3">ä¿å­˜ä¸€æœˆ</asp:ListItem>
-<asp:ListItem Value="4">ä¿å­˜ä¸€å¹´</asp:ListItem>
+<tr><td>»áÔ±Ãû£º</td><td><asp:TextBox ID="MemberNameTxt" runat="server" /><asp:RequiredFieldValidator ID="MemberNameValR" runat="server" ControlToValidate="MemberNameTxt" ErrorMessage="ÇëÊäÈë»áÔ±Ãû" /></td></tr>
+<tr><td>ÃÜ¡¡Âë£º</td><td><asp:TextBox ID="MemberPassTxt" runat="server" TextMode="Password" /><asp:RequiredFieldValidator ID="MemberPassValR" runat="server" ControlToValidate="MemberPassTxt" ErrorMessage="ÇëÊäÈëÃÜÂë" /></td></tr>
+<tr><td>±£´æ£º</td><td><asp:DropDownList ID="KeepLoginDrop" runat="server">
+<asp:ListItem Value="0">²»±£´æ</asp:ListItem>
+<asp:ListItem Value="1">±£´æÒ»Ìì</asp:ListItem>
+<asp:ListItem Value="2">±£´æÒ»ÖÜ</asp:ListItem>
+<asp:ListItem Value="3">±£´æÒ»ÔÂ</asp:ListItem>
+<asp:ListItem Value="4">±£´æÒ»Äê</asp:ListItem>
 </asp:DropDownList></td></tr>
-<tr><td></td><td><asp:Button ID="LoginBtn" runat="server" Text="ç™»é™†" OnClick="LoginBtn_Click" /> <a href="memberreg.aspx">æ³¨å†Œ</a> <a href="memberlostpass.aspx">å¿˜è®°å¯†ç </a></td></tr>
+<tr><td></td><td><asp:Button ID="LoginBtn" runat="server" Text="µÇÂ½" OnClick="LoginBtn_Click" /> <a href="memberreg.aspx">×¢²á</a> <a href="memberlostpass.aspx">Íü¼ÇÃÜÂë</a></td></tr>
 </table>
 </form>
 <uc:CopyRight ID="UC_CopyRight" runat="server" />

@@ -3,7 +3,7 @@
 <html>
 <head runat="server"><title></title></head>
 <body onload="Clock()">
-<p>您已退出登陆，<span id="Rest">5</span> 秒后返回<a href="index.aspx">网站首页</a>。</p>
+<p>�����˳���½��<span id="Rest">5</span> ��󷵻�<a href="index.aspx">��վ��ҳ</a>��</p>
 <uc:CopyRight ID="UC_CopyRight" runat="server" />
 </body>
 </html>

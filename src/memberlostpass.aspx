@@ -7,9 +7,9 @@
 <uc:NavigateList ID="UC_NavigateList" runat="server" />
 <form id="NewPassForm" runat="server">
 <table>
-<tr><td>æ³¨å†ŒEmailï¼š</td><td><asp:TextBox ID="EmailTxt" runat="server" /> <input id="EmailBtn" type="button" value="ä¸‹ä¸€æ­¥" onclick="ExecuteValidate()" /></td></tr>
-<tr><td><asp:Label ID="QuestionLbl" runat="server" /></td><td><asp:TextBox ID="AnswerTxt" runat="server" /> <input id="AnswerBtn" type="button" value="ä¸‹ä¸€æ­¥" onclick="ExecuteValidate()" disabled="disabled" /></td></tr>
-<tr><td>æ–°å¯†ç ï¼š</td><td><asp:TextBox ID="NewPassTxt" runat="server" TextMode="Password" /> <asp:Button ID="NewPassBtn" runat="server" Text="ç¡®å®š" OnClick="NewPassBtn_Click" /></td></tr>
+<tr><td>×¢²áEmail£º</td><td><asp:TextBox ID="EmailTxt" runat="server" /> <input id="EmailBtn" type="button" value="ÏÂÒ»²½" onclick="ExecuteValidate()" /></td></tr>
+<tr><td><asp:Label ID="QuestionLbl" runat="server" /></td><td><asp:TextBox ID="AnswerTxt" runat="server" /> <input id="AnswerBtn" type="button" value="ÏÂÒ»²½" onclick="ExecuteValidate()" disabled="disabled" /></td></tr>
+<tr><td>ĞÂÃÜÂë£º</td><td><asp:TextBox ID="NewPassTxt" runat="server" TextMode="Password" /> <asp:Button ID="NewPassBtn" runat="server" Text="È·¶¨" OnClick="NewPassBtn_Click" /></td></tr>
 </table>
 </form>
 <uc:CopyRight ID="UC_CopyRight" runat="server" />

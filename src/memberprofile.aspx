@@ -6,19 +6,19 @@
 <body>
 <uc:NavigateList ID="UC_NavigateList" runat="server" />
 <table>
-<tr><td rowspan="9"><%= Photo %></td><td>ä¼šå‘˜åï¼š</td><td><%= MemberName %></td><td>æ€§ã€€åˆ«ï¼š</td><td><%= Sex %></td></tr>
-<tr><td>ç”Ÿã€€æ—¥ï¼š</td><td><%= Birthday %></td><td>è¡€ã€€åž‹ï¼š</td><td><%= BloodType %></td></tr>
-<tr><td>Emailï¼š</td><td><%= MemberEmail %></td><td>ç”µã€€è¯ï¼š</td><td><%= Phone %></td></tr>
-<tr><td>QQï¼š</td><td><%= QQ %></td><td>ICQï¼š</td><td><%= ICQ %></td></tr>
-<tr><td>MSNï¼š</td><td><%= MSN %></td><td>åœ°ã€€å€ï¼š</td><td><%= Location %></td></tr>
-<tr><td>èŒã€€ä¸šï¼š</td><td><%= Job %></td><td>å­¦ã€€åŽ†ï¼š</td><td><%= Edu %></td></tr>
-<tr><td></td><td>æ¯•ä¸šå­¦æ ¡ï¼š</td><td><%= School %></td><td>å‘è¡¨æ–°é—»ï¼š</td><td><%= AddNum %></td></tr>
-<tr><td></td><td>ç™»é™†æ¬¡æ•°ï¼š</td><td><%= LogTimes %></td><td>æœ€åŽç™»é™†ï¼š</td><td><%= LastLog %></td></tr>
-<tr><td></td><td>ä¸ªäººç®€ä»‹ï¼š</td><td colspan="3"><%= Introduction %></td></tr>
+<tr><td rowspan="9"><%= Photo %></td><td>»áÔ±Ãû£º</td><td><%= MemberName %></td><td>ÐÔ¡¡±ð£º</td><td><%= Sex %></td></tr>
+<tr><td>Éú¡¡ÈÕ£º</td><td><%= Birthday %></td><td>Ñª¡¡ÐÍ£º</td><td><%= BloodType %></td></tr>
+<tr><td>Email£º</td><td><%= MemberEmail %></td><td>µç¡¡»°£º</td><td><%= Phone %></td></tr>
+<tr><td>QQ£º</td><td><%= QQ %></td><td>ICQ£º</td><td><%= ICQ %></td></tr>
+<tr><td>MSN£º</td><td><%= MSN %></td><td>µØ¡¡Ö·£º</td><td><%= Location %></td></tr>
+<tr><td>Ö°¡¡Òµ£º</td><td><%= Job %></td><td>Ñ§¡¡Àú£º</td><td><%= Edu %></td></tr>
+<tr><td></td><td>±ÏÒµÑ§Ð££º</td><td><%= School %></td><td>·¢±íÐÂÎÅ£º</td><td><%= AddNum %></td></tr>
+<tr><td></td><td>µÇÂ½´ÎÊý£º</td><td><%= LogTimes %></td><td>×îºóµÇÂ½£º</td><td><%= LastLog %></td></tr>
+<tr><td></td><td>¸öÈË¼ò½é£º</td><td colspan="3"><%= Introduction %></td></tr>
 </table>
-<strong><%= MemberName %> æ·»åŠ çš„æ–°é—»</strong>
+<strong><%= MemberName %> Ìí¼ÓµÄÐÂÎÅ</strong>
 <asp:DataList ID="NewsList" runat="server">
-<ItemTemplate><%# GetNewsLink((int)Eval("Articleid"), (string)Eval("Title"), 40, (DateTime)Eval("AddTime"), (bool)Eval("HighLight")) %> (<%# Eval("Hits") %>)<%# (bool)Eval("Passed") ? "" : " å¾…å®¡" %></ItemTemplate>
+<ItemTemplate><%# GetNewsLink((int)Eval("Articleid"), (string)Eval("Title"), 40, (DateTime)Eval("AddTime"), (bool)Eval("HighLight")) %> (<%# Eval("Hits") %>)<%# (bool)Eval("Passed") ? "" : " ´ýÉó" %></ItemTemplate>
 </asp:DataList>
 <%= NextPrev %> <%= Pagination %>
 <uc:CopyRight ID="UC_CopyRight" runat="server" />

@@ -6,63 +6,63 @@
 <body>
 <uc:NavigateList ID="UC_NavigateList" runat="server" />
 <table id="AgreeTbl" runat="server">
-<tr><td><strong>ä¼šå‘˜æ³¨å†Œåè®®</strong></td></tr>
-<tr><td>æ³¨å†Œä¼šå‘˜é¡»éµå®ˆå›½å®¶æ³•å¾‹æ³•è§„ï¼Œä¸å¾—å‘å¸ƒè¿æ³•ã€è™šå‡æˆ–ä¾µæƒçš„å†…å®¹ï¼›ä¼šå‘˜å¯¹è‡ªå·±å‘å¸ƒçš„å†…å®¹è´Ÿè´£ï¼Œæœ¬ç«™æœ‰æƒåˆ é™¤è¿åæœ¬åè®®çš„å†…å®¹å¹¶å†»ç»“å…¶å¸å·ã€‚</td></tr>
-<tr><td><a href="memberreg.aspx?agree=yes">åŒæ„</a> <a href="index.aspx">ä¸åŒæ„</a></td></tr>
+<tr><td><strong>»áÔ±×¢²áÐ­Òé</strong></td></tr>
+<tr><td>×¢²á»áÔ±Ðë×ñÊØ¹ú¼Ò·¨ÂÉ·¨¹æ£¬²»µÃ·¢²¼Î¥·¨¡¢Ðé¼Ù»òÇÖÈ¨µÄÄÚÈÝ£»»áÔ±¶Ô×Ô¼º·¢²¼µÄÄÚÈÝ¸ºÔð£¬±¾Õ¾ÓÐÈ¨É¾³ýÎ¥·´±¾Ð­ÒéµÄÄÚÈÝ²¢¶³½áÆäÕÊºÅ¡£</td></tr>
+<tr><td><a href="memberreg.aspx?agree=yes">Í¬Òâ</a> <a href="index.aspx">²»Í¬Òâ</a></td></tr>
 </table>
 <form id="RegForm" runat="server">
 <table>
-<tr><td>ä¼šå‘˜åï¼š</td><td><asp:TextBox ID="MemberNameTxt" runat="server" /><asp:RequiredFieldValidator ID="MemberNameValR" runat="server" ControlToValidate="MemberNameTxt" ErrorMessage="è¯·è¾“å…¥ä¼šå‘˜å" /><asp:RegularExpressionValidator ID="MemberNameValRE" runat="server" ControlToValidate="MemberNameTxt" ErrorMessage="ä¼šå‘˜åè‡³å°‘5ä¸ªå­—ç¬¦ï¼Œä¸”ä¸èƒ½ä»¥æ•°å­—å¼€å¤´" /></td></tr>
-<tr><td>å¯†ã€€ç ï¼š</td><td><asp:TextBox ID="MemberPassTxt" runat="server" TextMode="Password" /><asp:RequiredFieldValidator ID="MemberPassValR" runat="server" ControlToValidate="MemberPassTxt" ErrorMessage="è¯·è¾“å…¥å¯†ç " /></td></tr>
-<tr><td>ç¡®è®¤å¯†ç ï¼š</td><td><asp:TextBox ID="ReMemberPassTxt" runat="server" TextMode="Password" /><asp:RequiredFieldValidator ID="ReMemberPassValR" runat="server" ControlToValidate="ReMemberPassTxt" ErrorMessage="è¯·å†æ¬¡è¾“å…¥å¯†ç " /><asp:CompareValidator ID="MemberPassValC" runat="server" ControlToValidate="ReMemberPassTxt" ControlToCompare="MemberPassTxt" ErrorMessage="ä¸¤æ¬¡è¾“å…¥çš„å¯†ç ä¸ä¸€è‡´" /></td></tr>
-<tr><td>Emailï¼š</td><td><asp:TextBox ID="EmailTxt" runat="server" /><asp:CheckBox ID="HideEmailChk" runat="server" Text="ä¿å¯†" /><asp:RequiredFieldValidator ID="EmailValR" runat="server" ControlToValidate="EmailTxt" ErrorMessage="è¯·è¾“å…¥Email" /><asp:RegularExpressionValidator ID="EmailValRE" runat="server" ControlToValidate="EmailTxt" ErrorMessage="Emailæ ¼å¼ä¸æ­£ç¡®" /></td></tr>
-<tr><td>å¯†ç æç¤ºé—®é¢˜ï¼š</td><td><asp:TextBox ID="QuestionTxt" runat="server" /><asp:RequiredFieldValidator ID="QuestionValR" runat="server" ControlToValidate="QuestionTxt" ErrorMessage="è¯·è¾“å…¥å¯†ç æç¤ºé—®é¢˜" /></td></tr>
-<tr><td>é—®é¢˜ç­”æ¡ˆï¼š</td><td><asp:TextBox ID="AnswerTxt" runat="server" /><asp:RequiredFieldValidator ID="AnswerValR" runat="server" ControlToValidate="AnswerTxt" ErrorMessage="è¯·è¾“å…¥é—®é¢˜ç­”æ¡ˆ" /></td></tr>
-<tr><td>QQï¼š</td><td><asp:TextBox ID="QQTxt" runat="server" /><asp:RegularExpressionValidator ID="QQValRE" runat="server" ControlToValidate="QQTxt" ErrorMessage="QQå·ç åªèƒ½æ˜¯æ•°å­—" /></td></tr>
-<tr><td>ICQï¼š</td><td><asp:TextBox ID="IcqTxt" runat="server" /><asp:RegularExpressionValidator ID="IcqValRE" runat="server" ControlToValidate="IcqTxt" ErrorMessage="ICQå·ç åªèƒ½æ˜¯æ•°å­—" /></td></tr>
-<tr><td>MSNï¼š</td><td><asp:TextBox ID="MsnTxt" runat="server" /><asp:RegularExpressionValidator ID="MsnValRE" runat="server" ControlToValidate="MsnTxt" ErrorMessage="MSNæ ¼å¼ä¸æ­£ç¡®" /></td></tr>
-<tr><td>çœŸå®žå§“åï¼š</td><td><asp:TextBox ID="RealNameTxt" runat="server" /></td></tr>
-<tr><td>æ€§ã€€åˆ«ï¼š</td><td><asp:RadioButtonList ID="SexRadl" runat="server" RepeatDirection="Horizontal" RepeatLayout="Flow">
-<asp:ListItem Value="False">å¥³</asp:ListItem>
-<asp:ListItem Value="True">ç”·</asp:ListItem>
+<tr><td>»áÔ±Ãû£º</td><td><asp:TextBox ID="MemberNameTxt" runat="server" /><asp:RequiredFieldValidator ID="MemberNameValR" runat="server" ControlToValidate="MemberNameTxt" ErrorMessage="ÇëÊäÈë»áÔ±Ãû" /><asp:RegularExpressionValidator ID="MemberNameValRE" runat="server" ControlToValidate="MemberNameTxt" ErrorMessage="»áÔ±ÃûÖÁÉÙ5¸ö×Ö·û£¬ÇÒ²»ÄÜÒÔÊý×Ö¿ªÍ·" /></td></tr>
+<tr><td>ÃÜ¡¡Âë£º</td><td><asp:TextBox ID="MemberPassTxt" runat="server" TextMode="Password" /><asp:RequiredFieldValidator ID="MemberPassValR" runat="server" ControlToValidate="MemberPassTxt" ErrorMessage="ÇëÊäÈëÃÜÂë" /></td></tr>
+<tr><td>È·ÈÏÃÜÂë£º</td><td><asp:TextBox ID="ReMemberPassTxt" runat="server" TextMode="Password" /><asp:RequiredFieldValidator ID="ReMemberPassValR" runat="server" ControlToValidate="ReMemberPassTxt" ErrorMessage="ÇëÔÙ´ÎÊäÈëÃÜÂë" /><asp:CompareValidator ID="MemberPassValC" runat="server" ControlToValidate="ReMemberPassTxt" ControlToCompare="MemberPassTxt" ErrorMessage="Á½´ÎÊäÈëµÄÃÜÂë²»Ò»ÖÂ" /></td></tr>
+<tr><td>Email£º</td><td><asp:TextBox ID="EmailTxt" runat="server" /><asp:CheckBox ID="HideEmailChk" runat="server" Text="±£ÃÜ" /><asp:RequiredFieldValidator ID="EmailValR" runat="server" ControlToValidate="EmailTxt" ErrorMessage="ÇëÊäÈëEmail" /><asp:RegularExpressionValidator ID="EmailValRE" runat="server" ControlToValidate="EmailTxt" ErrorMessage="Email¸ñÊ½²»ÕýÈ·" /></td></tr>
+<tr><td>ÃÜÂëÌáÊ¾ÎÊÌâ£º</td><td><asp:TextBox ID="QuestionTxt" runat="server" /><asp:RequiredFieldValidator ID="QuestionValR" runat="server" ControlToValidate="QuestionTxt" ErrorMessage="ÇëÊäÈëÃÜÂëÌáÊ¾ÎÊÌâ" /></td></tr>
+<tr><td>ÎÊÌâ´ð°¸£º</td><td><asp:TextBox ID="AnswerTxt" runat="server" /><asp:RequiredFieldValidator ID="AnswerValR" runat="server" ControlToValidate="AnswerTxt" ErrorMessage="ÇëÊäÈëÎÊÌâ´ð°¸" /></td></tr>
+<tr><td>QQ£º</td><td><asp:TextBox ID="QQTxt" runat="server" /><asp:RegularExpressionValidator ID="QQValRE" runat="server" ControlToValidate="QQTxt" ErrorMessage="QQºÅÂëÖ»ÄÜÊÇÊý×Ö" /></td></tr>
+<tr><td>ICQ£º</td><td><asp:TextBox ID="IcqTxt" runat="server" /><asp:RegularExpressionValidator ID="IcqValRE" runat="server" ControlToValidate="IcqTxt" ErrorMessage="ICQºÅÂëÖ»ÄÜÊÇÊý×Ö" /></td></tr>
+<tr><td>MSN£º</td><td><asp:TextBox ID="MsnTxt" runat="server" /><asp:RegularExpressionValidator ID="MsnValRE" runat="server" ControlToValidate="MsnTxt" ErrorMessage="MSN¸ñÊ½²»ÕýÈ·" /></td></tr>
+<tr><td>ÕæÊµÐÕÃû£º</td><td><asp:TextBox ID="RealNameTxt" runat="server" /></td></tr>
+<tr><td>ÐÔ¡¡±ð£º</td><td><asp:RadioButtonList ID="SexRadl" runat="server" RepeatDirection="Horizontal" RepeatLayout="Flow">
+<asp:ListItem Value="False">Å®</asp:ListItem>
+<asp:ListItem Value="True">ÄÐ</asp:ListItem>
 </asp:RadioButtonList></td></tr>
-<tr><td>ç”Ÿã€€æ—¥ï¼š</td><td><asp:TextBox ID="BirthdayTxt" runat="server" /><asp:CheckBox ID="BirthdayChk" runat="server" Text="ä¿å¯†" /></td></tr>
-<tr><td>ç…§ç‰‡åœ°å€ï¼š</td><td><asp:TextBox ID="PhotoTxt" runat="server" /></td></tr>
-<tr><td>è¡€ã€€åž‹ï¼š</td><td><asp:DropDownList ID="BloodTypeDrop" runat="server">
-<asp:ListItem Value="">ä¿å¯†</asp:ListItem>
+<tr><td>Éú¡¡ÈÕ£º</td><td><asp:TextBox ID="BirthdayTxt" runat="server" /><asp:CheckBox ID="BirthdayChk" runat="server" Text="±£ÃÜ" /></td></tr>
+<tr><td>ÕÕÆ¬µØÖ·£º</td><td><asp:TextBox ID="PhotoTxt" runat="server" /></td></tr>
+<tr><td>Ñª¡¡ÐÍ£º</td><td><asp:DropDownList ID="BloodTypeDrop" runat="server">
+<asp:ListItem Value="">±£ÃÜ</asp:ListItem>
 <asp:ListItem>A</asp:ListItem>
 <asp:ListItem>B</asp:ListItem>
 <asp:ListItem>AB</asp:ListItem>
 <asp:ListItem>O</asp:ListItem>
 </asp:DropDownList></td></tr>
-<tr><td>å›½ã€€å®¶ï¼š</td><td><asp:TextBox ID="CountryTxt" runat="server" /></td></tr>
-<tr><td>çœã€€ä»½ï¼š</td><td><asp:TextBox ID="ProvinceTxt" runat="server" /></td></tr>
-<tr><td>åŸŽã€€å¸‚ï¼š</td><td><asp:TextBox ID="CityTxt" runat="server" /></td></tr>
-<tr><td>ç”µã€€è¯ï¼š</td><td><asp:TextBox ID="PhoneTxt" runat="server" /></td></tr>
-<tr><td>åœ°ã€€å€ï¼š</td><td><asp:TextBox ID="AddressTxt" runat="server" /></td></tr>
-<tr><td>é‚®ã€€ç¼–ï¼š</td><td><asp:TextBox ID="PostcodeTxt" runat="server" /><asp:RegularExpressionValidator ID="PostcodeValRE" runat="server" ControlToValidate="PostcodeTxt" ErrorMessage="é‚®ç¼–åªèƒ½æ˜¯æ•°å­—" /></td></tr>
-<tr><td>èŒã€€ä¸šï¼š</td><td><asp:DropDownList ID="JobDrop" runat="server">
-<asp:ListItem>ä¿å¯†</asp:ListItem>
-<asp:ListItem>å­¦ç”Ÿ</asp:ListItem>
-<asp:ListItem>æ•™å¸ˆ</asp:ListItem>
-<asp:ListItem>å…¬å¸èŒå‘˜</asp:ListItem>
-<asp:ListItem>æŠ€æœ¯äººå‘˜</asp:ListItem>
-<asp:ListItem>å…¬åŠ¡å‘˜</asp:ListItem>
-<asp:ListItem>è‡ªç”±èŒä¸š</asp:ListItem>
-<asp:ListItem>å…¶ä»–</asp:ListItem>
+<tr><td>¹ú¡¡¼Ò£º</td><td><asp:TextBox ID="CountryTxt" runat="server" /></td></tr>
+<tr><td>Ê¡¡¡·Ý£º</td><td><asp:TextBox ID="ProvinceTxt" runat="server" /></td></tr>
+<tr><td>³Ç¡¡ÊÐ£º</td><td><asp:TextBox ID="CityTxt" runat="server" /></td></tr>
+<tr><td>µç¡¡»°£º</td><td><asp:TextBox ID="PhoneTxt" runat="server" /></td></tr>
+<tr><td>µØ¡¡Ö·£º</td><td><asp:TextBox ID="AddressTxt" runat="server" /></td></tr>
+<tr><td>ÓÊ¡¡±à£º</td><td><asp:TextBox ID="PostcodeTxt" runat="server" /><asp:RegularExpressionValidator ID="PostcodeValRE" runat="server" ControlToValidate="PostcodeTxt" ErrorMessage="ÓÊ±àÖ»ÄÜÊÇÊý×Ö" /></td></tr>
+<tr><td>Ö°¡¡Òµ£º</td><td><asp:DropDownList ID="JobDrop" runat="server">
+<asp:ListItem>±£ÃÜ</asp:ListItem>
+<asp:ListItem>Ñ§Éú</asp:ListItem>
+<asp:ListItem>½ÌÊ¦</asp:ListItem>
+<asp:ListItem>¹«Ë¾Ö°Ô±</asp:ListItem>
+<asp:ListItem>¼¼ÊõÈËÔ±</asp:ListItem>
+<asp:ListItem>¹«ÎñÔ±</asp:ListItem>
+<asp:ListItem>×ÔÓÉÖ°Òµ</asp:ListItem>
+<asp:ListItem>ÆäËû</asp:ListItem>
 </asp:DropDownList></td></tr>
-<tr><td>å­¦ã€€åŽ†ï¼š</td><td><asp:DropDownList ID="EduDrop" runat="server">
-<asp:ListItem>ä¿å¯†</asp:ListItem>
-<asp:ListItem>åˆä¸­</asp:ListItem>
-<asp:ListItem>é«˜ä¸­</asp:ListItem>
-<asp:ListItem>å¤§ä¸“</asp:ListItem>
-<asp:ListItem>æœ¬ç§‘</asp:ListItem>
-<asp:ListItem>ç¡•å£«</asp:ListItem>
-<asp:ListItem>åšå£«</asp:ListItem>
+<tr><td>Ñ§¡¡Àú£º</td><td><asp:DropDownList ID="EduDrop" runat="server">
+<asp:ListItem>±£ÃÜ</asp:ListItem>
+<asp:ListItem>³õÖÐ</asp:ListItem>
+<asp:ListItem>¸ßÖÐ</asp:ListItem>
+<asp:ListItem>´ó×¨</asp:ListItem>
+<asp:ListItem>±¾¿Æ</asp:ListItem>
+<asp:ListItem>Ë¶Ê¿</asp:ListItem>
+<asp:ListItem>²©Ê¿</asp:ListItem>
 </asp:DropDownList></td></tr>
-<tr><td>æ¯•ä¸šå­¦æ ¡ï¼š</td><td><asp:TextBox ID="SchoolTxt" runat="server" /></td></tr>
-<tr><td>ä¸ªäººç®€ä»‹ï¼š</td><td><asp:TextBox ID="IntroductionTxt" runat="server" TextMode="MultiLine" Rows="4" Columns="40" /></td></tr>
-<tr><td></td><td><asp:Button ID="RegBtn" runat="server" Text="æ³¨å†Œ" OnClick="RegBtn_Click" /></td></tr>
+<tr><td>±ÏÒµÑ§Ð££º</td><td><asp:TextBox ID="SchoolTxt" runat="server" /></td></tr>
+<tr><td>¸öÈË¼ò½é£º</td><td><asp:TextBox ID="IntroductionTxt" runat="server" TextMode="MultiLine" Rows="4" Columns="40" /></td></tr>
+<tr><td></td><td><asp:Button ID="RegBtn" runat="server" Text="×¢²á" OnClick="RegBtn_Click" /></td></tr>
 </table>
 </form>
 <uc:CopyRight ID="UC_CopyRight" runat="server" />

@@ -6,17 +6,17 @@
 <body>
 <uc:NavigateList ID="UC_NavigateList" runat="server" />
 <asp:DataList ID="MessageList" runat="server">
-<ItemTemplate><p><%# Layer-- %>æ¥¼ <strong><%# Eval("Title") %></strong> <%# Eval("Caller") %> <%# Eval("CallerEmail") %> <%# Eval("AddTime") %><br />
+<ItemTemplate><p><%# Layer-- %>Â¥ <strong><%# Eval("Title") %></strong> <%# Eval("Caller") %> <%# Eval("CallerEmail") %> <%# Eval("AddTime") %><br />
 <%# Eval("Content") %></p></ItemTemplate>
 </asp:DataList>
 <p><%= NextPrev %> <%= Pagination %></p>
 <form id="MessageForm" runat="server">
 <table>
-<tr><td>æ ‡é¢˜ï¼š</td><td><asp:TextBox ID="TitleTxt" runat="server" /><asp:RequiredFieldValidator ID="TitleValR" runat="server" ControlToValidate="TitleTxt" ErrorMessage="è¯·è¾“å…¥æ ‡é¢˜" /></td></tr>
-<tr><td>å§“åï¼š</td><td><asp:TextBox ID="UserNameTxt" runat="server" /><asp:RequiredFieldValidator ID="UserNameValR" runat="server" ControlToValidate="UserNameTxt" ErrorMessage="è¯·è¾“å…¥å§“å" /></td></tr>
-<tr><td>Emailï¼š</td><td><asp:TextBox ID="EmailTxt" runat="server" /><asp:RequiredFieldValidator ID="EmailValR" runat="server" ControlToValidate="EmailTxt" ErrorMessage="è¯·è¾“å…¥Email" /><asp:RegularExpressionValidator ID="EmailValRE" runat="server" ControlToValidate="EmailTxt" ErrorMessage="Emailæ ¼å¼ä¸æ­£ç¡®" /></td></tr>
-<tr><td>å†…å®¹ï¼š</td><td><asp:TextBox ID="ContentTxt" runat="server" TextMode="MultiLine" Rows="6" Columns="50" /><asp:RequiredFieldValidator ID="ContentValR" runat="server" ControlToValidate="ContentTxt" ErrorMessage="è¯·è¾“å…¥å†…å®¹" /></td></tr>
-<tr><td></td><td><asp:Button ID="MessageAddBtn" runat="server" Text="æäº¤" OnClick="MessageAddBtn_Click" /></td></tr>
+<tr><td>±êÌâ£º</td><td><asp:TextBox ID="TitleTxt" runat="server" /><asp:RequiredFieldValidator ID="TitleValR" runat="server" ControlToValidate="TitleTxt" ErrorMessage="ÇëÊäÈë±êÌâ" /></td></tr>
+<tr><td>ÐÕÃû£º</td><td><asp:TextBox ID="UserNameTxt" runat="server" /><asp:RequiredFieldValidator ID="UserNameValR" runat="server" ControlToValidate="UserNameTxt" ErrorMessage="ÇëÊäÈëÐÕÃû" /></td></tr>
+<tr><td>Email£º</td><td><asp:TextBox ID="EmailTxt" runat="server" /><asp:RequiredFieldValidator ID="EmailValR" runat="server" ControlToValidate="EmailTxt" ErrorMessage="ÇëÊäÈëEmail" /><asp:RegularExpressionValidator ID="EmailValRE" runat="server" ControlToValidate="EmailTxt" ErrorMessage="Email¸ñÊ½²»ÕýÈ·" /></td></tr>
+<tr><td>ÄÚÈÝ£º</td><td><asp:TextBox ID="ContentTxt" runat="server" TextMode="MultiLine" Rows="6" Columns="50" /><asp:RequiredFieldValidator ID="ContentValR" runat="server" ControlToValidate="ContentTxt" ErrorMessage="ÇëÊäÈëÄÚÈÝ" /></td></tr>
+<tr><td></td><td><asp:Button ID="MessageAddBtn" runat="server" Text="Ìá½»" OnClick="MessageAddBtn_Click" /></td></tr>
 </table>
 </form>
 <uc:CopyRight ID="UC_CopyRight" runat="server" />

@@ -5,8 +5,8 @@
 <body>
 <asp:DataGrid ID="PollGrid" runat="server" OnItemDataBound="PollGrid_ItemDataBound">
 <Columns>
-<asp:TemplateColumn HeaderText="璋冩煡"><ItemTemplate><a href="pollview.aspx?Pollid=<%# Eval("Voteid") %>&amp;poll=view"><%# Eval("VoteTitle") %></a></ItemTemplate></asp:TemplateColumn>
-<asp:TemplateColumn HeaderText="鎬绘姇绁ㄦ暟"><ItemTemplate><%# Eval("VoteNum") %></ItemTemplate></asp:TemplateColumn>
+<asp:TemplateColumn HeaderText="调查"><ItemTemplate><a href="pollview.aspx?Pollid=<%# Eval("Voteid") %>&amp;poll=view"><%# Eval("VoteTitle") %></a></ItemTemplate></asp:TemplateColumn>
+<asp:TemplateColumn HeaderText="总投票数"><ItemTemplate><%# Eval("VoteNum") %></ItemTemplate></asp:TemplateColumn>
 </Columns>
 </asp:DataGrid>
 <p><%= NextPrev %> <%= Pagination %></p>

@@ -2,9 +2,9 @@
 <html>
 <head runat="server"><title></title></head>
 <body>
-<h3><a href="shownews.aspx?Newsid=<%= Articleid %>"><%= ArticleTitle %></a> çš„è¯„è®º</h3>
+<h3><a href="shownews.aspx?Newsid=<%= Articleid %>"><%= ArticleTitle %></a> µÄÆÀÂÛ</h3>
 <asp:Repeater ID="RemarkList" runat="server">
-<ItemTemplate><p><%# Layer-- %>æ¥¼ <%# Eval("MemberName") %> <%# Eval("AddTime") %> <%# Eval("Face") %><br />
+<ItemTemplate><p><%# Layer-- %>Â¥ <%# Eval("MemberName") %> <%# Eval("AddTime") %> <%# Eval("Face") %><br />
 <%# Eval("RemarkBody") %></p>
 </ItemTemplate>
 </asp:Repeater>
@@ -14,7 +14,7 @@
 <input type="hidden" name="Newsid" value="<%= Articleid %>" />
 <input type="hidden" name="face" value="" />
 <textarea name="body" rows="4" cols="50" onkeyup="CheckLength(this,255)"></textarea><br />
-<input type="submit" value="å‘è¡¨è¯„è®º" />
+<input type="submit" value="·¢±íÆÀÂÛ" />
 </form>
 </asp:PlaceHolder>
 </body>

@@ -6,14 +6,14 @@
 <asp:DataGrid ID="SendMailGrid" runat="server" OnItemDataBound="SendMailGrid_ItemDataBound">
 <Columns>
 <asp:TemplateColumn HeaderText="<input type='checkbox' onclick='CheckAll(this)' />"><ItemTemplate><asp:CheckBox ID="MailChk" runat="server" /></ItemTemplate></asp:TemplateColumn>
-<asp:TemplateColumn HeaderText="é‚®ä»¶ä¸»é¢˜"><ItemTemplate><%# Format((string)Eval("Subject"), 40) %></ItemTemplate></asp:TemplateColumn>
-<asp:BoundColumn DataField="Total" HeaderText="æ”¶ä»¶äººæ•°" />
-<asp:BoundColumn DataField="AddTime" HeaderText="æ·»åŠ æ—¶é—´" />
-<asp:BoundColumn DataField="MasterName" HeaderText="ç®¡ç†å‘˜" />
-<asp:TemplateColumn HeaderText="æ“ä½œ"><ItemTemplate><a href="Admin_SendMail.aspx?AddTime=<%# HttpUtility.UrlEncode((string)Eval("AddTime")) %>">å‘é€</a></ItemTemplate></asp:TemplateColumn>
+<asp:TemplateColumn HeaderText="ÓÊ¼þÖ÷Ìâ"><ItemTemplate><%# Format((string)Eval("Subject"), 40) %></ItemTemplate></asp:TemplateColumn>
+<asp:BoundColumn DataField="Total" HeaderText="ÊÕ¼þÈËÊý" />
+<asp:BoundColumn DataField="AddTime" HeaderText="Ìí¼ÓÊ±¼ä" />
+<asp:BoundColumn DataField="MasterName" HeaderText="¹ÜÀíÔ±" />
+<asp:TemplateColumn HeaderText="²Ù×÷"><ItemTemplate><a href="Admin_SendMail.aspx?AddTime=<%# HttpUtility.UrlEncode((string)Eval("AddTime")) %>">·¢ËÍ</a></ItemTemplate></asp:TemplateColumn>
 </Columns>
 </asp:DataGrid>
-<asp:Button ID="DeleteBtn" runat="server" Text="åˆ é™¤" OnClick="DeleteBtn_Click" />
+<asp:Button ID="DeleteBtn" runat="server" Text="É¾³ý" OnClick="DeleteBtn_Click" />
 </form>
 </body>
 </html>

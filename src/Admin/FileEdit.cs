@@ -67,7 +67,7 @@ namespace DaldeZo.Admin
 			FilePath = Request.QueryString["filepath"] ?? "";
 			FilePath = FilePath.StartsWith("/") ? FilePath : "/" + FilePath;
 			FilePath = Path.GetFullPath(Server.MapPath(ApplicationInfo.ApplicationPath + FilePath));
-			if (!IsInsideApplication(FilePath))
+			if (!IsInsideApplication(FilePath) || Directory.Exists(FilePath))
 			{
 				FilePath = null;
 			}

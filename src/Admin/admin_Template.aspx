@@ -3,18 +3,18 @@
 <head id="Head1" runat="server"><title></title></head>
 <body>
 <form id="TableForm" runat="server">
-<p><a href="admin_templateadd.aspx">添加模板</a></p>
+<p><a href="admin_templateadd.aspx">����ģ��</a></p>
 <asp:DataGrid ID="TemplateGrid" runat="server" OnDeleteCommand="TemplateGrid_DeleteCommand" OnItemDataBound="TemplateGrid_ItemDataBound">
 <Columns>
-<asp:TemplateColumn HeaderText="选择"><ItemTemplate><asp:CheckBox ID="TemplateChk" runat="server" /></ItemTemplate></asp:TemplateColumn>
-<asp:TemplateColumn HeaderText="模板名称"><ItemTemplate><a href="admin_templateedit.aspx?id=<%# Eval("Templateid") %>"><%# Eval("TemplateName") %></a></ItemTemplate></asp:TemplateColumn>
-<asp:TemplateColumn HeaderText="页面"><ItemTemplate><%# GetSortName(Eval("TemplateSort").ToString()) %></ItemTemplate></asp:TemplateColumn>
-<asp:TemplateColumn HeaderText="文件"><ItemTemplate><a href="admin_fileedit.aspx?filepath=<%# Server.UrlEncode(Eval("FileUrl").ToString()) %>"><%# Eval("FileUrl") %></a></ItemTemplate></asp:TemplateColumn>
-<asp:TemplateColumn HeaderText="默认"><ItemTemplate><%# (bool)Eval("Default") ? "是" : "否" %></ItemTemplate></asp:TemplateColumn>
-<asp:TemplateColumn HeaderText="操作"><ItemTemplate><a href="admin_templateedit.aspx?id=<%# Eval("Templateid") %>">修改</a> <asp:LinkButton ID="DeleteBtn" runat="server" CommandName="Delete" Text="删除" /></ItemTemplate></asp:TemplateColumn>
+<asp:TemplateColumn HeaderText="ѡ��"><ItemTemplate><asp:CheckBox ID="TemplateChk" runat="server" /></ItemTemplate></asp:TemplateColumn>
+<asp:TemplateColumn HeaderText="ģ������"><ItemTemplate><a href="admin_templateedit.aspx?id=<%# Eval("Templateid") %>"><%# Eval("TemplateName") %></a></ItemTemplate></asp:TemplateColumn>
+<asp:TemplateColumn HeaderText="ҳ��"><ItemTemplate><%# GetSortName(Eval("TemplateSort").ToString()) %></ItemTemplate></asp:TemplateColumn>
+<asp:TemplateColumn HeaderText="�ļ�"><ItemTemplate><a href="admin_fileedit.aspx?filepath=<%# Server.UrlEncode(Eval("FileUrl").ToString()) %>"><%# Eval("FileUrl") %></a></ItemTemplate></asp:TemplateColumn>
+<asp:TemplateColumn HeaderText="Ĭ��"><ItemTemplate><%# (bool)Eval("Default") ? "��" : "��" %></ItemTemplate></asp:TemplateColumn>
+<asp:TemplateColumn HeaderText="����"><ItemTemplate><a href="admin_templateedit.aspx?id=<%# Eval("Templateid") %>">�޸�</a> <asp:LinkButton ID="DeleteBtn" runat="server" CommandName="Delete" Text="ɾ��" /></ItemTemplate></asp:TemplateColumn>
 </Columns>
 </asp:DataGrid>
-<p><input type="checkbox" onclick="CheckAll(this)" />全选 <asp:Button ID="DeleteBtn" runat="server" Text="删除选中的模板" OnClick="DeleteBtn_Click" /></p>
+<p><input type="checkbox" onclick="CheckAll(this)" />ȫѡ <asp:Button ID="DeleteBtn" runat="server" Text="ɾ��ѡ�е�ģ��" OnClick="DeleteBtn_Click" /></p>
 <p><%= NextPrev %> <%= Pagination %></p>
 </form>
 </body>

@@ -5,17 +5,17 @@
 <form id="TableForm" runat="server">
 <asp:DataGrid ID="ArticleGrid" runat="server" OnItemCommand="ArticleGrid_ItemCommand" OnItemDataBound="ArticleGrid_ItemDataBound">
 <Columns>
-<asp:TemplateColumn HeaderText="é€‰æ‹©"><ItemTemplate><asp:CheckBox ID="ArticleChk" runat="server" /></ItemTemplate></asp:TemplateColumn>
-<asp:BoundColumn DataField="Articleid" HeaderText="ç¼–å·" />
-<asp:TemplateColumn HeaderText="æ ‡é¢˜"><ItemTemplate><a href="admin_articleedit.aspx?id=<%# Eval("Articleid") %><%# UrlParameter %>"><%# Format((string)Eval("Title"), 30) %></a><%# (bool)Eval("ImgNews") ? " [å›¾]" : "" %></ItemTemplate></asp:TemplateColumn>
-<asp:TemplateColumn HeaderText="åˆ†ç±»"><ItemTemplate><a href="admin_article.aspx?id=<%# Eval("Classid") %>"><%# Eval("ClassName") %></a></ItemTemplate></asp:TemplateColumn>
-<asp:BoundColumn DataField="AddTime" HeaderText="æ·»åŠ æ—¶é—´" />
-<asp:TemplateColumn HeaderText="æ“ä½œ"><ItemTemplate><a href="admin_articleedit.aspx?id=<%# Eval("Articleid") %><%# UrlParameter %>">ä¿®æ”¹</a> <asp:LinkButton ID="SetOnTopBtn" runat="server" CommandName="SetOnTop" Text="å›ºé¡¶" /> <asp:LinkButton ID="DeleteBtn" runat="server" CommandName="Delete" Text="åˆ é™¤" /></ItemTemplate></asp:TemplateColumn>
+<asp:TemplateColumn HeaderText="Ñ¡Ôñ"><ItemTemplate><asp:CheckBox ID="ArticleChk" runat="server" /></ItemTemplate></asp:TemplateColumn>
+<asp:BoundColumn DataField="Articleid" HeaderText="±àºÅ" />
+<asp:TemplateColumn HeaderText="±êÌâ"><ItemTemplate><a href="admin_articleedit.aspx?id=<%# Eval("Articleid") %><%# UrlParameter %>"><%# Format((string)Eval("Title"), 30) %></a><%# (bool)Eval("ImgNews") ? " [Í¼]" : "" %></ItemTemplate></asp:TemplateColumn>
+<asp:TemplateColumn HeaderText="·ÖÀà"><ItemTemplate><a href="admin_article.aspx?id=<%# Eval("Classid") %>"><%# Eval("ClassName") %></a></ItemTemplate></asp:TemplateColumn>
+<asp:BoundColumn DataField="AddTime" HeaderText="Ìí¼ÓÊ±¼ä" />
+<asp:TemplateColumn HeaderText="²Ù×÷"><ItemTemplate><a href="admin_articleedit.aspx?id=<%# Eval("Articleid") %><%# UrlParameter %>">ÐÞ¸Ä</a> <asp:LinkButton ID="SetOnTopBtn" runat="server" CommandName="SetOnTop" Text="¹Ì¶¥" /> <asp:LinkButton ID="DeleteBtn" runat="server" CommandName="Delete" Text="É¾³ý" /></ItemTemplate></asp:TemplateColumn>
 </Columns>
 </asp:DataGrid>
-<p><input type="checkbox" onclick="CheckAll(this)" />å…¨é€‰ <asp:DropDownList ID="ClassDrop" runat="server" /> <asp:Button ID="ChangeClassBtn" runat="server" Text="è½¬ç§»é€‰ä¸­çš„æ–°é—»" OnClick="ChangeClassBtn_Click" /> <asp:Button ID="DeleteBtn" runat="server" Text="åˆ é™¤é€‰ä¸­çš„æ–°é—»" OnClick="DeleteBtn_Click" /> <asp:Button ID="UpdateHtmlBtn" runat="server" Text="åˆ é™¤é™æ€é¡µé¢" OnClick="UpdateHtmlBtn_Click" /></p>
+<p><input type="checkbox" onclick="CheckAll(this)" />È«Ñ¡ <asp:DropDownList ID="ClassDrop" runat="server" /> <asp:Button ID="ChangeClassBtn" runat="server" Text="×ªÒÆÑ¡ÖÐµÄÐÂÎÅ" OnClick="ChangeClassBtn_Click" /> <asp:Button ID="DeleteBtn" runat="server" Text="É¾³ýÑ¡ÖÐµÄÐÂÎÅ" OnClick="DeleteBtn_Click" /> <asp:Button ID="UpdateHtmlBtn" runat="server" Text="É¾³ý¾²Ì¬Ò³Ãæ" OnClick="UpdateHtmlBtn_Click" /></p>
 <p><%= NextPrev %> <%= Pagination %></p>
 </form>
-<form action="admin_article.aspx" method="get">æ ‡é¢˜ï¼š<input type="text" name="keyword" /> <input type="submit" value="æœç´¢" /> <a href="admin_articleadd.aspx">æ·»åŠ æ–°é—»</a> <a href="admin_articlechk.aspx">å®¡æ ¸æ–°é—»</a> <a href="admin_articlemove.aspx">ç§»åŠ¨æ–°é—»</a></form>
+<form action="admin_article.aspx" method="get">±êÌâ£º<input type="text" name="keyword" /> <input type="submit" value="ËÑË÷" /> <a href="admin_articleadd.aspx">Ìí¼ÓÐÂÎÅ</a> <a href="admin_articlechk.aspx">ÉóºËÐÂÎÅ</a> <a href="admin_articlemove.aspx">ÒÆ¶¯ÐÂÎÅ</a></form>
 </body>
 </html>

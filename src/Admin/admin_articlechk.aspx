@@ -5,16 +5,16 @@
 <form id="TableForm" runat="server">
 <asp:DataGrid ID="ArticleGrid" runat="server" OnItemDataBound="ArticleGrid_ItemDataBound">
 <Columns>
-<asp:TemplateColumn HeaderText="é€‰æ‹©"><ItemTemplate><asp:CheckBox ID="ArticleChk" runat="server" /></ItemTemplate></asp:TemplateColumn>
-<asp:BoundColumn DataField="Articleid" HeaderText="ç¼–å·" />
-<asp:TemplateColumn HeaderText="æ ‡é¢˜"><ItemTemplate><a href="admin_articleedit.aspx?id=<%# Eval("Articleid") %><%# UrlParameter %>"><%# Format((string)Eval("Title"), 30) %></a><%# (bool)Eval("ImgNews") ? " [å›¾]" : "" %></ItemTemplate></asp:TemplateColumn>
-<asp:TemplateColumn HeaderText="åˆ†ç±»"><ItemTemplate><a href="admin_articlechk.aspx?id=<%# Eval("Classid") %>"><%# Eval("ClassName") %></a></ItemTemplate></asp:TemplateColumn>
-<asp:BoundColumn DataField="AddTime" HeaderText="æ·»åŠ æ—¶é—´" />
+<asp:TemplateColumn HeaderText="Ñ¡Ôñ"><ItemTemplate><asp:CheckBox ID="ArticleChk" runat="server" /></ItemTemplate></asp:TemplateColumn>
+<asp:BoundColumn DataField="Articleid" HeaderText="±àºÅ" />
+<asp:TemplateColumn HeaderText="±êÌâ"><ItemTemplate><a href="admin_articleedit.aspx?id=<%# Eval("Articleid") %><%# UrlParameter %>"><%# Format((string)Eval("Title"), 30) %></a><%# (bool)Eval("ImgNews") ? " [Í¼]" : "" %></ItemTemplate></asp:TemplateColumn>
+<asp:TemplateColumn HeaderText="·ÖÀà"><ItemTemplate><a href="admin_articlechk.aspx?id=<%# Eval("Classid") %>"><%# Eval("ClassName") %></a></ItemTemplate></asp:TemplateColumn>
+<asp:BoundColumn DataField="AddTime" HeaderText="Ìí¼ÓÊ±¼ä" />
 </Columns>
 </asp:DataGrid>
-<p><input type="checkbox" onclick="CheckAll(this)" />å…¨é€‰ <asp:Button ID="CheckBtn" runat="server" Text="é€šè¿‡å®¡æ ¸" OnClick="CheckBtn_Click" /> <asp:DropDownList ID="ClassDrop" runat="server" /> <asp:Button ID="ChangeClassBtn" runat="server" Text="è½¬ç§»é€‰ä¸­çš„æ–°é—»" OnClick="ChangeClassBtn_Click" /> <asp:Button ID="DeleteBtn" runat="server" Text="åˆ é™¤é€‰ä¸­çš„æ–°é—»" OnClick="DeleteBtn_Click" /></p>
+<p><input type="checkbox" onclick="CheckAll(this)" />È«Ñ¡ <asp:Button ID="CheckBtn" runat="server" Text="Í¨¹ýÉóºË" OnClick="CheckBtn_Click" /> <asp:DropDownList ID="ClassDrop" runat="server" /> <asp:Button ID="ChangeClassBtn" runat="server" Text="×ªÒÆÑ¡ÖÐµÄÐÂÎÅ" OnClick="ChangeClassBtn_Click" /> <asp:Button ID="DeleteBtn" runat="server" Text="É¾³ýÑ¡ÖÐµÄÐÂÎÅ" OnClick="DeleteBtn_Click" /></p>
 <p><%= NextPrev %> <%= Pagination %></p>
 </form>
-<form action="admin_articlechk.aspx" method="get">æ ‡é¢˜ï¼š<input type="text" name="keyword" /> <input type="submit" value="æœç´¢" /></form>
+<form action="admin_articlechk.aspx" method="get">±êÌâ£º<input type="text" name="keyword" /> <input type="submit" value="ËÑË÷" /></form>
 </body>
 </html>

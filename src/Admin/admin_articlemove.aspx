@@ -3,7 +3,7 @@
 <head runat="server"><title></title></head>
 <body>
 <form id="MoveForm" runat="server">
-<p>Ф┼┼ <asp:DropDownList ID="OldClassDrop" runat="server" /> Г └Е┘╗И┐╗Ф√╟И≈╩Г╖╩Е┬╟ <asp:DropDownList ID="NewClassDrop" runat="server" /> <asp:Button ID="MoveBtn" runat="server" Text="Г╖╩Е┼╗" OnClick="MoveBtn_Click" /></p>
+<p>╟я <asp:DropDownList ID="OldClassDrop" runat="server" /> ╣дх╚╡©пбнерф╣╫ <asp:DropDownList ID="NewClassDrop" runat="server" /> <asp:Button ID="MoveBtn" runat="server" Text="рф╤╞" OnClick="MoveBtn_Click" /></p>
 </form>
 </body>
 </html>

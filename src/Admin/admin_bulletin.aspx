@@ -3,19 +3,19 @@
 <head runat="server"><title></title></head>
 <body>
 <form id="TableForm" runat="server">
-<p><a href="admin_bulletinadd.aspx">æ·»åŠ å…¬å‘Š</a></p>
+<p><a href="admin_bulletinadd.aspx">Ìí¼Ó¹«¸æ</a></p>
 <asp:DataGrid ID="BulletinGrid" runat="server" OnItemDataBound="BulletinGrid_ItemDataBound">
 <Columns>
-<asp:TemplateColumn HeaderText="é€‰æ‹©"><ItemTemplate><asp:CheckBox ID="BulletinChk" runat="server" /></ItemTemplate></asp:TemplateColumn>
-<asp:TemplateColumn HeaderText="æ ‡é¢˜"><ItemTemplate><a href="admin_bulletinedit.aspx?id=<%# Eval("Bulletinid") %>"><%# Eval("BulletinTitle") %></a></ItemTemplate></asp:TemplateColumn>
-<asp:BoundColumn DataField="MemberName" HeaderText="å‘å¸ƒäºº" />
-<asp:BoundColumn DataField="AddDate" HeaderText="å‘å¸ƒæ—¶é—´" />
-<asp:BoundColumn DataField="EndDate" HeaderText="æˆªæ­¢æ—¶é—´" />
-<asp:TemplateColumn HeaderText="è¿‡æœŸ"><ItemTemplate><%# GetEnd(Eval("EndDate")) %></ItemTemplate></asp:TemplateColumn>
-<asp:TemplateColumn HeaderText="æ“ä½œ"><ItemTemplate><a href="admin_bulletinedit.aspx?id=<%# Eval("Bulletinid") %>">ä¿®æ”¹</a></ItemTemplate></asp:TemplateColumn>
+<asp:TemplateColumn HeaderText="Ñ¡Ôñ"><ItemTemplate><asp:CheckBox ID="BulletinChk" runat="server" /></ItemTemplate></asp:TemplateColumn>
+<asp:TemplateColumn HeaderText="±êÌâ"><ItemTemplate><a href="admin_bulletinedit.aspx?id=<%# Eval("Bulletinid") %>"><%# Eval("BulletinTitle") %></a></ItemTemplate></asp:TemplateColumn>
+<asp:BoundColumn DataField="MemberName" HeaderText="·¢²¼ÈË" />
+<asp:BoundColumn DataField="AddDate" HeaderText="·¢²¼Ê±¼ä" />
+<asp:BoundColumn DataField="EndDate" HeaderText="½ØÖ¹Ê±¼ä" />
+<asp:TemplateColumn HeaderText="¹ýÆÚ"><ItemTemplate><%# GetEnd(Eval("EndDate")) %></ItemTemplate></asp:TemplateColumn>
+<asp:TemplateColumn HeaderText="²Ù×÷"><ItemTemplate><a href="admin_bulletinedit.aspx?id=<%# Eval("Bulletinid") %>">ÐÞ¸Ä</a></ItemTemplate></asp:TemplateColumn>
 </Columns>
 </asp:DataGrid>
-<p><input type="checkbox" onclick="CheckAll(this)" />å…¨é€‰ <asp:Button ID="DeleteBtn" runat="server" Text="åˆ é™¤é€‰ä¸­çš„å…¬å‘Š" OnClick="DeleteBtn_Click" /></p>
+<p><input type="checkbox" onclick="CheckAll(this)" />È«Ñ¡ <asp:Button ID="DeleteBtn" runat="server" Text="É¾³ýÑ¡ÖÐµÄ¹«¸æ" OnClick="DeleteBtn_Click" /></p>
 <p><%= NextPrev %> <%= Pagination %></p>
 </form>
 </body>

@@ -3,15 +3,15 @@
 <head runat="server"><title></title></head>
 <body>
 <form id="TableForm" runat="server">
-<p><a href="admin_classadd.aspx">æ·»åŠ ä¸€çº§åˆ†ç±»</a></p>
+<p><a href="admin_classadd.aspx">Ìí¼ÓÒ»¼¶·ÖÀà</a></p>
 <asp:DataGrid ID="ClassGrid" runat="server" OnItemCommand="ClassGrid_ItemCommand" OnItemDataBound="ClassGrid_ItemDataBound">
 <Columns>
-<asp:TemplateColumn HeaderText="åˆ†ç±»"><ItemTemplate><%# Eval("ImgTree") %><a href="Admin_ClassEdit.aspx?id=<%# Eval("Classid") %>"><%# Eval("ClassName") %></a></ItemTemplate></asp:TemplateColumn>
-<asp:TemplateColumn HeaderText="æŽ’åº"><ItemTemplate><asp:LinkButton ID="OrderUpBtn" runat="server" CommandName="OrderUp" Text="ä¸Šç§»" /> <asp:LinkButton ID="OrderDownBtn" runat="server" CommandName="OrderDown" Text="ä¸‹ç§»" /></ItemTemplate></asp:TemplateColumn>
-<asp:TemplateColumn HeaderText="æ“ä½œ"><ItemTemplate><a href="admin_classadd.aspx?id=<%# Eval("Classid") %>">æ·»åŠ å­åˆ†ç±»</a> <a href="Admin_ClassEdit.aspx?id=<%# Eval("Classid") %>">ä¿®æ”¹</a> <a href="admin_article.aspx?id=<%# Eval("Classid") %>">æ–°é—»</a> <asp:LinkButton ID="DeleteBtn" runat="server" CommandName="Delete" Text="åˆ é™¤" /></ItemTemplate></asp:TemplateColumn>
+<asp:TemplateColumn HeaderText="·ÖÀà"><ItemTemplate><%# Eval("ImgTree") %><a href="Admin_ClassEdit.aspx?id=<%# Eval("Classid") %>"><%# Eval("ClassName") %></a></ItemTemplate></asp:TemplateColumn>
+<asp:TemplateColumn HeaderText="ÅÅÐò"><ItemTemplate><asp:LinkButton ID="OrderUpBtn" runat="server" CommandName="OrderUp" Text="ÉÏÒÆ" /> <asp:LinkButton ID="OrderDownBtn" runat="server" CommandName="OrderDown" Text="ÏÂÒÆ" /></ItemTemplate></asp:TemplateColumn>
+<asp:TemplateColumn HeaderText="²Ù×÷"><ItemTemplate><a href="admin_classadd.aspx?id=<%# Eval("Classid") %>">Ìí¼Ó×Ó·ÖÀà</a> <a href="Admin_ClassEdit.aspx?id=<%# Eval("Classid") %>">ÐÞ¸Ä</a> <a href="admin_article.aspx?id=<%# Eval("Classid") %>">ÐÂÎÅ</a> <asp:LinkButton ID="DeleteBtn" runat="server" CommandName="Delete" Text="É¾³ý" /></ItemTemplate></asp:TemplateColumn>
 </Columns>
 </asp:DataGrid>
-<p><asp:Button ID="InitBtn" runat="server" Text="æ¸…é™¤æ‰€æœ‰åˆ†ç±»çš„è¯¦ç»†è®¾ç½®" OnClick="InitBtn_Click" /> <asp:Button ID="UpdateHtmlBtn" runat="server" Text="åˆ é™¤é™æ€åˆ†ç±»é¡µé¢" OnClick="UpdateHtmlBtn_Click" /></p>
+<p><asp:Button ID="InitBtn" runat="server" Text="Çå³ýËùÓÐ·ÖÀàµÄÏêÏ¸ÉèÖÃ" OnClick="InitBtn_Click" /> <asp:Button ID="UpdateHtmlBtn" runat="server" Text="É¾³ý¾²Ì¬·ÖÀàÒ³Ãæ" OnClick="UpdateHtmlBtn_Click" /></p>
 </form>
 </body>
 </html>

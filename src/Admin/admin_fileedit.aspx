@@ -5,7 +5,7 @@
 <form id="TableForm" runat="server">
 <p><asp:Label ID="CurrentFile" runat="server" /></p>
 <p><asp:TextBox ID="FileBody" runat="server" TextMode="MultiLine" Rows="30" Columns="100" /></p>
-<p><asp:Button ID="FileEditBtn" runat="server" Text="ä¿å­˜" OnClick="FileEditBtn_OnClick" /></p>
+<p><asp:Button ID="FileEditBtn" runat="server" Text="±£´æ" OnClick="FileEditBtn_OnClick" /></p>
 </form>
 </body>
 </html>

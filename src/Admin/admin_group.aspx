@@ -5,10 +5,10 @@
 <form id="TableForm" runat="server">
 <asp:DataGrid ID="GroupGrid" runat="server" OnItemCommand="GroupGrid_ItemCommand" OnItemDataBound="GroupGrid_ItemDataBound">
 <Columns>
-<asp:BoundColumn DataField="Groupid" HeaderText="ç¼–å·" />
-<asp:TemplateColumn HeaderText="ä¼šå‘˜ç»„"><ItemTemplate><a href="admin_groupedit.aspx?id=<%# Eval("Groupid") %>"><%# Eval("GroupName") %></a></ItemTemplate></asp:TemplateColumn>
-<asp:TemplateColumn HeaderText="ä¼šå‘˜æ•°"><ItemTemplate><a href="admin_member.aspx?gid=<%# Eval("Groupid") %>"><%# Eval("MemberNum") %></a></ItemTemplate></asp:TemplateColumn>
-<asp:TemplateColumn HeaderText="æ“ä½œ"><ItemTemplate><asp:LinkButton ID="DeleteBtn" runat="server" CommandName="Delete" Text="åˆ é™¤" /></ItemTemplate></asp:TemplateColumn>
+<asp:BoundColumn DataField="Groupid" HeaderText="±àºÅ" />
+<asp:TemplateColumn HeaderText="»áÔ±×é"><ItemTemplate><a href="admin_groupedit.aspx?id=<%# Eval("Groupid") %>"><%# Eval("GroupName") %></a></ItemTemplate></asp:TemplateColumn>
+<asp:TemplateColumn HeaderText="»áÔ±Êý"><ItemTemplate><a href="admin_member.aspx?gid=<%# Eval("Groupid") %>"><%# Eval("MemberNum") %></a></ItemTemplate></asp:TemplateColumn>
+<asp:TemplateColumn HeaderText="²Ù×÷"><ItemTemplate><asp:LinkButton ID="DeleteBtn" runat="server" CommandName="Delete" Text="É¾³ý" /></ItemTemplate></asp:TemplateColumn>
 </Columns>
 </asp:DataGrid>
 <%= NextPrev %> <%= Pagination %>

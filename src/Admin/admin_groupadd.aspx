@@ -4,9 +4,9 @@
 <body>
 <form id="GroupAddForm" runat="server">
 <table>
-<tr><td>ä¼šå‘˜ç»„åï¼š</td><td><asp:TextBox ID="GroupNameTxt" runat="server" /><asp:RequiredFieldValidator ID="GroupNameValR" runat="server" ControlToValidate="GroupNameTxt" ErrorMessage="è¯·è¾“å…¥ä¼šå‘˜ç»„å" /></td></tr>
-<tr><td>ç®¡ç†æƒé™ï¼š</td><td><asp:CheckBox ID="ArticleChk" runat="server" Text="æ–°é—»" /> <asp:CheckBox ID="BulletinChk" runat="server" Text="å…¬å‘Šã€è°ƒæŸ¥" /> <asp:CheckBox ID="ClassChk" runat="server" Text="æ ç›®ã€ä¸“é¢˜" /> <asp:CheckBox ID="MemberChk" runat="server" Text="ä¼šå‘˜" /> <asp:CheckBox ID="LinkChk" runat="server" Text="å‹æƒ…é“¾æŽ¥" /> <asp:CheckBox ID="MaintainChk" runat="server" Text="ç³»ç»Ÿç»´æŠ¤" /></td></tr>
-<tr><td></td><td><asp:Button ID="GroupAddBtn" runat="server" Text="æ·»åŠ " OnClick="GroupAddBtn_Click" /></td></tr>
+<tr><td>»áÔ±×éÃû£º</td><td><asp:TextBox ID="GroupNameTxt" runat="server" /><asp:RequiredFieldValidator ID="GroupNameValR" runat="server" ControlToValidate="GroupNameTxt" ErrorMessage="ÇëÊäÈë»áÔ±×éÃû" /></td></tr>
+<tr><td>¹ÜÀíÈ¨ÏÞ£º</td><td><asp:CheckBox ID="ArticleChk" runat="server" Text="ÐÂÎÅ" /> <asp:CheckBox ID="BulletinChk" runat="server" Text="¹«¸æ¡¢µ÷²é" /> <asp:CheckBox ID="ClassChk" runat="server" Text="À¸Ä¿¡¢×¨Ìâ" /> <asp:CheckBox ID="MemberChk" runat="server" Text="»áÔ±" /> <asp:CheckBox ID="LinkChk" runat="server" Text="ÓÑÇéÁ´½Ó" /> <asp:CheckBox ID="MaintainChk" runat="server" Text="ÏµÍ³Î¬»¤" /></td></tr>
+<tr><td></td><td><asp:Button ID="GroupAddBtn" runat="server" Text="Ìí¼Ó" OnClick="GroupAddBtn_Click" /></td></tr>
 </table>
 </form>
 </body>

@@ -3,17 +3,17 @@
 <head runat="server"><title></title></head>
 <body>
 <form id="TableForm" runat="server">
-<p><a href="admin_keyadd.aspx">æ·»åŠ å…³é”®å­—</a></p>
+<p><a href="admin_keyadd.aspx">Ìí¼Ó¹Ø¼ü×Ö</a></p>
 <asp:DataGrid ID="KeyGrid" runat="server" OnItemDataBound="KeyGrid_ItemDataBound">
 <Columns>
-<asp:TemplateColumn HeaderText="é€‰æ‹©"><ItemTemplate><asp:CheckBox ID="KeyChk" runat="server" /></ItemTemplate></asp:TemplateColumn>
-<asp:TemplateColumn HeaderText="å…³é”®å­—"><ItemTemplate><a href="admin_keyedit.aspx?id=<%# Eval("Keyid") %>"><%# Eval("KeyName") %></a></ItemTemplate></asp:TemplateColumn>
-<asp:TemplateColumn HeaderText="é“¾æŽ¥"><ItemTemplate><a href="<%# Eval("KeyUrl") %>" target="_blank"><%# Format(Eval("KeyUrl").ToString(), 40) %></a></ItemTemplate></asp:TemplateColumn>
-<asp:TemplateColumn HeaderText="è¯´æ˜Ž"><ItemTemplate><%# Format(Eval("KeyAlt").ToString(), 20) %></ItemTemplate></asp:TemplateColumn>
-<asp:TemplateColumn HeaderText="æ“ä½œ"><ItemTemplate><a href="admin_keyedit.aspx?id=<%# Eval("Keyid") %>">ä¿®æ”¹</a></ItemTemplate></asp:TemplateColumn>
+<asp:TemplateColumn HeaderText="Ñ¡Ôñ"><ItemTemplate><asp:CheckBox ID="KeyChk" runat="server" /></ItemTemplate></asp:TemplateColumn>
+<asp:TemplateColumn HeaderText="¹Ø¼ü×Ö"><ItemTemplate><a href="admin_keyedit.aspx?id=<%# Eval("Keyid") %>"><%# Eval("KeyName") %></a></ItemTemplate></asp:TemplateColumn>
+<asp:TemplateColumn HeaderText="Á´½Ó"><ItemTemplate><a href="<%# Eval("KeyUrl") %>" target="_blank"><%# Format(Eval("KeyUrl").ToString(), 40) %></a></ItemTemplate></asp:TemplateColumn>
+<asp:TemplateColumn HeaderText="ËµÃ÷"><ItemTemplate><%# Format(Eval("KeyAlt").ToString(), 20) %></ItemTemplate></asp:TemplateColumn>
+<asp:TemplateColumn HeaderText="²Ù×÷"><ItemTemplate><a href="admin_keyedit.aspx?id=<%# Eval("Keyid") %>">ÐÞ¸Ä</a></ItemTemplate></asp:TemplateColumn>
 </Columns>
 </asp:DataGrid>
-<p><input type="checkbox" onclick="CheckAll(this)" />å…¨é€‰ <asp:Button ID="DeleteBtn" runat="server" Text="åˆ é™¤é€‰ä¸­çš„å…³é”®å­—" OnClick="DeleteBtn_Click" /></p>
+<p><input type="checkbox" onclick="CheckAll(this)" />È«Ñ¡ <asp:Button ID="DeleteBtn" runat="server" Text="É¾³ýÑ¡ÖÐµÄ¹Ø¼ü×Ö" OnClick="DeleteBtn_Click" /></p>
 <p><%= NextPrev %> <%= Pagination %></p>
 </form>
 </body>

@@ -4,10 +4,10 @@
 <body>
 <form id="KeyEditForm" runat="server">
 <table>
-<tr><td>å…³é”®å­—ï¼š</td><td><asp:TextBox ID="KeyNameTxt" runat="server" /><asp:RequiredFieldValidator ID="LinkNameValR" runat="server" ControlToValidate="KeyNameTxt" ErrorMessage="è¯·è¾“å…¥å…³é”®å­—" /><asp:RegularExpressionValidator ID="KeyNameValRE" runat="server" ControlToValidate="KeyNameTxt" ErrorMessage="å…³é”®å­—è‡³å°‘ä¸¤ä¸ªå­—ä¸”ä¸èƒ½ä»¥æ•°å­—å¼€å¤´" /></td></tr>
-<tr><td>é“¾æŽ¥ï¼š</td><td><asp:TextBox ID="KeyUrlTxt" runat="server" /><asp:RegularExpressionValidator ID="KeyUrlValRE" runat="server" ControlToValidate="KeyUrlTxt" ErrorMessage="è¯·è¾“å…¥æ­£ç¡®çš„ç½‘å€" /></td></tr>
-<tr><td>è¯´æ˜Žï¼š</td><td><asp:TextBox ID="KeyAltTxt" runat="server" /></td></tr>
-<tr><td></td><td><asp:Button ID="KeyEditBtn" runat="server" Text="ä¿®æ”¹" OnClick="KeyEditBtn_Click" /></td></tr>
+<tr><td>¹Ø¼ü×Ö£º</td><td><asp:TextBox ID="KeyNameTxt" runat="server" /><asp:RequiredFieldValidator ID="LinkNameValR" runat="server" ControlToValidate="KeyNameTxt" ErrorMessage="ÇëÊäÈë¹Ø¼ü×Ö" /><asp:RegularExpressionValidator ID="KeyNameValRE" runat="server" ControlToValidate="KeyNameTxt" ErrorMessage="¹Ø¼ü×ÖÖÁÉÙÁ½¸ö×ÖÇÒ²»ÄÜÒÔÊý×Ö¿ªÍ·" /></td></tr>
+<tr><td>Á´½Ó£º</td><td><asp:TextBox ID="KeyUrlTxt" runat="server" /><asp:RegularExpressionValidator ID="KeyUrlValRE" runat="server" ControlToValidate="KeyUrlTxt" ErrorMessage="ÇëÊäÈëÕýÈ·µÄÍøÖ·" /></td></tr>
+<tr><td>ËµÃ÷£º</td><td><asp:TextBox ID="KeyAltTxt" runat="server" /></td></tr>
+<tr><td></td><td><asp:Button ID="KeyEditBtn" runat="server" Text="ÐÞ¸Ä" OnClick="KeyEditBtn_Click" /></td></tr>
 </table>
 </form>
 </body>

@@ -4,12 +4,12 @@
 <body>
 <form id="LinkAddForm" runat="server">
 <table>
-<tr><td>ç½‘ç«™åç§°ï¼š</td><td><asp:TextBox ID="LinkNameTxt" runat="server" /><asp:RequiredFieldValidator ID="LinkNameValR" runat="server" ControlToValidate="LinkNameTxt" ErrorMessage="è¯·è¾“å…¥ç½‘ç«™åç§°" /></td></tr>
-<tr><td>ç½‘å€ï¼š</td><td><asp:TextBox ID="LinkUrlTxt" runat="server" /><asp:RegularExpressionValidator ID="LinkUrlValRE" runat="server" ControlToValidate="LinkUrlTxt" ErrorMessage="ç½‘å€æ ¼å¼ä¸æ­£ç¡®" /></td></tr>
-<tr><td>Logoåœ°å€ï¼š</td><td><asp:TextBox ID="LinkLogoTxt" runat="server" /></td></tr>
-<tr><td>ç½‘ç«™è¯´æ˜Žï¼š</td><td><asp:TextBox ID="LinkRemarkTxt" runat="server" TextMode="MultiLine" Rows="4" Columns="50" /><asp:RequiredFieldValidator ID="LinkRemarkValR" runat="server" ControlToValidate="LinkRemarkTxt" ErrorMessage="è¯·è¾“å…¥ç½‘ç«™è¯´æ˜Ž" /></td></tr>
-<tr><td></td><td><asp:CheckBox ID="LinkIndexChk" runat="server" Text="åœ¨é¦–é¡µæ˜¾ç¤º" /></td></tr>
-<tr><td></td><td><asp:Button ID="LinkAddBtn" runat="server" Text="æ·»åŠ " OnClick="LinkAddBtn_Click" /></td></tr>
+<tr><td>ÍøÕ¾Ãû³Æ£º</td><td><asp:TextBox ID="LinkNameTxt" runat="server" /><asp:RequiredFieldValidator ID="LinkNameValR" runat="server" ControlToValidate="LinkNameTxt" ErrorMessage="ÇëÊäÈëÍøÕ¾Ãû³Æ" /></td></tr>
+<tr><td>ÍøÖ·£º</td><td><asp:TextBox ID="LinkUrlTxt" runat="server" /><asp:RegularExpressionValidator ID="LinkUrlValRE" runat="server" ControlToValidate="LinkUrlTxt" ErrorMessage="ÍøÖ·¸ñÊ½²»ÕýÈ·" /></td></tr>
+<tr><td>LogoµØÖ·£º</td><td><asp:TextBox ID="LinkLogoTxt" runat="server" /></td></tr>
+<tr><td>ÍøÕ¾ËµÃ÷£º</td><td><asp:TextBox ID="LinkRemarkTxt" runat="server" TextMode="MultiLine" Rows="4" Columns="50" /><asp:RequiredFieldValidator ID="LinkRemarkValR" runat="server" ControlToValidate="LinkRemarkTxt" ErrorMessage="ÇëÊäÈëÍøÕ¾ËµÃ÷" /></td></tr>
+<tr><td></td><td><asp:CheckBox ID="LinkIndexChk" runat="server" Text="ÔÚÊ×Ò³ÏÔÊ¾" /></td></tr>
+<tr><td></td><td><asp:Button ID="LinkAddBtn" runat="server" Text="Ìí¼Ó" OnClick="LinkAddBtn_Click" /></td></tr>
 </table>
 </form>
 </body>

@@ -4,10 +4,10 @@
 <body>
 <form id="LoginForm" runat="server">
 <table>
-<tr><td>ç®¡ç†å‘˜ï¼š</td><td><asp:TextBox ID="AdminNameTxt" runat="server" /><asp:RequiredFieldValidator ID="AdminNameValR" runat="server" ControlToValidate="AdminNameTxt" ErrorMessage="è¯·è¾“å…¥ç®¡ç†å‘˜å" /></td></tr>
-<tr><td>å¯†ã€€ç ï¼š</td><td><asp:TextBox ID="AdminPwdTxt" runat="server" TextMode="Password" /><asp:RequiredFieldValidator ID="AdminPwdValR" runat="server" ControlToValidate="AdminPwdTxt" ErrorMessage="è¯·è¾“å…¥å¯†ç " /></td></tr>
-<tr><td>éªŒè¯ç ï¼š</td><td><asp:TextBox ID="ValidateTxt" runat="server" Columns="6" /> <img alt="éªŒè¯ç " src="verifyimg.aspx" /><asp:RequiredFieldValidator ID="ValidateValR" runat="server" ControlToValidate="ValidateTxt" ErrorMessage="è¯·è¾“å…¥éªŒè¯ç " /></td></tr>
-<tr><td></td><td><asp:Button ID="LoginBtn" runat="server" Text="ç™»é™†" OnClick="LoginBtn_Click" /></td></tr>
+<tr><td>¹ÜÀíÔ±£º</td><td><asp:TextBox ID="AdminNameTxt" runat="server" /><asp:RequiredFieldValidator ID="AdminNameValR" runat="server" ControlToValidate="AdminNameTxt" ErrorMessage="ÇëÊäÈë¹ÜÀíÔ±Ãû" /></td></tr>
+<tr><td>ÃÜ¡¡Âë£º</td><td><asp:TextBox ID="AdminPwdTxt" runat="server" TextMode="Password" /><asp:RequiredFieldValidator ID="AdminPwdValR" runat="server" ControlToValidate="AdminPwdTxt" ErrorMessage="ÇëÊäÈëÃÜÂë" /></td></tr>
+<tr><td>ÑéÖ¤Âë£º</td><td><asp:TextBox ID="ValidateTxt" runat="server" Columns="6" /> <img alt="ÑéÖ¤Âë" src="verifyimg.aspx" /><asp:RequiredFieldValidator ID="ValidateValR" runat="server" ControlToValidate="ValidateTxt" ErrorMessage="ÇëÊäÈëÑéÖ¤Âë" /></td></tr>
+<tr><td></td><td><asp:Button ID="LoginBtn" runat="server" Text="µÇÂ½" OnClick="LoginBtn_Click" /></td></tr>
 </table>
 </form>
 <asp:Literal ID="CopyRight" runat="server" Visible="false" />

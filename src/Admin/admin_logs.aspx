@@ -5,14 +5,14 @@
 <form id="TableForm" runat="server">
 <asp:DataGrid ID="LogsGrid" runat="server" OnItemDataBound="LogsGrid_ItemDataBound">
 <Columns>
-<asp:TemplateColumn HeaderText="é€‰æ‹©"><ItemTemplate><asp:CheckBox ID="LogChk" runat="server" /></ItemTemplate></asp:TemplateColumn>
-<asp:BoundColumn DataField="Logid" HeaderText="ç¼–å·" />
-<asp:BoundColumn DataField="MemberName" HeaderText="ç®¡ç†å‘˜" />
-<asp:BoundColumn DataField="LogContent" HeaderText="æ“ä½œ" />
-<asp:BoundColumn DataField="LogTime" HeaderText="æ—¶é—´" />
+<asp:TemplateColumn HeaderText="Ñ¡Ôñ"><ItemTemplate><asp:CheckBox ID="LogChk" runat="server" /></ItemTemplate></asp:TemplateColumn>
+<asp:BoundColumn DataField="Logid" HeaderText="±àºÅ" />
+<asp:BoundColumn DataField="MemberName" HeaderText="¹ÜÀíÔ±" />
+<asp:BoundColumn DataField="LogContent" HeaderText="²Ù×÷" />
+<asp:BoundColumn DataField="LogTime" HeaderText="Ê±¼ä" />
 </Columns>
 </asp:DataGrid>
-<p><input type="checkbox" onclick="CheckAll(this)" />å…¨é€‰ <asp:Button ID="DeleteBtn" runat="server" Text="åˆ é™¤é€‰ä¸­çš„æ—¥å¿—" OnClick="DeleteBtn_Click" /> <asp:Button ID="DeleteAllBtn" runat="server" Text="æ¸…ç©ºæ—¥å¿—" OnClick="DeleteAllBtn_Click" /></p>
+<p><input type="checkbox" onclick="CheckAll(this)" />È«Ñ¡ <asp:Button ID="DeleteBtn" runat="server" Text="É¾³ýÑ¡ÖÐµÄÈÕÖ¾" OnClick="DeleteBtn_Click" /> <asp:Button ID="DeleteAllBtn" runat="server" Text="Çå¿ÕÈÕÖ¾" OnClick="DeleteAllBtn_Click" /></p>
 <p><%= NextPrev %> <%= Pagination %></p>
 </form>
 </body>

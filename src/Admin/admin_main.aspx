@@ -2,27 +2,27 @@
 <html>
 <head runat="server"><title></title></head>
 <body>
-<p>æ¬¢è¿Žæ‚¨ï¼Œ<%= MemberName %><%= AdminLevel %></p>
+<p>»¶Ó­Äú£¬<%= MemberName %><%= AdminLevel %></p>
 <asp:Literal ID="BulletinLit" runat="server" />
 <table>
-<tr><td>æœåŠ¡å™¨å</td><td><%= MachineName %> (<%= ServerName %>)</td></tr>
-<tr><td>æ“ä½œç³»ç»Ÿ</td><td><%= ServerOS %></td></tr>
+<tr><td>·þÎñÆ÷Ãû</td><td><%= MachineName %> (<%= ServerName %>)</td></tr>
+<tr><td>²Ù×÷ÏµÍ³</td><td><%= ServerOS %></td></tr>
 <tr><td>CPU</td><td><%= CpuSum %> <%= CpuType %></td></tr>
-<tr><td>æœåŠ¡å™¨è½¯ä»¶</td><td><%= ServerSoft %></td></tr>
-<tr><td>.NET ç‰ˆæœ¬</td><td><%= ServerNet %></td></tr>
-<tr><td>ç«™ç‚¹è·¯å¾„</td><td><%= ServerPath %></td></tr>
-<tr><td>æ—¶åŒº</td><td><%= ServerArea %></td></tr>
-<tr><td>è„šæœ¬è¶…æ—¶</td><td><%= ServerTimeOut %></td></tr>
-<tr><td>æœåŠ¡å™¨å·²è¿è¡Œ(å°æ—¶)</td><td><%= ServerStart %></td></tr>
-<tr><td>è¿›ç¨‹å¯åŠ¨æ—¶é—´</td><td><%= PrStart %></td></tr>
-<tr><td>è¿›ç¨‹å†…å­˜</td><td><%= AspNetN %></td></tr>
-<tr><td>è¿›ç¨‹CPUæ—¶é—´(ç§’)</td><td><%= AspNetCpu %></td></tr>
-<tr><td>ä¼šè¯æ•°</td><td><%= ServerSessions %></td></tr>
-<tr><td>Application å¯¹è±¡æ•°</td><td><%= ServerApp %></td></tr>
-<tr><td>ç¼“å­˜å¯¹è±¡æ•°</td><td><%= ServerCache %></td></tr>
-<tr><td>åº”ç”¨ç¨‹åºå†…å­˜</td><td><%= ServerAppN %></td></tr>
-<tr><td>FSO ç»„ä»¶</td><td><%= ServerFso %></td></tr>
-<tr><td>é¡µé¢æ‰§è¡Œæ—¶é—´(æ¯«ç§’)</td><td><%= RunTime %></td></tr>
+<tr><td>·þÎñÆ÷Èí¼þ</td><td><%= ServerSoft %></td></tr>
+<tr><td>.NET °æ±¾</td><td><%= ServerNet %></td></tr>
+<tr><td>Õ¾µãÂ·¾¶</td><td><%= ServerPath %></td></tr>
+<tr><td>Ê±Çø</td><td><%= ServerArea %></td></tr>
+<tr><td>½Å±¾³¬Ê±</td><td><%= ServerTimeOut %></td></tr>
+<tr><td>·þÎñÆ÷ÒÑÔËÐÐ(Ð¡Ê±)</td><td><%= ServerStart %></td></tr>
+<tr><td>½ø³ÌÆô¶¯Ê±¼ä</td><td><%= PrStart %></td></tr>
+<tr><td>½ø³ÌÄÚ´æ</td><td><%= AspNetN %></td></tr>
+<tr><td>½ø³ÌCPUÊ±¼ä(Ãë)</td><td><%= AspNetCpu %></td></tr>
+<tr><td>»á»°Êý</td><td><%= ServerSessions %></td></tr>
+<tr><td>Application ¶ÔÏóÊý</td><td><%= ServerApp %></td></tr>
+<tr><td>»º´æ¶ÔÏóÊý</td><td><%= ServerCache %></td></tr>
+<tr><td>Ó¦ÓÃ³ÌÐòÄÚ´æ</td><td><%= ServerAppN %></td></tr>
+<tr><td>FSO ×é¼þ</td><td><%= ServerFso %></td></tr>
+<tr><td>Ò³ÃæÖ´ÐÐÊ±¼ä(ºÁÃë)</td><td><%= RunTime %></td></tr>
 </table>
 <asp:Literal ID="VersionTxt" runat="server" Visible="false" />
 </body>

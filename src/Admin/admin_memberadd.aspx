@@ -4,32 +4,32 @@
 <body>
 <form id="MemberAddForm" runat="server">
 <table>
-<tr><td>ä¼šå‘˜åï¼š</td><td><asp:TextBox ID="MemberNameTxt" runat="server" /><asp:RequiredFieldValidator ID="MemberNameValR" runat="server" ControlToValidate="MemberNameTxt" ErrorMessage="è¯·è¾“å…¥ä¼šå‘˜å" Display="Dynamic" /><asp:RegularExpressionValidator ID="MemberNameValRE" runat="server" ControlToValidate="MemberNameTxt" ErrorMessage="ä¼šå‘˜åè‡³å°‘5ä¸ªå­—ç¬¦ï¼Œä¸”ä¸èƒ½ä»¥æ•°å­—å¼€å¤´" Display="Dynamic" /></td></tr>
-<tr><td>ä¼šå‘˜ç»„ï¼š</td><td><asp:DropDownList ID="GroupDrop" runat="server"><asp:ListItem Value="0">æ™®é€šä¼šå‘˜</asp:ListItem></asp:DropDownList></td></tr>
-<tr><td>å¯†ç ï¼š</td><td><asp:TextBox ID="MemberPassTxt" runat="server" TextMode="Password" /><asp:RequiredFieldValidator ID="MemberPassValR" runat="server" ControlToValidate="MemberPassTxt" ErrorMessage="è¯·è¾“å…¥å¯†ç " /></td></tr>
-<tr><td>ç¡®è®¤å¯†ç ï¼š</td><td><asp:TextBox ID="ReMemberPassTxt" runat="server" TextMode="Password" /><asp:RequiredFieldValidator ID="ReMemberPassValR" runat="server" ControlToValidate="ReMemberPassTxt" ErrorMessage="è¯·å†æ¬¡è¾“å…¥å¯†ç " Display="Dynamic" /><asp:CompareValidator ID="MemberPassValC" runat="server" ControlToValidate="ReMemberPassTxt" ControlToCompare="MemberPassTxt" ErrorMessage="ä¸¤æ¬¡è¾“å…¥çš„å¯†ç ä¸ä¸€è‡´" Display="Dynamic" /></td></tr>
-<tr><td>ç”µå­é‚®ä»¶ï¼š</td><td><asp:TextBox ID="EmailTxt" runat="server" /> <asp:CheckBox ID="HideEmailChk" runat="server" Text="éšè—" /><asp:RequiredFieldValidator ID="EmailValR" runat="server" ControlToValidate="EmailTxt" ErrorMessage="è¯·è¾“å…¥ç”µå­é‚®ä»¶" Display="Dynamic" /><asp:RegularExpressionValidator ID="EmailValRE" runat="server" ControlToValidate="EmailTxt" ErrorMessage="ç”µå­é‚®ä»¶æ ¼å¼ä¸æ­£ç¡®" Display="Dynamic" /></td></tr>
-<tr><td>å¯†ç é—®é¢˜ï¼š</td><td><asp:TextBox ID="QuestionTxt" runat="server" /><asp:RequiredFieldValidator ID="QuestionValR" runat="server" ControlToValidate="QuestionTxt" ErrorMessage="è¯·è¾“å…¥å¯†ç é—®é¢˜" /></td></tr>
-<tr><td>é—®é¢˜ç­”æ¡ˆï¼š</td><td><asp:TextBox ID="AnswerTxt" runat="server" /><asp:RequiredFieldValidator ID="AnswerValR" runat="server" ControlToValidate="AnswerTxt" ErrorMessage="è¯·è¾“å…¥é—®é¢˜ç­”æ¡ˆ" /></td></tr>
-<tr><td>QQï¼š</td><td><asp:TextBox ID="QQTxt" runat="server" /><asp:RegularExpressionValidator ID="QQValRE" runat="server" ControlToValidate="QQTxt" ErrorMessage="QQå·ç åªèƒ½æ˜¯æ•°å­—" /></td></tr>
-<tr><td>ICQï¼š</td><td><asp:TextBox ID="IcqTxt" runat="server" /><asp:RegularExpressionValidator ID="IcqValRE" runat="server" ControlToValidate="IcqTxt" ErrorMessage="ICQå·ç åªèƒ½æ˜¯æ•°å­—" /></td></tr>
-<tr><td>MSNï¼š</td><td><asp:TextBox ID="MsnTxt" runat="server" /><asp:RegularExpressionValidator ID="MsnValRE" runat="server" ControlToValidate="MsnTxt" ErrorMessage="MSNæ ¼å¼ä¸æ­£ç¡®" /></td></tr>
-<tr><td>çœŸå®žå§“åï¼š</td><td><asp:TextBox ID="RealNameTxt" runat="server" /></td></tr>
-<tr><td>æ€§åˆ«ï¼š</td><td><asp:RadioButtonList ID="SexRadl" runat="server" RepeatDirection="Horizontal" RepeatLayout="Flow"><asp:ListItem Value="False">å¥³</asp:ListItem><asp:ListItem Value="True">ç”·</asp:ListItem></asp:RadioButtonList></td></tr>
-<tr><td>ç”Ÿæ—¥ï¼š</td><td><asp:TextBox ID="BirthdayTxt" runat="server" /> <asp:CheckBox ID="BirthdayChk" runat="server" Text="ä¿å¯†" /></td></tr>
-<tr><td>ç…§ç‰‡ï¼š</td><td><asp:TextBox ID="PhotoTxt" runat="server" /></td></tr>
-<tr><td>è¡€åž‹ï¼š</td><td><asp:DropDownList ID="BloodTypeDrop" runat="server"><asp:ListItem Value="">ä¿å¯†</asp:ListItem><asp:ListItem>A</asp:ListItem><asp:ListItem>B</asp:ListItem><asp:ListItem>AB</asp:ListItem><asp:ListItem>O</asp:ListItem></asp:DropDownList></td></tr>
-<tr><td>å›½å®¶ï¼š</td><td><asp:TextBox ID="CountryTxt" runat="server" /></td></tr>
-<tr><td>çœä»½ï¼š</td><td><asp:TextBox ID="ProvinceTxt" runat="server" /></td></tr>
-<tr><td>åŸŽå¸‚ï¼š</td><td><asp:TextBox ID="CityTxt" runat="server" /></td></tr>
-<tr><td>ç”µè¯ï¼š</td><td><asp:TextBox ID="PhoneTxt" runat="server" /></td></tr>
-<tr><td>åœ°å€ï¼š</td><td><asp:TextBox ID="AddressTxt" runat="server" /></td></tr>
-<tr><td>é‚®ç¼–ï¼š</td><td><asp:TextBox ID="PostcodeTxt" runat="server" /><asp:RegularExpressionValidator ID="PostcodeValRE" runat="server" ControlToValidate="PostcodeTxt" ErrorMessage="é‚®ç¼–åªèƒ½æ˜¯æ•°å­—" /></td></tr>
-<tr><td>èŒä¸šï¼š</td><td><asp:DropDownList ID="JobDrop" runat="server"><asp:ListItem>ä¿å¯†</asp:ListItem><asp:ListItem>å­¦ç”Ÿ</asp:ListItem><asp:ListItem>æ•™å¸ˆ</asp:ListItem><asp:ListItem>å·¥ç¨‹å¸ˆ</asp:ListItem><asp:ListItem>å…¬åŠ¡å‘˜</asp:ListItem><asp:ListItem>ä¼ä¸šç®¡ç†</asp:ListItem><asp:ListItem>è‡ªç”±èŒä¸š</asp:ListItem><asp:ListItem>å…¶ä»–</asp:ListItem></asp:DropDownList></td></tr>
-<tr><td>å­¦åŽ†ï¼š</td><td><asp:DropDownList ID="EduDrop" runat="server"><asp:ListItem>ä¿å¯†</asp:ListItem><asp:ListItem>åˆä¸­</asp:ListItem><asp:ListItem>é«˜ä¸­</asp:ListItem><asp:ListItem>ä¸­ä¸“</asp:ListItem><asp:ListItem>å¤§ä¸“</asp:ListItem><asp:ListItem>æœ¬ç§‘</asp:ListItem><asp:ListItem>ç¡•å£«</asp:ListItem><asp:ListItem>åšå£«</asp:ListItem></asp:DropDownList></td></tr>
-<tr><td>æ¯•ä¸šå­¦æ ¡ï¼š</td><td><asp:TextBox ID="SchoolTxt" runat="server" /></td></tr>
-<tr><td>ä¸ªäººç®€ä»‹ï¼š</td><td><asp:TextBox ID="IntroductionTxt" runat="server" TextMode="MultiLine" Rows="5" Columns="50" /></td></tr>
-<tr><td></td><td><asp:Button ID="MemberAddBtn" runat="server" Text="æ·»åŠ " OnClick="MemberAddBtn_Click" /></td></tr>
+<tr><td>»áÔ±Ãû£º</td><td><asp:TextBox ID="MemberNameTxt" runat="server" /><asp:RequiredFieldValidator ID="MemberNameValR" runat="server" ControlToValidate="MemberNameTxt" ErrorMessage="ÇëÊäÈë»áÔ±Ãû" Display="Dynamic" /><asp:RegularExpressionValidator ID="MemberNameValRE" runat="server" ControlToValidate="MemberNameTxt" ErrorMessage="»áÔ±ÃûÖÁÉÙ5¸ö×Ö·û£¬ÇÒ²»ÄÜÒÔÊý×Ö¿ªÍ·" Display="Dynamic" /></td></tr>
+<tr><td>»áÔ±×é£º</td><td><asp:DropDownList ID="GroupDrop" runat="server"><asp:ListItem Value="0">ÆÕÍ¨»áÔ±</asp:ListItem></asp:DropDownList></td></tr>
+<tr><td>ÃÜÂë£º</td><td><asp:TextBox ID="MemberPassTxt" runat="server" TextMode="Password" /><asp:RequiredFieldValidator ID="MemberPassValR" runat="server" ControlToValidate="MemberPassTxt" ErrorMessage="ÇëÊäÈëÃÜÂë" /></td></tr>
+<tr><td>È·ÈÏÃÜÂë£º</td><td><asp:TextBox ID="ReMemberPassTxt" runat="server" TextMode="Password" /><asp:RequiredFieldValidator ID="ReMemberPassValR" runat="server" ControlToValidate="ReMemberPassTxt" ErrorMessage="ÇëÔÙ´ÎÊäÈëÃÜÂë" Display="Dynamic" /><asp:CompareValidator ID="MemberPassValC" runat="server" ControlToValidate="ReMemberPassTxt" ControlToCompare="MemberPassTxt" ErrorMessage="Á½´ÎÊäÈëµÄÃÜÂë²»Ò»ÖÂ" Display="Dynamic" /></td></tr>
+<tr><td>µç×ÓÓÊ¼þ£º</td><td><asp:TextBox ID="EmailTxt" runat="server" /> <asp:CheckBox ID="HideEmailChk" runat="server" Text="Òþ²Ø" /><asp:RequiredFieldValidator ID="EmailValR" runat="server" ControlToValidate="EmailTxt" ErrorMessage="ÇëÊäÈëµç×ÓÓÊ¼þ" Display="Dynamic" /><asp:RegularExpressionValidator ID="EmailValRE" runat="server" ControlToValidate="EmailTxt" ErrorMessage="µç×ÓÓÊ¼þ¸ñÊ½²»ÕýÈ·" Display="Dynamic" /></td></tr>
+<tr><td>ÃÜÂëÎÊÌâ£º</td><td><asp:TextBox ID="QuestionTxt" runat="server" /><asp:RequiredFieldValidator ID="QuestionValR" runat="server" ControlToValidate="QuestionTxt" ErrorMessage="ÇëÊäÈëÃÜÂëÎÊÌâ" /></td></tr>
+<tr><td>ÎÊÌâ´ð°¸£º</td><td><asp:TextBox ID="AnswerTxt" runat="server" /><asp:RequiredFieldValidator ID="AnswerValR" runat="server" ControlToValidate="AnswerTxt" ErrorMessage="ÇëÊäÈëÎÊÌâ´ð°¸" /></td></tr>
+<tr><td>QQ£º</td><td><asp:TextBox ID="QQTxt" runat="server" /><asp:RegularExpressionValidator ID="QQValRE" runat="server" ControlToValidate="QQTxt" ErrorMessage="QQºÅÂëÖ»ÄÜÊÇÊý×Ö" /></td></tr>
+<tr><td>ICQ£º</td><td><asp:TextBox ID="IcqTxt" runat="server" /><asp:RegularExpressionValidator ID="IcqValRE" runat="server" ControlToValidate="IcqTxt" ErrorMessage="ICQºÅÂëÖ»ÄÜÊÇÊý×Ö" /></td></tr>
+<tr><td>MSN£º</td><td><asp:TextBox ID="MsnTxt" runat="server" /><asp:RegularExpressionValidator ID="MsnValRE" runat="server" ControlToValidate="MsnTxt" ErrorMessage="MSN¸ñÊ½²»ÕýÈ·" /></td></tr>
+<tr><td>ÕæÊµÐÕÃû£º</td><td><asp:TextBox ID="RealNameTxt" runat="server" /></td></tr>
+<tr><td>ÐÔ±ð£º</td><td><asp:RadioButtonList ID="SexRadl" runat="server" RepeatDirection="Horizontal" RepeatLayout="Flow"><asp:ListItem Value="False">Å®</asp:ListItem><asp:ListItem Value="True">ÄÐ</asp:ListItem></asp:RadioButtonList></td></tr>
+<tr><td>ÉúÈÕ£º</td><td><asp:TextBox ID="BirthdayTxt" runat="server" /> <asp:CheckBox ID="BirthdayChk" runat="server" Text="±£ÃÜ" /></td></tr>
+<tr><td>ÕÕÆ¬£º</td><td><asp:TextBox ID="PhotoTxt" runat="server" /></td></tr>
+<tr><td>ÑªÐÍ£º</td><td><asp:DropDownList ID="BloodTypeDrop" runat="server"><asp:ListItem Value="">±£ÃÜ</asp:ListItem><asp:ListItem>A</asp:ListItem><asp:ListItem>B</asp:ListItem><asp:ListItem>AB</asp:ListItem><asp:ListItem>O</asp:ListItem></asp:DropDownList></td></tr>
+<tr><td>¹ú¼Ò£º</td><td><asp:TextBox ID="CountryTxt" runat="server" /></td></tr>
+<tr><td>Ê¡·Ý£º</td><td><asp:TextBox ID="ProvinceTxt" runat="server" /></td></tr>
+<tr><td>³ÇÊÐ£º</td><td><asp:TextBox ID="CityTxt" runat="server" /></td></tr>
+<tr><td>µç»°£º</td><td><asp:TextBox ID="PhoneTxt" runat="server" /></td></tr>
+<tr><td>µØÖ·£º</td><td><asp:TextBox ID="AddressTxt" runat="server" /></td></tr>
+<tr><td>ÓÊ±à£º</td><td><asp:TextBox ID="PostcodeTxt" runat="server" /><asp:RegularExpressionValidator ID="PostcodeValRE" runat="server" ControlToValidate="PostcodeTxt" ErrorMessage="ÓÊ±àÖ»ÄÜÊÇÊý×Ö" /></td></tr>
+<tr><td>Ö°Òµ£º</td><td><asp:DropDownList ID="JobDrop" runat="server"><asp:ListItem>±£ÃÜ</asp:ListItem><asp:ListItem>Ñ§Éú</asp:ListItem><asp:ListItem>½ÌÊ¦</asp:ListItem><asp:ListItem>¹¤³ÌÊ¦</asp:ListItem><asp:ListItem>¹«ÎñÔ±</asp:ListItem><asp:ListItem>ÆóÒµ¹ÜÀí</asp:ListItem><asp:ListItem>×ÔÓÉÖ°Òµ</asp:ListItem><asp:ListItem>ÆäËû</asp:ListItem></asp:DropDownList></td></tr>
+<tr><td>Ñ§Àú£º</td><td><asp:DropDownList ID="EduDrop" runat="server"><asp:ListItem>±£ÃÜ</asp:ListItem><asp:ListItem>³õÖÐ</asp:ListItem><asp:ListItem>¸ßÖÐ</asp:ListItem><asp:ListItem>ÖÐ×¨</asp:ListItem><asp:ListItem>´ó×¨</asp:ListItem><asp:ListItem>±¾¿Æ</asp:ListItem><asp:ListItem>Ë¶Ê¿</asp:ListItem><asp:ListItem>²©Ê¿</asp:ListItem></asp:DropDownList></td></tr>
+<tr><td>±ÏÒµÑ§Ð££º</td><td><asp:TextBox ID="SchoolTxt" runat="server" /></td></tr>
+<tr><td>¸öÈË¼ò½é£º</td><td><asp:TextBox ID="IntroductionTxt" runat="server" TextMode="MultiLine" Rows="5" Columns="50" /></td></tr>
+<tr><td></td><td><asp:Button ID="MemberAddBtn" runat="server" Text="Ìí¼Ó" OnClick="MemberAddBtn_Click" /></td></tr>
 </table>
 </form>
 </body>

@@ -6,16 +6,16 @@
 <asp:DataGrid ID="MessageGrid" runat="server" OnItemDataBound="MessageGrid_ItemDataBound">
 <Columns>
 <asp:TemplateColumn HeaderText="<input type='checkbox' onclick='CheckAll(this)' />"><ItemTemplate><asp:CheckBox ID="MessageChk" runat="server" /></ItemTemplate></asp:TemplateColumn>
-<asp:BoundColumn DataField="Title" HeaderText="æ ‡é¢˜" />
-<asp:TemplateColumn HeaderText="å†…å®¹"><ItemTemplate><%# Format((string)Eval("Content"), 50) %></ItemTemplate></asp:TemplateColumn>
-<asp:BoundColumn DataField="Caller" HeaderText="ç•™è¨€è€…" />
+<asp:BoundColumn DataField="Title" HeaderText="±êÌâ" />
+<asp:TemplateColumn HeaderText="ÄÚÈÝ"><ItemTemplate><%# Format((string)Eval("Content"), 50) %></ItemTemplate></asp:TemplateColumn>
+<asp:BoundColumn DataField="Caller" HeaderText="ÁôÑÔÕß" />
 <asp:BoundColumn DataField="CallerEmail" HeaderText="Email" />
 <asp:BoundColumn DataField="CallerIP" HeaderText="IP" />
-<asp:BoundColumn DataField="AddTime" HeaderText="æ—¶é—´" />
+<asp:BoundColumn DataField="AddTime" HeaderText="Ê±¼ä" />
 </Columns>
 </asp:DataGrid>
 <%= NextPrev %> <%= Pagination %><br />
-<asp:Button ID="DeleteBtn" runat="server" Text="åˆ é™¤" OnClick="DeleteBtn_Click" />
+<asp:Button ID="DeleteBtn" runat="server" Text="É¾³ý" OnClick="DeleteBtn_Click" />
 </form>
 </body>
 </html>

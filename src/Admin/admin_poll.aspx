@@ -6,16 +6,16 @@
 <asp:DataGrid ID="PollGrid" runat="server" OnItemCommand="PollGrid_ItemCommand">
 <Columns>
 <asp:TemplateColumn HeaderText="<input type='checkbox' onclick='CheckAll(this)' />"><ItemTemplate><asp:CheckBox ID="PollChk" runat="server" /></ItemTemplate></asp:TemplateColumn>
-<asp:BoundColumn DataField="Voteid" HeaderText="ç¼–å·" />
-<asp:TemplateColumn HeaderText="è°ƒæŸ¥ä¸»é¢˜"><ItemTemplate><a href="admin_polledit.aspx?id=<%# Eval("Voteid") %>"><%# Eval("VoteTitle") %></a></ItemTemplate></asp:TemplateColumn>
-<asp:BoundColumn DataField="VoteNum" HeaderText="æ€»ç¥¨æ•°" />
-<asp:TemplateColumn HeaderText="å¤šé€‰"><ItemTemplate><%# (bool)Eval("Multiple") ? "æ˜¯" : "å¦" %></ItemTemplate></asp:TemplateColumn>
-<asp:TemplateColumn HeaderText="é¦–é¡µæ˜¾ç¤º"><ItemTemplate><%# (bool)Eval("inIndex") ? "æ˜¯" : "å¦" %></ItemTemplate></asp:TemplateColumn>
-<asp:TemplateColumn HeaderText="å¯æŸ¥çœ‹ç»“æžœ"><ItemTemplate><%# (bool)Eval("CanView") ? "æ˜¯" : "å¦" %></ItemTemplate></asp:TemplateColumn>
+<asp:BoundColumn DataField="Voteid" HeaderText="±àºÅ" />
+<asp:TemplateColumn HeaderText="µ÷²éÖ÷Ìâ"><ItemTemplate><a href="admin_polledit.aspx?id=<%# Eval("Voteid") %>"><%# Eval("VoteTitle") %></a></ItemTemplate></asp:TemplateColumn>
+<asp:BoundColumn DataField="VoteNum" HeaderText="×ÜÆ±Êý" />
+<asp:TemplateColumn HeaderText="¶àÑ¡"><ItemTemplate><%# (bool)Eval("Multiple") ? "ÊÇ" : "·ñ" %></ItemTemplate></asp:TemplateColumn>
+<asp:TemplateColumn HeaderText="Ê×Ò³ÏÔÊ¾"><ItemTemplate><%# (bool)Eval("inIndex") ? "ÊÇ" : "·ñ" %></ItemTemplate></asp:TemplateColumn>
+<asp:TemplateColumn HeaderText="¿É²é¿´½á¹û"><ItemTemplate><%# (bool)Eval("CanView") ? "ÊÇ" : "·ñ" %></ItemTemplate></asp:TemplateColumn>
 </Columns>
 </asp:DataGrid>
 <%= NextPrev %> <%= Pagination %><br />
-<asp:Button ID="DeleteBtn" runat="server" Text="åˆ é™¤" OnClick="DeleteBtn_Click" />
+<asp:Button ID="DeleteBtn" runat="server" Text="É¾³ý" OnClick="DeleteBtn_Click" />
 </form>
 </body>
 </html>

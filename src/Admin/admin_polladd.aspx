@@ -4,10 +4,10 @@
 <body>
 <form id="PollAddForm" runat="server">
 <table>
-<tr><td>è°ƒæŸ¥ä¸»é¢˜ï¼š</td><td><asp:TextBox ID="VoteTitleTxt" runat="server" Columns="50" /><asp:RequiredFieldValidator ID="VoteTitleValR" runat="server" ControlToValidate="VoteTitleTxt" ErrorMessage="è¯·è¾“å…¥è°ƒæŸ¥ä¸»é¢˜" /></td></tr>
-<tr><td>è°ƒæŸ¥é€‰é¡¹ï¼š<br />(æ¯è¡Œä¸€é¡¹)</td><td><asp:TextBox ID="VoteItemsTxt" runat="server" TextMode="MultiLine" Rows="8" Columns="50" /><asp:RequiredFieldValidator ID="VoteItemsValR" runat="server" ControlToValidate="VoteItemsTxt" ErrorMessage="è¯·è¾“å…¥è°ƒæŸ¥é€‰é¡¹" /></td></tr>
-<tr><td></td><td><asp:CheckBox ID="MultipleChk" runat="server" Text="å¤šé€‰" /> <asp:CheckBox ID="InIndexChk" runat="server" Text="é¦–é¡µæ˜¾ç¤º" /> <asp:CheckBox ID="CanViewChk" runat="server" Text="å…è®¸æŸ¥çœ‹ç»“æžœ" /></td></tr>
-<tr><td></td><td><asp:Button ID="PollAddBtn" runat="server" Text="æ·»åŠ " OnClick="PollAddBtn_Click" /></td></tr>
+<tr><td>µ÷²éÖ÷Ìâ£º</td><td><asp:TextBox ID="VoteTitleTxt" runat="server" Columns="50" /><asp:RequiredFieldValidator ID="VoteTitleValR" runat="server" ControlToValidate="VoteTitleTxt" ErrorMessage="ÇëÊäÈëµ÷²éÖ÷Ìâ" /></td></tr>
+<tr><td>µ÷²éÑ¡Ïî£º<br />(Ã¿ÐÐÒ»Ïî)</td><td><asp:TextBox ID="VoteItemsTxt" runat="server" TextMode="MultiLine" Rows="8" Columns="50" /><asp:RequiredFieldValidator ID="VoteItemsValR" runat="server" ControlToValidate="VoteItemsTxt" ErrorMessage="ÇëÊäÈëµ÷²éÑ¡Ïî" /></td></tr>
+<tr><td></td><td><asp:CheckBox ID="MultipleChk" runat="server" Text="¶àÑ¡" /> <asp:CheckBox ID="InIndexChk" runat="server" Text="Ê×Ò³ÏÔÊ¾" /> <asp:CheckBox ID="CanViewChk" runat="server" Text="ÔÊÐí²é¿´½á¹û" /></td></tr>
+<tr><td></td><td><asp:Button ID="PollAddBtn" runat="server" Text="Ìí¼Ó" OnClick="PollAddBtn_Click" /></td></tr>
 </table>
 </form>
 </body>

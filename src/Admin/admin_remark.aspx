@@ -6,15 +6,15 @@
 <asp:DataGrid ID="RemarkGrid" runat="server" OnItemDataBound="RemarkGrid_ItemDataBound">
 <Columns>
 <asp:TemplateColumn HeaderText="<input type='checkbox' onclick='CheckAll(this)' />"><ItemTemplate><asp:CheckBox ID="RemarkChk" runat="server" /></ItemTemplate></asp:TemplateColumn>
-<asp:TemplateColumn HeaderText="è¯„è®ºå†…å®¹"><ItemTemplate><a href="admin_remarkedit.aspx?id=<%# Eval("Remarkid") %>"><%# Format((string)Eval("RemarkBody"), 40) %></a></ItemTemplate></asp:TemplateColumn>
-<asp:TemplateColumn HeaderText="æ–°é—»"><ItemTemplate><a href="admin_remark.aspx?Newsid=<%# Eval("Articleid") %>"><%# Eval("Articleid") %></a></ItemTemplate></asp:TemplateColumn>
-<asp:BoundColumn DataField="MemberName" HeaderText="å‘è¡¨è€…" />
+<asp:TemplateColumn HeaderText="ÆÀÂÛÄÚÈÝ"><ItemTemplate><a href="admin_remarkedit.aspx?id=<%# Eval("Remarkid") %>"><%# Format((string)Eval("RemarkBody"), 40) %></a></ItemTemplate></asp:TemplateColumn>
+<asp:TemplateColumn HeaderText="ÐÂÎÅ"><ItemTemplate><a href="admin_remark.aspx?Newsid=<%# Eval("Articleid") %>"><%# Eval("Articleid") %></a></ItemTemplate></asp:TemplateColumn>
+<asp:BoundColumn DataField="MemberName" HeaderText="·¢±íÕß" />
 <asp:BoundColumn DataField="MemberIP" HeaderText="IP" />
-<asp:BoundColumn DataField="AddTime" HeaderText="æ—¶é—´" />
+<asp:BoundColumn DataField="AddTime" HeaderText="Ê±¼ä" />
 </Columns>
 </asp:DataGrid>
 <%= NextPrev %> <%= Pagination %><br />
-<asp:Button ID="DeleteBtn" runat="server" Text="åˆ é™¤" OnClick="DeleteBtn_Click" />
+<asp:Button ID="DeleteBtn" runat="server" Text="É¾³ý" OnClick="DeleteBtn_Click" />
 </form>
 </body>
 </html>

@@ -3,8 +3,8 @@
 <head runat="server"><title></title></head>
 <body>
 <form id="RemarkEditForm" runat="server">
-<asp:TextBox ID="RemarkBodyTxt" runat="server" TextMode="MultiLine" Rows="6" Columns="60" /><asp:RequiredFieldValidator ID="RemarkBodyValR" runat="server" ControlToValidate="RemarkBodyTxt" ErrorMessage="è¯·è¾“å…¥è¯„è®ºå†…å®¹" /><br />
-<asp:Button ID="RemarkEditBtn" runat="server" Text="ä¿®æ”¹" OnClick="RemarkEditBtn_Click" />
+<asp:TextBox ID="RemarkBodyTxt" runat="server" TextMode="MultiLine" Rows="6" Columns="60" /><asp:RequiredFieldValidator ID="RemarkBodyValR" runat="server" ControlToValidate="RemarkBodyTxt" ErrorMessage="ÇëÊäÈëÆÀÂÛÄÚÈÝ" /><br />
+<asp:Button ID="RemarkEditBtn" runat="server" Text="ÐÞ¸Ä" OnClick="RemarkEditBtn_Click" />
 </form>
 </body>
 </html>

@@ -3,18 +3,18 @@
 <head runat="server"><title></title></head>
 <body>
 <table>
-<tr><td>å…¬å‘Šæ•°é‡ï¼š</td><td><%= State.BulletinNum %></td><td>è¿‡æœŸå…¬å‘Šï¼š</td><td><%= State.BulletinEnd %></td></tr>
-<tr><td>æ ç›®æ•°é‡ï¼š</td><td><%= State.ClassNum %></td><td>å›¾ç‰‡æ ç›®ï¼š</td><td><%= State.ImgClassNum %></td></tr>
-<tr><td>å…³é”®å­—æ•°é‡ï¼š</td><td><%= State.KeyNum %></td><td>å¼¹å‡ºèœå•ï¼š</td><td><%= State.PopMenuNum %></td></tr>
-<tr><td>å‹æƒ…é“¾æŽ¥ï¼š</td><td><%= State.LinkNum %></td><td>å®¡æ ¸è¿‡çš„é“¾æŽ¥ï¼š</td><td><%= State.PassLinkNum %></td></tr>
-<tr><td>è°ƒæŸ¥æ•°é‡ï¼š</td><td><%= State.PollNum %></td><td>é¦–é¡µè°ƒæŸ¥ï¼š</td><td><%= State.PollIndexNum %></td></tr>
-<tr><td>æ–°é—»æ•°é‡ï¼š</td><td><%= State.NewsNum %></td><td>å›¾ç‰‡æ–°é—»ï¼š</td><td><%= State.ImgNewsNum %></td></tr>
-<tr><td>æœªå®¡æ ¸æ–°é—»ï¼š</td><td><%= State.UncheckNewsNum %></td><td>ä¸“é¢˜æ•°é‡ï¼š</td><td><%= State.TopicNum %></td></tr>
-<tr><td>æ–°é—»è¯„è®ºï¼š</td><td><%= State.RemarkNum %></td><td>ç•™è¨€æ•°é‡ï¼š</td><td><%= State.MessageNum %></td></tr>
-<tr><td>ä¼šå‘˜æ•°é‡ï¼š</td><td><%= State.MemberNum %></td><td>ä¼šå‘˜ç»„æ•°é‡ï¼š</td><td><%= State.GroupNum %></td></tr>
-<tr><td>ç®¡ç†å‘˜ï¼š</td><td><%= State.AdminNum %></td><td>VIPä¼šå‘˜ï¼š</td><td><%= State.VipNum %></td></tr>
-<tr><td>é”å®šä¼šå‘˜ï¼š</td><td><%= State.MemberLockNum %></td><td>ä»Šæ—¥è®¿é—®ï¼š</td><td><%= State.AccessNum %></td></tr>
-<tr><td>åœ¨çº¿äººæ•°ï¼š</td><td><%= State.OnLine %></td><td></td><td></td></tr>
+<tr><td>¹«¸æÊýÁ¿£º</td><td><%= State.BulletinNum %></td><td>¹ýÆÚ¹«¸æ£º</td><td><%= State.BulletinEnd %></td></tr>
+<tr><td>À¸Ä¿ÊýÁ¿£º</td><td><%= State.ClassNum %></td><td>Í¼Æ¬À¸Ä¿£º</td><td><%= State.ImgClassNum %></td></tr>
+<tr><td>¹Ø¼ü×ÖÊýÁ¿£º</td><td><%= State.KeyNum %></td><td>µ¯³ö²Ëµ¥£º</td><td><%= State.PopMenuNum %></td></tr>
+<tr><td>ÓÑÇéÁ´½Ó£º</td><td><%= State.LinkNum %></td><td>ÉóºË¹ýµÄÁ´½Ó£º</td><td><%= State.PassLinkNum %></td></tr>
+<tr><td>µ÷²éÊýÁ¿£º</td><td><%= State.PollNum %></td><td>Ê×Ò³µ÷²é£º</td><td><%= State.PollIndexNum %></td></tr>
+<tr><td>ÐÂÎÅÊýÁ¿£º</td><td><%= State.NewsNum %></td><td>Í¼Æ¬ÐÂÎÅ£º</td><td><%= State.ImgNewsNum %></td></tr>
+<tr><td>Î´ÉóºËÐÂÎÅ£º</td><td><%= State.UncheckNewsNum %></td><td>×¨ÌâÊýÁ¿£º</td><td><%= State.TopicNum %></td></tr>
+<tr><td>ÐÂÎÅÆÀÂÛ£º</td><td><%= State.RemarkNum %></td><td>ÁôÑÔÊýÁ¿£º</td><td><%= State.MessageNum %></td></tr>
+<tr><td>»áÔ±ÊýÁ¿£º</td><td><%= State.MemberNum %></td><td>»áÔ±×éÊýÁ¿£º</td><td><%= State.GroupNum %></td></tr>
+<tr><td>¹ÜÀíÔ±£º</td><td><%= State.AdminNum %></td><td>VIP»áÔ±£º</td><td><%= State.VipNum %></td></tr>
+<tr><td>Ëø¶¨»áÔ±£º</td><td><%= State.MemberLockNum %></td><td>½ñÈÕ·ÃÎÊ£º</td><td><%= State.AccessNum %></td></tr>
+<tr><td>ÔÚÏßÈËÊý£º</td><td><%= State.OnLine %></td><td></td><td></td></tr>
 </table>
 </body>
 </html>

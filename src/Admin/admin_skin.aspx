@@ -3,17 +3,17 @@
 <head runat="server"><title></title></head>
 <body>
 <form id="TableForm" runat="server">
-<p><a href="admin_skinadd.aspx">æ·»åŠ çš®è‚¤</a></p>
+<p><a href="admin_skinadd.aspx">Ìí¼ÓÆ¤·ô</a></p>
 <asp:DataGrid ID="SkinGrid" runat="server" OnDeleteCommand="SkinGrid_DeleteCommand" OnItemDataBound="SkinGrid_ItemDataBound">
 <Columns>
-<asp:TemplateColumn HeaderText="é€‰æ‹©"><ItemTemplate><asp:CheckBox ID="SkinChk" runat="server" /></ItemTemplate></asp:TemplateColumn>
-<asp:TemplateColumn HeaderText="çš®è‚¤åç§°"><ItemTemplate><a href="admin_skinedit.aspx?id=<%# Eval("Skinid") %>"><%# Eval("SkinName") %></a></ItemTemplate></asp:TemplateColumn>
-<asp:TemplateColumn HeaderText="æ ·å¼æ–‡ä»¶"><ItemTemplate><a href="admin_fileedit.aspx?filepath=<%# Server.UrlEncode(Eval("StyleUrl").ToString()) %>"><%# Eval("StyleUrl") %></a></ItemTemplate></asp:TemplateColumn>
-<asp:TemplateColumn HeaderText="è¯´æ˜Ž"><ItemTemplate><%# Eval("SkinRemark") %></ItemTemplate></asp:TemplateColumn>
-<asp:TemplateColumn HeaderText="æ“ä½œ"><ItemTemplate><a href="admin_skinedit.aspx?id=<%# Eval("Skinid") %>">ä¿®æ”¹</a> <asp:LinkButton ID="DeleteBtn" runat="server" CommandName="Delete" Text="åˆ é™¤" /></ItemTemplate></asp:TemplateColumn>
+<asp:TemplateColumn HeaderText="Ñ¡Ôñ"><ItemTemplate><asp:CheckBox ID="SkinChk" runat="server" /></ItemTemplate></asp:TemplateColumn>
+<asp:TemplateColumn HeaderText="Æ¤·ôÃû³Æ"><ItemTemplate><a href="admin_skinedit.aspx?id=<%# Eval("Skinid") %>"><%# Eval("SkinName") %></a></ItemTemplate></asp:TemplateColumn>
+<asp:TemplateColumn HeaderText="ÑùÊ½ÎÄ¼þ"><ItemTemplate><a href="admin_fileedit.aspx?filepath=<%# Server.UrlEncode(Eval("StyleUrl").ToString()) %>"><%# Eval("StyleUrl") %></a></ItemTemplate></asp:TemplateColumn>
+<asp:TemplateColumn HeaderText="ËµÃ÷"><ItemTemplate><%# Eval("SkinRemark") %></ItemTemplate></asp:TemplateColumn>
+<asp:TemplateColumn HeaderText="²Ù×÷"><ItemTemplate><a href="admin_skinedit.aspx?id=<%# Eval("Skinid") %>">ÐÞ¸Ä</a> <asp:LinkButton ID="DeleteBtn" runat="server" CommandName="Delete" Text="É¾³ý" /></ItemTemplate></asp:TemplateColumn>
 </Columns>
 </asp:DataGrid>
-<p><input type="checkbox" onclick="CheckAll(this)" />å…¨é€‰ <asp:Button ID="DeleteBtn" runat="server" Text="åˆ é™¤é€‰ä¸­çš„çš®è‚¤" OnClick="DeleteBtn_Click" /></p>
+<p><input type="checkbox" onclick="CheckAll(this)" />È«Ñ¡ <asp:Button ID="DeleteBtn" runat="server" Text="É¾³ýÑ¡ÖÐµÄÆ¤·ô" OnClick="DeleteBtn_Click" /></p>
 <p><%= NextPrev %> <%= Pagination %></p>
 </form>
 </body>

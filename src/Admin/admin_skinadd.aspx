@@ -4,10 +4,10 @@
 <body>
 <form id="SkinAddForm" runat="server">
 <table>
-<tr><td>çš®è‚¤åç§°ï¼š</td><td><asp:TextBox ID="SkinNameTxt" runat="server" /><asp:RequiredFieldValidator ID="SkinNameValR" runat="server" ControlToValidate="SkinNameTxt" ErrorMessage="è¯·è¾“å…¥çš®è‚¤åç§°" /></td></tr>
-<tr><td>æ ·å¼æ–‡ä»¶ï¼š</td><td><asp:TextBox ID="SkinStyleTxt" runat="server" /><asp:RequiredFieldValidator ID="SkinStyleValR" runat="server" ControlToValidate="SkinStyleTxt" ErrorMessage="è¯·è¾“å…¥æ ·å¼æ–‡ä»¶" /></td></tr>
-<tr><td>è¯´æ˜Žï¼š</td><td><asp:TextBox ID="SkinRemarkTxt" runat="server" /></td></tr>
-<tr><td></td><td><asp:Button ID="SkinAddBtn" runat="server" Text="æ·»åŠ " OnClick="SkinAddBtn_Click" /></td></tr>
+<tr><td>Æ¤·ôÃû³Æ£º</td><td><asp:TextBox ID="SkinNameTxt" runat="server" /><asp:RequiredFieldValidator ID="SkinNameValR" runat="server" ControlToValidate="SkinNameTxt" ErrorMessage="ÇëÊäÈëÆ¤·ôÃû³Æ" /></td></tr>
+<tr><td>ÑùÊ½ÎÄ¼þ£º</td><td><asp:TextBox ID="SkinStyleTxt" runat="server" /><asp:RequiredFieldValidator ID="SkinStyleValR" runat="server" ControlToValidate="SkinStyleTxt" ErrorMessage="ÇëÊäÈëÑùÊ½ÎÄ¼þ" /></td></tr>
+<tr><td>ËµÃ÷£º</td><td><asp:TextBox ID="SkinRemarkTxt" runat="server" /></td></tr>
+<tr><td></td><td><asp:Button ID="SkinAddBtn" runat="server" Text="Ìí¼Ó" OnClick="SkinAddBtn_Click" /></td></tr>
 </table>
 </form>
 </body>

@@ -6,9 +6,9 @@
 <p><%= StatisticInfo %></p>
 <asp:DataGrid ID="StatisticGrid" runat="server" OnItemDataBound="StatisticGrid_ItemDataBound">
 <Columns>
-<asp:BoundColumn DataField="AccessTime" HeaderText="è®¿é—®æ—¶é—´" />
-<asp:BoundColumn DataField="Address" HeaderText="IPåœ°å€" />
-<asp:TemplateColumn HeaderText="è®¿é—®é¡µé¢"><ItemTemplate><%# Format(Eval("AccessPage").ToString(), 50) %></ItemTemplate></asp:TemplateColumn>
+<asp:BoundColumn DataField="AccessTime" HeaderText="·ÃÎÊÊ±¼ä" />
+<asp:BoundColumn DataField="Address" HeaderText="IPµØÖ·" />
+<asp:TemplateColumn HeaderText="·ÃÎÊÒ³Ãæ"><ItemTemplate><%# Format(Eval("AccessPage").ToString(), 50) %></ItemTemplate></asp:TemplateColumn>
 </Columns>
 </asp:DataGrid>
 <p><%= NextPrev %> <%= Pagination %></p>

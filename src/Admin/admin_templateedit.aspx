@@ -4,18 +4,18 @@
 <body>
 <form id="TemplateEditForm" runat="server">
 <table>
-<tr><td>模板名称：</td><td><asp:TextBox ID="TemplateNameTxt" runat="server" /><asp:RequiredFieldValidator ID="TemplateNameValR" runat="server" ControlToValidate="TemplateNameTxt" ErrorMessage="请输入模板名称" /></td></tr>
-<tr><td>页面：</td><td><asp:DropDownList ID="TemplateSortDrop" runat="server">
-<asp:ListItem Value="">选择页面</asp:ListItem>
-<asp:ListItem Value="index">首页</asp:ListItem>
-<asp:ListItem Value="newslist">新闻分类页</asp:ListItem>
-<asp:ListItem Value="shownews">新闻显示页</asp:ListItem>
-<asp:ListItem Value="showtopic">专题显示页</asp:ListItem>
+<tr><td>ģ�����ƣ�</td><td><asp:TextBox ID="TemplateNameTxt" runat="server" /><asp:RequiredFieldValidator ID="TemplateNameValR" runat="server" ControlToValidate="TemplateNameTxt" ErrorMessage="������ģ������" /></td></tr>
+<tr><td>ҳ�棺</td><td><asp:DropDownList ID="TemplateSortDrop" runat="server">
+<asp:ListItem Value="">ѡ��ҳ��</asp:ListItem>
+<asp:ListItem Value="index">��ҳ</asp:ListItem>
+<asp:ListItem Value="newslist">���ŷ���ҳ</asp:ListItem>
+<asp:ListItem Value="shownews">������ʾҳ</asp:ListItem>
+<asp:ListItem Value="showtopic">ר����ʾҳ</asp:ListItem>
 </asp:DropDownList></td></tr>
-<tr><td>模板文件：</td><td><asp:TextBox ID="FileUrlTxt" runat="server" /><asp:RequiredFieldValidator ID="FileUrlValR" runat="server" ControlToValidate="FileUrlTxt" ErrorMessage="请输入模板文件" /></td></tr>
-<tr><td>预览图片：</td><td><asp:TextBox ID="PicUrlTxt" runat="server" /></td></tr>
-<tr><td>默认模板：</td><td><asp:CheckBox ID="DefaultChk" runat="server" /></td></tr>
-<tr><td></td><td><asp:Button ID="TemplateEditBtn" runat="server" Text="修改" OnClick="TemplateEditBtn_Click" /></td></tr>
+<tr><td>ģ���ļ���</td><td><asp:TextBox ID="FileUrlTxt" runat="server" /><asp:RequiredFieldValidator ID="FileUrlValR" runat="server" ControlToValidate="FileUrlTxt" ErrorMessage="������ģ���ļ�" /></td></tr>
+<tr><td>Ԥ��ͼƬ��</td><td><asp:TextBox ID="PicUrlTxt" runat="server" /></td></tr>
+<tr><td>Ĭ��ģ�壺</td><td><asp:CheckBox ID="DefaultChk" runat="server" /></td></tr>
+<tr><td></td><td><asp:Button ID="TemplateEditBtn" runat="server" Text="�޸�" OnClick="TemplateEditBtn_Click" /></td></tr>
 </table>
 </form>
 </body>

@@ -5,14 +5,14 @@
 <form id="TableForm" runat="server">
 <asp:DataGrid ID="TopicGrid" runat="server" OnItemCommand="TopicGrid_ItemCommand" OnItemDataBound="TopicGrid_ItemDataBound">
 <Columns>
-<asp:BoundColumn DataField="Topicid" HeaderText="ç¼–å·" />
-<asp:TemplateColumn HeaderText="ä¸“é¢˜"><ItemTemplate><a href="admin_topicedit.aspx?id=<%# Eval("Topicid") %>"><%# Eval("Topic") %></a></ItemTemplate></asp:TemplateColumn>
-<asp:BoundColumn DataField="AddTime" HeaderText="æ·»åŠ æ—¶é—´" />
-<asp:TemplateColumn HeaderText="æ“ä½œ"><ItemTemplate><a href="admin_topicedit.aspx?id=<%# Eval("Topicid") %>">ä¿®æ”¹</a> <asp:LinkButton ID="DeleteBtn" runat="server" CommandName="Delete" Text="åˆ é™¤" /></ItemTemplate></asp:TemplateColumn>
+<asp:BoundColumn DataField="Topicid" HeaderText="±àºÅ" />
+<asp:TemplateColumn HeaderText="×¨Ìâ"><ItemTemplate><a href="admin_topicedit.aspx?id=<%# Eval("Topicid") %>"><%# Eval("Topic") %></a></ItemTemplate></asp:TemplateColumn>
+<asp:BoundColumn DataField="AddTime" HeaderText="Ìí¼ÓÊ±¼ä" />
+<asp:TemplateColumn HeaderText="²Ù×÷"><ItemTemplate><a href="admin_topicedit.aspx?id=<%# Eval("Topicid") %>">ÐÞ¸Ä</a> <asp:LinkButton ID="DeleteBtn" runat="server" CommandName="Delete" Text="É¾³ý" /></ItemTemplate></asp:TemplateColumn>
 </Columns>
 </asp:DataGrid>
 <p><%= NextPrev %> <%= Pagination %></p>
-<p><asp:Button ID="InitBtn" runat="server" Text="æ¸…é™¤æ‰€æœ‰ä¸“é¢˜çš„è¯¦ç»†è®¾ç½®" OnClick="InitBtn_Click" /> <asp:Button ID="UpdateHtmlBtn" runat="server" Text="åˆ é™¤é™æ€ä¸“é¢˜é¡µé¢" OnClick="UpdateHtmlBtn_Click" /></p>
+<p><asp:Button ID="InitBtn" runat="server" Text="Çå³ýËùÓÐ×¨ÌâµÄÏêÏ¸ÉèÖÃ" OnClick="InitBtn_Click" /> <asp:Button ID="UpdateHtmlBtn" runat="server" Text="É¾³ý¾²Ì¬×¨ÌâÒ³Ãæ" OnClick="UpdateHtmlBtn_Click" /></p>
 </form>
 </body>
 </html>

@@ -5,14 +5,14 @@
 <form id="TableForm" runat="server">
 <asp:DataGrid ID="FilesGrid" runat="server" OnItemDataBound="FilesGrid_ItemDataBound">
 <Columns>
-<asp:TemplateColumn HeaderText="é€‰æ‹©"><ItemTemplate><asp:CheckBox ID="FileChk" runat="server" /></ItemTemplate></asp:TemplateColumn>
-<asp:TemplateColumn HeaderText="æ–‡ä»¶å"><ItemTemplate><a href="../UpLoad/<%# Eval("FileName") %>" target="_blank"><%# Eval("FileName") %></a></ItemTemplate></asp:TemplateColumn>
-<asp:BoundColumn DataField="FileLength" HeaderText="å¤§å°(KB)" />
-<asp:BoundColumn DataField="AddDate" HeaderText="ä¸Šä¼ æ—¶é—´" />
-<asp:BoundColumn DataField="LastTime" HeaderText="æœ€åŽè®¿é—®" />
+<asp:TemplateColumn HeaderText="Ñ¡Ôñ"><ItemTemplate><asp:CheckBox ID="FileChk" runat="server" /></ItemTemplate></asp:TemplateColumn>
+<asp:TemplateColumn HeaderText="ÎÄ¼þÃû"><ItemTemplate><a href="../UpLoad/<%# Eval("FileName") %>" target="_blank"><%# Eval("FileName") %></a></ItemTemplate></asp:TemplateColumn>
+<asp:BoundColumn DataField="FileLength" HeaderText="´óÐ¡(KB)" />
+<asp:BoundColumn DataField="AddDate" HeaderText="ÉÏ´«Ê±¼ä" />
+<asp:BoundColumn DataField="LastTime" HeaderText="×îºó·ÃÎÊ" />
 </Columns>
 </asp:DataGrid>
-<p><input type="checkbox" onclick="CheckAll(this)" />å…¨é€‰ <asp:Button ID="DeleteBtn" runat="server" Text="åˆ é™¤é€‰ä¸­çš„æ–‡ä»¶" OnClick="DeleteBtn_Click" /></p>
+<p><input type="checkbox" onclick="CheckAll(this)" />È«Ñ¡ <asp:Button ID="DeleteBtn" runat="server" Text="É¾³ýÑ¡ÖÐµÄÎÄ¼þ" OnClick="DeleteBtn_Click" /></p>
 <p><%= NextPrev %> <%= Pagination %></p>
 </form>
 </body>

@@ -9,5 +9,5 @@
 <ItemTemplate><li>[<%# GetClassLink((int)Eval("Classid"), Eval("ClassName").ToString(), true) %>] <%# GetNewsLink((int)Eval("Articleid"), (string)Eval("Title"), 30, (DateTime)Eval("AddTime"), (bool)Eval("HighLight")) %></li></ItemTemplate>
 <FooterTemplate></ul></FooterTemplate>
 </asp:Repeater>
-<asp:Literal ID="NoArticleLit" runat="server" Text="鏆傛棤澶存潯鏂伴椈" />
+<asp:Literal ID="NoArticleLit" runat="server" Text="暂无头条新闻" />
 </div>

@@ -1,9 +1,9 @@
 <%@ Control Language="C#" AutoEventWireup="true" Inherits="DaldeZo.Controls.HitsList" %>
-<div class="hitslist"><strong>鐑棬鏂伴椈</strong>
+<div class="hitslist"><strong>热门新闻</strong>
 <asp:Repeater ID="ArticleRpt" runat="server">
 <HeaderTemplate><ul></HeaderTemplate>
 <ItemTemplate><li><%# GetNewsLink((int)Eval("Articleid"), (string)Eval("Title"), 20, (bool)Eval("HighLight")) %></li></ItemTemplate>
 <FooterTemplate></ul></FooterTemplate>
 </asp:Repeater>
-<asp:Literal ID="NoHitsLit" runat="server" Text="鏆傛棤鐑棬鏂伴椈" />
+<asp:Literal ID="NoHitsLit" runat="server" Text="暂无热门新闻" />
 </div>

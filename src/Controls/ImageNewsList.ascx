@@ -3,5 +3,5 @@
 <asp:DataList ID="PictureList" runat="server" RepeatColumns="4" RepeatDirection="Horizontal">
 <ItemTemplate><%# GetNewsImgLink((int)Eval("Articleid"), (string)Eval("Title"), Eval("TitleImg").ToString(), 90, 120) %><br /><%# GetNewsLink((int)Eval("Articleid"), (string)Eval("Title"), 10, (bool)Eval("HighLight")) %></ItemTemplate>
 </asp:DataList>
-<asp:PlaceHolder ID="NoPicturePH" runat="server">Ф ┌Ф≈═Е⌡╬Г┴┤Ф√╟И≈╩</asp:PlaceHolder>
+<asp:PlaceHolder ID="NoPicturePH" runat="server">тщнчм╪ф╛пбне</asp:PlaceHolder>
 </div>

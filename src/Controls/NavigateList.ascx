@@ -3,6 +3,6 @@
 <a href="<%= SiteUrl %>" title="<%= SiteName %>"><img alt="<%= SiteName %>" src="<%= Logo %>" /></a>
 <embed class="banner" src="<%= Banner %>" />
 </div>
-<div class="navbar"><a href="index.aspx">棣栭〉</a> <a href="topic.aspx">涓撻</a> <a href="hot.aspx">鐑偣</a> <a href="search.aspx">鎼滅储</a> <a href="links.aspx">鍙嬫儏閾炬帴</a> <a href="polls.aspx">璋冩煡</a> <a href="message.aspx">鐣欒█</a> <a href="memberlist.aspx">浼氬憳</a> <a href="navigatemap.aspx">缃戠珯鍦板浘</a>
+<div class="navbar"><a href="index.aspx">首页</a> <a href="topic.aspx">专题</a> <a href="hot.aspx">热点</a> <a href="search.aspx">搜索</a> <a href="links.aspx">友情链接</a> <a href="polls.aspx">调查</a> <a href="message.aspx">留言</a> <a href="memberlist.aspx">会员</a> <a href="navigatemap.aspx">网站地图</a>
 <%= GetPopMenu("", 8, true) %>
 </div>

@@ -1,7 +1,7 @@
 <%@ Control Language="C#" AutoEventWireup="true" Inherits="DaldeZo.Controls.NewsSearch" %>
 <form method="get" action="search.aspx">
 <input name="keyword" type="text" />
-<select name="where"><option value="Title">æ ‡é¢˜</option><option value="Content">å†…å®¹</option><option value="Summary">æ‘˜è¦</option></select>
-<select name="Classid"><option value="">æ‰€æœ‰æ ç›®</option><%= SelectOptions %></select>
-<input type="submit" value="æœç´¢" />
+<select name="where"><option value="Title">±êÌâ</option><option value="Content">ÄÚÈÝ</option><option value="Summary">ÕªÒª</option></select>
+<select name="Classid"><option value="">ËùÓÐÀ¸Ä¿</option><%= SelectOptions %></select>
+<input type="submit" value="ËÑË÷" />
 </form>

@@ -2,7 +2,7 @@
 <asp:Repeater ID="VoteItemsList" runat="server">
 <ItemTemplate><form method="post" action="pollview.aspx"><strong><%# Eval("VoteTitle") %></strong><br />
 <%# Eval("VoteItems") %>
-<input type="submit" value="鎶曠エ" /> <a href="pollview.aspx?Pollid=<%# Eval("Voteid") %>&amp;poll=view">鏌ョ湅</a>
+<input type="submit" value="投票" /> <a href="pollview.aspx?Pollid=<%# Eval("Voteid") %>&amp;poll=view">查看</a>
 </form></ItemTemplate>
 </asp:Repeater>
-<asp:Literal ID="NoPollLit" runat="server" Text="鏆傛棤璋冩煡" />
+<asp:Literal ID="NoPollLit" runat="server" Text="暂无调查" />

@@ -1,9 +1,9 @@
 <%@ Control Language="C#" AutoEventWireup="true" Inherits="DaldeZo.Controls.TopicList" %>
-<div class="topiclist"><strong>æœ€æ–°ä¸“é¢˜</strong>
+<div class="topiclist"><strong>×îÐÂ×¨Ìâ</strong>
 <asp:Repeater ID="TopicRpt" runat="server">
 <HeaderTemplate><ul></HeaderTemplate>
 <ItemTemplate><li><%# GetTopicLink((int)Eval("Topicid"), (string)Eval("Topic"), 20) %></li></ItemTemplate>
 <FooterTemplate></ul></FooterTemplate>
 </asp:Repeater>
-<asp:Literal ID="NoTopicLit" runat="server" Text="æš‚æ— ä¸“é¢˜" />
+<asp:Literal ID="NoTopicLit" runat="server" Text="ÔÝÎÞ×¨Ìâ" />
 </div>

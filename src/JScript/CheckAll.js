@@ -1,4 +1,4 @@
-// 全选：把表单中所有复选框设为与 box 相同
+// ȫѡ���ѱ��������и�ѡ����Ϊ�� box ��ͬ
 function CheckAll(box) {
 	var elements = box.form.elements;
 	for (var i = 0; i < elements.length; i++) {

@@ -1,4 +1,4 @@
-// å¤åˆ¶ç¼–å·ä¸º id çš„è¾“å…¥æ¡†ä¸­çš„æ–‡å­—
+// ¸´ÖÆ±àºÅÎª id µÄÊäÈë¿òÖĞµÄÎÄ×Ö
 function CopyText(id) {
 	var field = document.getElementById(id);
 	field.select();

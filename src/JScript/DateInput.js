@@ -1,4 +1,4 @@
-// 鏃ユ湡杈撳叆锛氭妸椤甸潰缁欏嚭鐨勬棩鏈熷～鍏ョ紪鍙蜂负 id 鐨勮緭鍏ユ
+// 日期输入：把页面给出的日期填入编号为 id 的输入框
 function DateInput(id, value) {
 	var field = document.getElementById(id);
 	if (field && value && !field.value) field.value = value;

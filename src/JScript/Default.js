@@ -1,4 +1,4 @@
-// И╕√И║╣Х└ Ф°╛О╪ И╒└Х╫╫Е⌡╬Г┴┤О╪▄Ф▄┴Ф╞■Д╬▀Г╪╘Е╟▐Ф√╟И≈╩Е⌡╬Г┴┤
+// йврЁ╫е╠╬ё╨т╓тьм╪ф╛ё╛╟╢╠хюЩкУп║пбнем╪ф╛
 function PreloadImg(images) {
 	for (var i = 0; i < images.length; i++) {
 		var img = new Image();

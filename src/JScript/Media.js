@@ -1,4 +1,4 @@
-// åª’ä½“æ’­æ”¾ï¼šæ–°é—»å†…å®¹ä¸­çš„ Flashã€Windows Mediaã€Real åª’ä½“
+// Ã½Ìå²¥·Å£ºĞÂÎÅÄÚÈİÖĞµÄ Flash¡¢Windows Media¡¢Real Ã½Ìå
 function Flash(url, width, height) {
 	document.write('<embed src="' + url + '" width="' + width + '" height="' + height + '" type="application/x-shockwave-flash"></embed>');
 }

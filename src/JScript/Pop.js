@@ -1,3 +1,3 @@
-// 鎻愮ず妗嗭細榧犳爣绉讳笂鏄剧ず锛岀Щ寮�闅愯棌
+// 提示框：鼠标移上显示，移开隐藏
 function show(id) { document.getElementById(id).style.display = 'block'; }
 function hide(id) { document.getElementById(id).style.display = 'none'; }

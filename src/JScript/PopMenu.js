@@ -1,4 +1,4 @@
-// 鏍忕洰涓嬫媺鑿滃崟锛歭inkset[鏍忕洰缂栧彿] 涓哄瓙鏍忕洰閾炬帴
+// 栏目下拉菜单：linkset[栏目编号] 为子栏目链接
 var linkset = new Array();
 var jsdone = false;
 var hidetimer = null;

@@ -1,1 +1,1 @@
-// å…¬å‘Šæ»šåŠ¨ç”± GetBulletin è¾“å‡ºçš„ marquee å…ƒç´ å®Œæˆ
+// ¹«¸æ¹ö¶¯ÓÉ GetBulletin Êä³öµÄ marquee ÔªËØÍê³É

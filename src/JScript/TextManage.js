@@ -1,10 +1,10 @@
-// æ­£æ–‡å­—å·ä¸è¯„è®ºå­—æ•°
+// ÕıÎÄ×ÖºÅÓëÆÀÂÛ×ÖÊı
 function FontSize(id, size) {
 	document.getElementById(id).style.fontSize = size + 'px';
 }
 function CheckLength(field, max) {
 	if (field.value.length > max) {
-		alert('å†…å®¹ä¸èƒ½è¶…è¿‡' + max + 'ä¸ªå­—ç¬¦');
+		alert('ÄÚÈİ²»ÄÜ³¬¹ı' + max + '¸ö×Ö·û');
 		field.value = field.value.substring(0, max);
 		return false;
 	}

@@ -6,7 +6,7 @@
 <body>
 <uc:NavigateList ID="UC_NavigateList" runat="server" />
 <%= HeadCode %>
-<div class="navigate">当前位置：<%= NavigateMenu %></div>
+<div class="navigate">��ǰλ�ã�<%= NavigateMenu %></div>
 <table width="100%">
 <tr>
 <td valign="top" width="200">
@@ -18,7 +18,7 @@
 <strong><%= ClassName %></strong>
 <asp:Repeater ID="ArticleList" runat="server">
 <HeaderTemplate><ul></HeaderTemplate>
-<ItemTemplate><li><%# Eval("TitleImg").ToString() != "" ? GetNewsImgLink((int)Eval("Articleid"), (string)Eval("Title"), Eval("TitleImg").ToString(), 90, 120) + "<br />" : "" %><%# GetNewsLink((int)Eval("Articleid"), (string)Eval("Title"), 40, (DateTime)Eval("AddTime"), (bool)Eval("HighLight")) %> <span class="time"><%# ((DateTime)Eval("AddTime")).ToShortDateString() %></span> 点击：<%# Eval("Hits") %><br /><%# Eval("Summary") %></li></ItemTemplate>
+<ItemTemplate><li><%# Eval("TitleImg").ToString() != "" ? GetNewsImgLink((int)Eval("Articleid"), (string)Eval("Title"), Eval("TitleImg").ToString(), 90, 120) + "<br />" : "" %><%# GetNewsLink((int)Eval("Articleid"), (string)Eval("Title"), 40, (DateTime)Eval("AddTime"), (bool)Eval("HighLight")) %> <span class="time"><%# ((DateTime)Eval("AddTime")).ToShortDateString() %></span> �����<%# Eval("Hits") %><br /><%# Eval("Summary") %></li></ItemTemplate>
 <FooterTemplate></ul></FooterTemplate>
 </asp:Repeater>
 <div class="pages"><%= NextPrev %> <%= Pagination %></div>

@@ -6,21 +6,21 @@
 <body>
 <uc:NavigateList ID="UC_NavigateList" runat="server" />
 <%= HeadCode %>
-<div class="navigate">å½“å‰ä½ç½®ï¼š<%= NavigateMenu %></div>
+<div class="navigate">µ±Ç°Î»ÖÃ£º<%= NavigateMenu %></div>
 <h3><%= PageTitle %></h3>
-<div class="info">ä½œè€…ï¼š<a href="mailto:<%= AuthorEmail %>"><%= Author %></a> æ¥æºï¼š<a href="<%= SourceUrl %>" target="_blank"><%= Source %></a> å‘å¸ƒï¼š<a href="memberprofile.aspx?Memberid=<%= Memberid %>"><%= AddUserName %></a> æ—¶é—´ï¼š<%= AddTime %> ç‚¹å‡»ï¼š<%= Hits %>
-å­—å·ï¼š<a href="javascript:FontSize('Content',16)">å¤§</a> <a href="javascript:FontSize('Content',14)">ä¸­</a> <a href="javascript:FontSize('Content',12)">å°</a></div>
+<div class="info">×÷Õß£º<a href="mailto:<%= AuthorEmail %>"><%= Author %></a> À´Ô´£º<a href="<%= SourceUrl %>" target="_blank"><%= Source %></a> ·¢²¼£º<a href="memberprofile.aspx?Memberid=<%= Memberid %>"><%= AddUserName %></a> Ê±¼ä£º<%= AddTime %> µã»÷£º<%= Hits %>
+×ÖºÅ£º<a href="javascript:FontSize('Content',16)">´ó</a> <a href="javascript:FontSize('Content',14)">ÖÐ</a> <a href="javascript:FontSize('Content',12)">Ð¡</a></div>
 <div id="Content"><%= PageContent %></div>
 <div class="pages"><%= Pagination %></div>
-<div>ä¸Šä¸€ç¯‡ï¼š<%= PrevArticle %><br />ä¸‹ä¸€ç¯‡ï¼š<%= NextArticle %></div>
-<div><a href="Utility/Mail.aspx?Newsid=<%= Articleid %>" target="_blank">å‘é€ç»™å¥½å‹</a> <a href="remark.aspx?Newsid=<%= Articleid %>">æŸ¥çœ‹è¯„è®º</a></div>
+<div>ÉÏÒ»Æª£º<%= PrevArticle %><br />ÏÂÒ»Æª£º<%= NextArticle %></div>
+<div><a href="Utility/Mail.aspx?Newsid=<%= Articleid %>" target="_blank">·¢ËÍ¸øºÃÓÑ</a> <a href="remark.aspx?Newsid=<%= Articleid %>">²é¿´ÆÀÂÛ</a></div>
 <asp:Repeater ID="CorrelaRpt" runat="server">
-<HeaderTemplate><strong>ç›¸å…³æ–°é—»</strong><ul></HeaderTemplate>
-<ItemTemplate><li><%# GetNewsLink((int)Eval("Articleid"), (string)Eval("Title"), 40, false) %> <span class="time"><%# ((DateTime)Eval("AddTime")).ToShortDateString() %></span> ç‚¹å‡»ï¼š<%# Eval("Hits") %></li></ItemTemplate>
+<HeaderTemplate><strong>Ïà¹ØÐÂÎÅ</strong><ul></HeaderTemplate>
+<ItemTemplate><li><%# GetNewsLink((int)Eval("Articleid"), (string)Eval("Title"), 40, false) %> <span class="time"><%# ((DateTime)Eval("AddTime")).ToShortDateString() %></span> µã»÷£º<%# Eval("Hits") %></li></ItemTemplate>
 <FooterTemplate></ul></FooterTemplate>
 </asp:Repeater>
 <asp:Repeater ID="RemarkRpt" runat="server">
-<HeaderTemplate><strong>æœ€æ–°è¯„è®º</strong><ul></HeaderTemplate>
+<HeaderTemplate><strong>×îÐÂÆÀÂÛ</strong><ul></HeaderTemplate>
 <ItemTemplate><li><%# Eval("Face") %> <%# Eval("MemberName") %> <span class="time"><%# Eval("AddTime") %></span><br /><%# Format((string)Eval("RemarkBody"), 255) %></li></ItemTemplate>
 <FooterTemplate></ul></FooterTemplate>
 </asp:Repeater>
@@ -29,7 +29,7 @@
 <input name="Newsid" type="hidden" value="<%= Articleid %>" />
 <select name="face"><option value=":)">:)</option><option value=":(">:(</option><option value=":D">:D</option><option value=":o">:o</option></select><br />
 <textarea name="body" cols="60" rows="4" onkeyup="CheckLength(this,255)"></textarea><br />
-<input type="submit" value="å‘è¡¨è¯„è®º" />
+<input type="submit" value="·¢±íÆÀÂÛ" />
 </form>
 </asp:PlaceHolder>
 <%= FootCode %>

@@ -26,7 +26,7 @@
 <ItemTemplate><li><%# GetNewsLink((int)Eval("Articleid"), (string)Eval("Title"), 40, (DateTime)Eval("AddTime"), (bool)Eval("HighLight")) %> <span class="time"><%# ((DateTime)Eval("AddTime")).ToShortDateString() %></span></li></ItemTemplate>
 <FooterTemplate></ul></FooterTemplate>
 </asp:Repeater>
-<asp:Literal ID="NoTopicLit" runat="server" Text="æœ¬ä¸“é¢˜æš‚æ— æ–°é—»" />
+<asp:Literal ID="NoTopicLit" runat="server" Text="±¾×¨ÌâÔÝÎÞÐÂÎÅ" />
 <div class="pages"><%= NextPrev %> <%= Pagination %></div>
 <uc:ImageNewsList ID="UC_ImageNewsList" runat="server" />
 </td>

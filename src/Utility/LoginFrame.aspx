@@ -4,18 +4,18 @@
 <body onload="DisplayLogin()">
 <asp:PlaceHolder ID="LogPH" runat="server">
 <form method="post" action="memberlogin.aspx">
-ä¼šå‘˜åï¼š<input name="MemberNameTxt" type="text" size="12" /><br />
-å¯†ã€€ç ï¼š<input name="MemberPassTxt" type="password" size="12" /><br />
-<select name="KeepLoginDrop"><option value="0">ä¸ä¿å­˜</option><option value="1">ä¿å­˜ä¸€å¤©</option><option value="2">ä¿å­˜ä¸€å‘¨</option><option value="3">ä¿å­˜ä¸€æœˆ</option><option value="4">ä¿å­˜ä¸€å¹´</option></select>
-<input type="submit" value="ç™»é™†" /><br />
-<a href="memberreg.aspx">æ³¨å†Œ</a> <a href="memberlostpass.aspx">å¿˜è®°å¯†ç </a>
+»áÔ±Ãû£º<input name="MemberNameTxt" type="text" size="12" /><br />
+ÃÜ¡¡Âë£º<input name="MemberPassTxt" type="password" size="12" /><br />
+<select name="KeepLoginDrop"><option value="0">²»±£´æ</option><option value="1">±£´æÒ»Ìì</option><option value="2">±£´æÒ»ÖÜ</option><option value="3">±£´æÒ»ÔÂ</option><option value="4">±£´æÒ»Äê</option></select>
+<input type="submit" value="µÇÂ½" /><br />
+<a href="memberreg.aspx">×¢²á</a> <a href="memberlostpass.aspx">Íü¼ÇÃÜÂë</a>
 </form>
 </asp:PlaceHolder>
 <table id="LoginTbl" runat="server">
-<tr><td>æ¬¢è¿Žæ‚¨ï¼Œ<%= MemberName %></td></tr>
+<tr><td>»¶Ó­Äú£¬<%= MemberName %></td></tr>
 <tr><td><%= AdminLink %></td></tr>
 <tr><td><%= VipLink %></td></tr>
-<tr><td><a href="membermodify.aspx">ä¿®æ”¹èµ„æ–™</a> <a href="memberlogout.aspx">é€€å‡ºç™»é™†</a></td></tr>
+<tr><td><a href="membermodify.aspx">ÐÞ¸Ä×ÊÁÏ</a> <a href="memberlogout.aspx">ÍË³öµÇÂ½</a></td></tr>
 </table>
 </body>
 </html>

@@ -5,10 +5,10 @@
 <body>
 <form id="MailSendForm" runat="server">
 <table>
-<tr><td>æ‚¨çš„åå­—ï¼š</td><td><asp:TextBox ID="UserNameTxt" runat="server" /><asp:RequiredFieldValidator ID="UserNameValR" runat="server" ControlToValidate="UserNameTxt" ErrorMessage="è¯·è¾“å…¥æ‚¨çš„åå­—" /></td></tr>
-<tr><td>æ‚¨çš„Emailï¼š</td><td><asp:TextBox ID="MailFromTxt" runat="server" /><asp:RequiredFieldValidator ID="MailFromValR" runat="server" ControlToValidate="MailFromTxt" ErrorMessage="è¯·è¾“å…¥æ‚¨çš„Email" /><asp:RegularExpressionValidator ID="MailFromValRE" runat="server" ControlToValidate="MailFromTxt" ErrorMessage="Emailæ ¼å¼ä¸æ­£ç¡®" /></td></tr>
-<tr><td>æœ‹å‹çš„Emailï¼š</td><td><asp:TextBox ID="MailToTxt" runat="server" /><asp:RequiredFieldValidator ID="MailToValR" runat="server" ControlToValidate="MailToTxt" ErrorMessage="è¯·è¾“å…¥æœ‹å‹çš„Email" /></td></tr>
-<tr><td></td><td><asp:Button ID="MailSendBtn" runat="server" Text="å‘é€" OnClick="MailSendBtn_Click" /></td></tr>
+<tr><td>ÄúµÄÃû×Ö£º</td><td><asp:TextBox ID="UserNameTxt" runat="server" /><asp:RequiredFieldValidator ID="UserNameValR" runat="server" ControlToValidate="UserNameTxt" ErrorMessage="ÇëÊäÈëÄúµÄÃû×Ö" /></td></tr>
+<tr><td>ÄúµÄEmail£º</td><td><asp:TextBox ID="MailFromTxt" runat="server" /><asp:RequiredFieldValidator ID="MailFromValR" runat="server" ControlToValidate="MailFromTxt" ErrorMessage="ÇëÊäÈëÄúµÄEmail" /><asp:RegularExpressionValidator ID="MailFromValRE" runat="server" ControlToValidate="MailFromTxt" ErrorMessage="Email¸ñÊ½²»ÕıÈ·" /></td></tr>
+<tr><td>ÅóÓÑµÄEmail£º</td><td><asp:TextBox ID="MailToTxt" runat="server" /><asp:RequiredFieldValidator ID="MailToValR" runat="server" ControlToValidate="MailToTxt" ErrorMessage="ÇëÊäÈëÅóÓÑµÄEmail" /></td></tr>
+<tr><td></td><td><asp:Button ID="MailSendBtn" runat="server" Text="·¢ËÍ" OnClick="MailSendBtn_Click" /></td></tr>
 </table>
 </form>
 <uc:CopyRight ID="UC_CopyRight" runat="server" />

@@ -4,13 +4,13 @@
 <head runat="server"><title></title></head>
 <body>
 <form id="UpFileForm" runat="server">
-<p>é€‰æ‹©æ–‡ä»¶ï¼ˆgifã€jpgã€jpegã€pngã€swfã€rarã€zipï¼‰ï¼š<br />
-<asp:FileUpload ID="FileUpld" runat="server" /><asp:RequiredFieldValidator ID="UploadFieldValR" runat="server" ControlToValidate="FileUpld" ErrorMessage="è¯·é€‰æ‹©æ–‡ä»¶" /><asp:RegularExpressionValidator ID="UploadValRE" runat="server" ControlToValidate="FileUpld" ErrorMessage="è¯·è¾“å…¥æ­£ç¡®çš„æ–‡ä»¶è·¯å¾„" /><br />
-<asp:CheckBox ID="SmallImageChk" runat="server" Text="ç”Ÿæˆç¼©ç•¥å›¾" />
-<asp:Button ID="UploadBtn" runat="server" Text="ä¸Šä¼ " OnClick="UploadBtn_Click" /></p>
+<p>Ñ¡ÔñÎÄ¼þ£¨gif¡¢jpg¡¢jpeg¡¢png¡¢swf¡¢rar¡¢zip£©£º<br />
+<asp:FileUpload ID="FileUpld" runat="server" /><asp:RequiredFieldValidator ID="UploadFieldValR" runat="server" ControlToValidate="FileUpld" ErrorMessage="ÇëÑ¡ÔñÎÄ¼þ" /><asp:RegularExpressionValidator ID="UploadValRE" runat="server" ControlToValidate="FileUpld" ErrorMessage="ÇëÊäÈëÕýÈ·µÄÎÄ¼þÂ·¾¶" /><br />
+<asp:CheckBox ID="SmallImageChk" runat="server" Text="Éú³ÉËõÂÔÍ¼" />
+<asp:Button ID="UploadBtn" runat="server" Text="ÉÏ´«" OnClick="UploadBtn_Click" /></p>
 </form>
 <table id="UploadedTbl" runat="server">
-<tr><td>æ–‡ä»¶å·²ä¸Šä¼ ï¼Œåœ°å€ï¼š<input id="CopyTxt" runat="server" type="text" size="40" /> <input type="button" value="å¤åˆ¶" onclick="CopyText('CopyTxt')" /></td></tr>
+<tr><td>ÎÄ¼þÒÑÉÏ´«£¬µØÖ·£º<input id="CopyTxt" runat="server" type="text" size="40" /> <input type="button" value="¸´ÖÆ" onclick="CopyText('CopyTxt')" /></td></tr>
 </table>
 <uc:CopyRight ID="UC_CopyRight" runat="server" />
 </body>

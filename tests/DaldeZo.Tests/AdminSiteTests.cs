@@ -2,6 +2,7 @@ using System.IO;
 using System.Linq;
 using System.Net.Http;
 using System.Text.RegularExpressions;
+using System.Threading;
 using Xunit;
 
 namespace DaldeZo.Tests
@@ -51,7 +52,7 @@ namespace DaldeZo.Tests
 		[Fact]
 		public void TemplateAddedEditedAndChosenForColumnsIsServed()
 		{
-			File.WriteAllText(Path.Combine(site.Root, "Template/AdminSiteTests.aspx"), "<%@ Page Language=\"C#\" %>\n<html><body>模板测试页AST</body></html>\n");
+			File.WriteAllText(Path.Combine(site.Root, "Template/AdminSiteTests.aspx"), "<%@ Page Language=\"C#\" %>\n<html><body>模板测试页AST</body></html>\n", SiteFixture.Gb2312);
 			site.Admin.Get("Admin/admin_templateadd.aspx");
 			string list = site.Admin.Submit("TemplateAddBtn", "TemplateNameTxt", "栏目模板AST", "TemplateSortDrop", "newslist", "FileUrlTxt", "Template/AdminSiteTests.aspx");
 			Assert.Contains("栏目模板AST", list);
@@ -94,13 +95,27 @@ namespace DaldeZo.Tests
 		[Fact]
 		public void FileEditedInGb2312AndReadBack()
 		{
-			string file = Path.Combine(site.Root, "Skins/AdminSiteTests.css");
-			File.WriteAllText(file, "/* 原样式 */", SiteFixture.Gb2312);
-			Assert.Contains("/* 原样式 */", site.Admin.Get("Admin/admin_fileedit.aspx?filepath=Skins/AdminSiteTests.css"));
-			Assert.Contains("修改成功", site.Admin.Submit("FileEditBtn", "FileBody", "/* 新样式 */"));
-			Assert.Equal("/* 新样式 */", File.ReadAllText(file, SiteFixture.Gb2312));
-			Assert.Contains("/* 新样式 */", site.Admin.Get("Admin/admin_fileedit.aspx?filepath=Skins/AdminSiteTests.css"));
-			File.Delete(file);
+			string file = Path.Combine(site.Root, "Template/Index.aspx"), template = File.ReadAllText(file, SiteFixture.Gb2312);
+			Assert.Contains("新闻：&lt;%= State.NewsNum %&gt;", site.Admin.Get("Admin/admin_fileedit.aspx?filepath=Template%2fIndex.aspx"));
+			try
+			{
+				Assert.Contains("修改成功", site.Admin.Submit("FileEditBtn", "FileBody", template + "<p>模板新行</p>\n"));
+				Assert.Equal(template + "<p>模板新行</p>\n", File.ReadAllText(file, SiteFixture.Gb2312));
+				// Mono notices the changed page a moment after the save
+				string home = new Browser(site).Get("index.aspx");
+				for (int i = 0; i < 20 && !home.Contains("<p>模板新行</p>"); i++)
+				{
+					Thread.Sleep(500);
+					home = new Browser(site).Get("index.aspx");
+				}
+				Assert.Contains("<p>模板新行</p>", home);
+				Assert.Contains("新闻：", home);
+				Assert.DoesNotContain("%= State", home);
+			}
+			finally
+			{
+				File.WriteAllText(file, template, SiteFixture.Gb2312);
+			}
 		}
 
 		[Fact]
@@ -121,6 +136,7 @@ namespace DaldeZo.Tests
 				File.Delete(outside);
 			}
 			Assert.Contains("找不到该文件", site.Admin.Get("Admin/admin_fileedit.aspx"));
+			Assert.Contains("找不到该文件", site.Admin.Submit("FileEditBtn", "FileBody", "改写"));
 		}
 
 		[Fact]
