@@ -4,10 +4,10 @@
 <body>
 <form id="BulletinAddForm" runat="server">
 <table>
-<tr><td>æ ‡é¢˜ï¼š</td><td><asp:TextBox ID="BulletinTitleTxt" runat="server" Columns="60" /><asp:RequiredFieldValidator ID="BulletinTitleValR" runat="server" ControlToValidate="BulletinTitleTxt" ErrorMessage="è¯·è¾“å…¥æ ‡é¢˜" /></td></tr>
-<tr><td>å†…å®¹ï¼š</td><td><FTB:FreeTextBox ID="BulletinBodyTxt" runat="server" /><asp:RequiredFieldValidator ID="BulletinBodyValR" runat="server" ControlToValidate="BulletinBodyTxt" ErrorMessage="è¯·è¾“å…¥å†…å®¹" /></td></tr>
-<tr><td>æˆªæ­¢æ—¥æœŸï¼š</td><td><asp:TextBox ID="EndDateTxt" runat="server" /></td></tr>
-<tr><td></td><td><asp:Button ID="BulletinAddBtn" runat="server" Text="æ·»åŠ " OnClick="BulletinAddBtn_Click" /></td></tr>
+<tr><td>±êÌâ£º</td><td><asp:TextBox ID="BulletinTitleTxt" runat="server" Columns="60" /><asp:RequiredFieldValidator ID="BulletinTitleValR" runat="server" ControlToValidate="BulletinTitleTxt" ErrorMessage="ÇëÊäÈë±êÌâ" /></td></tr>
+<tr><td>ÄÚÈÝ£º</td><td><FTB:FreeTextBox ID="BulletinBodyTxt" runat="server" /><asp:RequiredFieldValidator ID="BulletinBodyValR" runat="server" ControlToValidate="BulletinBodyTxt" ErrorMessage="ÇëÊäÈëÄÚÈÝ" /></td></tr>
+<tr><td>½ØÖ¹ÈÕÆÚ£º</td><td><asp:TextBox ID="EndDateTxt" runat="server" /><script type="text/javascript">DateInput('EndDateTxt', '<%= DateTime.Today.ToShortDateString() %>');</script></td></tr>
+<tr><td></td><td><asp:Button ID="BulletinAddBtn" runat="server" Text="Ìí¼Ó" OnClick="BulletinAddBtn_Click" /></td></tr>
 </table>
 </form>
 </body>

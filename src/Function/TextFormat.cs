@@ -71,7 +71,7 @@ namespace DaldeZo.Function
 		///</summary>
 		public static string OutString(string str, int Count, bool IsDot)
 		{
-			str = HttpUtility.HtmlDecode(str ?? "");
+			str = HttpUtility.HtmlDecode((str ?? "").Replace("<br />", "\n"));
 			if (Count > 0 && str.Length > Count) str = str.Substring(0, Count) + (IsDot ? "..." : "");
 			return HttpUtility.HtmlEncode(str);
 		}

@@ -282,7 +282,8 @@ namespace DaldeZo.Tests
 		public void AdminAddsBulletinSeenOnHomePage()
 		{
 			site.Admin.Get("Admin/admin_bulletinadd.aspx");
-			site.Admin.Submit("BulletinAddBtn", "BulletinTitleTxt", "添加公告ACT", "BulletinBodyTxt", "公告正文", "EndDateTxt", DateTime.Today.AddDays(7).ToString("yyyy-MM-dd"));
+			string endDate = Regex.Match(site.Admin.Html, @"DateInput\('EndDateTxt', '([^']+)'\)").Groups[1].Value;
+			site.Admin.Submit("BulletinAddBtn", "BulletinTitleTxt", "添加公告ACT", "BulletinBodyTxt", "公告正文", "EndDateTxt", endDate);
 			Assert.Contains("添加公告ACT", site.Admin.Html);
 			Assert.Contains("添加公告ACT", new Browser(site).Get("index.aspx"));
 		}

@@ -176,8 +176,8 @@ namespace DaldeZo.Tests
 		[Fact]
 		public void GuestBookMessageDeleted()
 		{
-			site.Sql("INSERT INTO GuestBook (Title,Caller,Content) VALUES ('要删的留言','amcaller','留言内容')");
-			site.Admin.Get("Admin/admin_message.aspx");
+			site.Sql("INSERT INTO GuestBook (Title,Caller,Content) VALUES ('要删的留言','amcaller','第一行<br />第二行')");
+			Assert.Contains("第一行\n第二行", site.Admin.Get("Admin/admin_message.aspx"));
 			site.Admin.Submit("DeleteBtn", CheckBox(site.Admin, "要删的留言"), "on");
 
 			Assert.DoesNotContain("要删的留言", site.Admin.Html);
