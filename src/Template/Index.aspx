@@ -21,8 +21,8 @@
 <tr>
 <td valign="top" width="200">
 <%= LoginWindow %>
-<div class="state">Ф√╟И≈╩О╪ <%= State.NewsNum %> Е⌡╬Г┴┤Ф√╟И≈╩О╪ <%= State.ImgNewsNum %> Е╬┘Е╝║Ф√╟И≈╩О╪ <%= State.UncheckNewsNum %><br />
-Д╪ Е▒≤О╪ <%= State.MemberNum %> Д╦⌠И╒≤О╪ <%= State.TopicNum %> Е°╗Г╨©О╪ <%= State.OnLine %></div>
+<div class="state">пбнеё╨<%= State.NewsNum %> м╪ф╛пбнеё╨<%= State.ImgNewsNum %> ╢ЩиСпбнеё╨<%= State.UncheckNewsNum %><br />
+╩Ат╠ё╨<%= State.MemberNum %> в╗лБё╨<%= State.TopicNum %> тзоъё╨<%= State.OnLine %></div>
 <uc:NewsSearch ID="UC_NewsSearch" runat="server" />
 <uc:ClassNavList ID="UC_ClassNavList" runat="server" />
 <uc:PollList ID="UC_PollList" runat="server" />
