@@ -1,14 +1,20 @@
+using System;
 using System.Text;
 
 namespace DaldeZo.Function
 {
     public static class ReWriteLink
     {
+        [ThreadStatic]
         private static string lnkFirst;
+        [ThreadStatic]
         private static string lnkLast;
+        [ThreadStatic]
         private static string lnkNext;
+        [ThreadStatic]
         private static string lnkPrev;
 
+        [ThreadStatic]
         private static StringBuilder Pagination;
 
         public static string GetNextPrev(string FileName, string Extension, int PageCount, int CurrentPage, bool FirstLast)

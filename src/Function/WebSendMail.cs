@@ -31,7 +31,7 @@ namespace DaldeZo.Function
 		public void Send(string from,string to,string subject,string body,string SmtpServer,string SendUserName,string SendPassWord)
 		{
 			//格式化收件人
-			string[] toArray=to.Split(';');
+			string[] toArray=to.Split(new char[]{';'},StringSplitOptions.RemoveEmptyEntries);
 
 			try
 			{

@@ -19,7 +19,7 @@ namespace DaldeZo.Strings
         public byte[] DecryptBytes(string pToDecrypt, string sKey)
         {
             DESCryptoServiceProvider des = new DESCryptoServiceProvider();
-            byte[] inputByteArray = Encoding.UTF8.GetBytes(pToDecrypt);
+            byte[] inputByteArray = Convert.FromBase64String(pToDecrypt);
             des.Key = Encoding.UTF8.GetBytes(sKey);
             des.IV = Encoding.UTF8.GetBytes(sKey);
             MemoryStream ms = new MemoryStream();
@@ -82,7 +82,7 @@ namespace DaldeZo.Strings
         {
             DESCryptoServiceProvider des = new DESCryptoServiceProvider();
             des.Key = Encoding.UTF8.GetBytes(sKey);
-            des.IV = Encoding.UTF8.GetBytes(sKey);
+            des.IV = Encoding.UTF8.GetBytes(sIV);
             MemoryStream ms = new MemoryStream();
             CryptoStream cs = new CryptoStream(ms, des.CreateEncryptor(), CryptoStreamMode.Write);
             cs.Write(inputByteArray, 0, inputByteArray.Length);
@@ -118,7 +118,7 @@ namespace DaldeZo.Strings
         {
             DESCryptoServiceProvider des = new DESCryptoServiceProvider();
             des.Key = Encoding.UTF8.GetBytes(sKey);
-            des.IV = Encoding.UTF8.GetBytes(sKey);
+            des.IV = Encoding.UTF8.GetBytes(sIV);
             MemoryStream ms = new MemoryStream();
             CryptoStream cs = new CryptoStream(ms, des.CreateEncryptor(), CryptoStreamMode.Write);
             cs.Write(inputByteArray, 0, inputByteArray.Length);

@@ -68,7 +68,9 @@ namespace DaldeZo.Strings
 			ms = new MemoryStream(bytIn, 0, bytIn.Length);
 			bytKey = GetLegalKey(Key);
 			mobjCryptoService.Key = bytKey;
-			mobjCryptoService.IV = bytKey;
+			IV = bytKey;
+			Array.Resize(ref IV, mobjCryptoService.BlockSize/8);
+			mobjCryptoService.IV = IV;
 			encrypto = mobjCryptoService.CreateDecryptor();
 			cs = new CryptoStream(ms, encrypto, CryptoStreamMode.Read);
 			sr = new StreamReader(cs);
@@ -82,11 +84,13 @@ namespace DaldeZo.Strings
 		//**********************************
 		public string Encrypting(string Source, string Key)
 		{
-			byte[] bytIn = System.Text.Encoding.ASCII.GetBytes(Source);
+			byte[] bytIn = System.Text.Encoding.UTF8.GetBytes(Source);
 			MemoryStream ms = new MemoryStream();
 			byte[] bytKey = GetLegalKey(Key);
 			mobjCryptoService.Key = bytKey;
-			mobjCryptoService.IV = bytKey;
+			byte[] IV = bytKey;
+			Array.Resize(ref IV, mobjCryptoService.BlockSize/8);
+			mobjCryptoService.IV = IV;
 			ICryptoTransform encrypto = mobjCryptoService.CreateEncryptor();
 			CryptoStream cs = new CryptoStream(ms, encrypto, CryptoStreamMode.Write);
 			cs.Write(bytIn, 0, bytIn.Length);
@@ -110,11 +114,13 @@ namespace DaldeZo.Strings
 			{
 				int moreSize = mobjCryptoService.LegalKeySizes[0].MinSize;
 
-				while (Key.Length*8 > moreSize && mobjCryptoService.LegalKeySizes[0].SkipSize > 0)
+				while (Encoding.UTF8.GetByteCount(Key)*8 > moreSize && moreSize < mobjCryptoService.LegalKeySizes[0].MaxSize && mobjCryptoService.LegalKeySizes[0].SkipSize > 0)
 				{
 					moreSize += mobjCryptoService.LegalKeySizes[0].SkipSize;
 				}
-				sTemp = Key.PadRight(moreSize/8, ' ');
+				byte[] bytKey = Encoding.UTF8.GetBytes(Key.PadRight(moreSize/8, ' '));
+				Array.Resize(ref bytKey, moreSize/8);
+				return bytKey;
 			}
 			else
 				sTemp = Key;

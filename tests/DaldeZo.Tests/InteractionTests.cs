@@ -142,13 +142,13 @@ namespace DaldeZo.Tests
 			int id = site.AddArticle("互动推荐文章");
 			Browser b = Member("iact_owner");
 			b.Get("Utility/Mail.aspx?Newsid=" + id);
-			string html = b.Submit("MailSendBtn", "UserNameTxt", "iact member", "MailFromTxt", "iact@example.com", "MailToTxt", "friend@example.com");
+			string html = b.Submit("MailSendBtn", "UserNameTxt", "iact member", "MailFromTxt", "iact@example.com", "MailToTxt", "friend@example.com;second@example.com;");
 			Assert.Contains("邮件已发送成功", html);
 			Assert.DoesNotContain("邮件未能正确发送", html);
 
-			string mail = site.Mails().FirstOrDefault(m => m.Contains("《互动推荐文章》")) ?? "";
-			Assert.Contains("《互动推荐文章》", mail);
-			Assert.Contains("To: friend@example.com", mail);
+			string[] mails = site.Mails().Where(m => m.Contains("《互动推荐文章》")).ToArray();
+			Assert.Contains(mails, m => m.Contains("To: friend@example.com"));
+			Assert.Contains(mails, m => m.Contains("To: second@example.com"));
 		}
 	}
 }
