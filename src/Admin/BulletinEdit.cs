@@ -75,6 +75,7 @@ namespace DaldeZo.Admin
                     //单独取出时间部分
                     DateTime TempDate = DataReader.GetDateTime(2);
                     EndDate = TempDate.ToShortDateString();
+                    DataReader.Close();
 
                     Header.Title = ApplicationInfo.ApplicationName + " - 编辑公告";
                     HeaderTextInfo.Initialization();
@@ -91,6 +92,7 @@ namespace DaldeZo.Admin
                 }
                 else
                 {
+                    DataReader.Close();
                     Response.Redirect("admin_error.aspx?error=dataload");
                 }
             }

@@ -25,9 +25,11 @@ namespace DaldeZo.Admin
                     MemberChk.Checked = DataReader.GetBoolean(6);
                     LinkChk.Checked = DataReader.GetBoolean(7);
                     MaintainChk.Checked = DataReader.GetBoolean(8);
+                    DataReader.Close();
                 }
                 else
                 {
+                    DataReader.Close();
                     Response.Redirect("admin_error.aspx?error=dataload");
                     return;
                 }

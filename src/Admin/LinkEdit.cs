@@ -37,6 +37,7 @@ namespace DaldeZo.Admin
 					LinkRemarkTxt.Text = TextFormat.OutString(DataReader.GetString(3));
 					LinkLogoTxt.Text = DataReader.GetValue(4).ToString();
 					LinkIndexChk.Checked = DataReader.GetBoolean(7);
+					DataReader.Close();
 
 					Header.Title = ApplicationInfo.ApplicationName + " - 编辑友情链接";
 					HeaderTextInfo.Initialization();
@@ -58,6 +59,7 @@ namespace DaldeZo.Admin
 				}
 				else
 				{
+					DataReader.Close();
 					Response.Redirect("admin_error.aspx?error=dataload");
 				}
 			}

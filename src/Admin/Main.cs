@@ -73,6 +73,7 @@ namespace DaldeZo.Admin
 
                     AdminLevel = Prower.ToString();
                 }
+                dr.Close();
             }
 
             ServerOS = Environment.OSVersion.ToString();

@@ -42,6 +42,7 @@ namespace DaldeZo.Admin
                     this.MultipleChk.Checked = reader.GetBoolean(4);
                     this.InIndexChk.Checked = reader.GetBoolean(5);
                     this.CanViewChk.Checked = reader.GetBoolean(6);
+                    reader.Close();
                     foreach (string str in strArray2)
                     {
                         this.VoteSum += Convert.ToInt32(str);
@@ -83,6 +84,7 @@ namespace DaldeZo.Admin
                 }
                 else
                 {
+                    reader.Close();
                     base.Response.Redirect("admin_error.aspx?error=dataload");
                 }
             }

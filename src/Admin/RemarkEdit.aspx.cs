@@ -28,6 +28,7 @@ namespace DaldeZo.Admin
                 {
 
                     RemarkBodyTxt.Text = TextFormat.OutString(idrRemark.GetString(0));
+                    idrRemark.Close();
                     Header.Title = ApplicationInfo.ApplicationName + " - 编辑评论";
 
                     HeaderTextInfo.Initialization();
@@ -41,6 +42,7 @@ namespace DaldeZo.Admin
                 }
                 else
                 {
+                    idrRemark.Close();
                     Response.Redirect("admin_error.aspx?error=dataload");
                 }
                 

@@ -35,6 +35,7 @@ namespace DaldeZo.Admin
                     SkinNameTxt.Text = TextFormat.OutString(DataReader.GetValue(0).ToString());
                     SkinStyleTxt.Text = DataReader.GetValue(1).ToString();
                     SkinRemarkTxt.Text = DataReader.GetValue(2).ToString();
+                    DataReader.Close();
                     Header.Title = ApplicationInfo.ApplicationName + " - 编辑皮肤";
                     HeaderTextInfo.Initialization();
                     HeaderTextInfo.GetAdminHeader(this, @"	<script language=""javascript"" src=""../JScript/DateInput.js"" type=""text/javascript""></script>
@@ -48,7 +49,10 @@ namespace DaldeZo.Admin
                     SkinEditBtn.EnableViewState = false;
                 }
                 else
+                {
+                    DataReader.Close();
                     Response.Redirect("admin_error.aspx?error=dataload");
+                }
             }
             else
                 Response.Redirect("admin_error.aspx?error=dataload");

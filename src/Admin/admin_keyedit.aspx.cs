@@ -33,6 +33,7 @@ namespace DaldeZo.Admin
                     this.KeyNameTxt.Text = TextFormat.OutString(this.DataReader.GetValue(1).ToString());
                     this.KeyUrlTxt.Text = this.DataReader.GetValue(2).ToString();
                     this.KeyAltTxt.Text = TextFormat.OutString(this.DataReader.GetValue(3).ToString());
+                    this.DataReader.Close();
                     base.Header.Title = ApplicationInfo.ApplicationName + " - 编辑关键字";
                     HeaderTextInfo.Initialization();
                     HeaderTextInfo.GetAdminHeader(this, null);
@@ -49,6 +50,7 @@ namespace DaldeZo.Admin
                 }
                 else
                 {
+                    this.DataReader.Close();
                     this.Response.Redirect("admin_error.aspx?error=dataload");
                 }
             }
