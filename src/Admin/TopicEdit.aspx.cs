@@ -63,6 +63,7 @@ namespace DaldeZo.Admin {
                         HeadCodeTxt.Text = DataReader.GetValue(5).ToString();
                         FootCodeTxt.Text = DataReader.GetValue(6).ToString();
                     } else {
+                        DataReader.Close();
                         Response.Redirect("admin_error.aspx?error=dataload");
                     }
                     DataReader.Close();
@@ -84,6 +85,7 @@ namespace DaldeZo.Admin {
             TopicTempDrop.DataTextField = "TemplateName";
             TopicTempDrop.DataValueField = "FileUrl";
             TopicTempDrop.DataBind();
+            ((IDataReader)TopicTempDrop.DataSource).Close();
             for (int i = 0; i < TopicTempDrop.Items.Count; i++) {
                 if (i == TopicTempDrop.Items.Count - 1) {
                     TopicTempDrop.Items[i].Text = "└" + TopicTempDrop.Items[i].Text;
@@ -136,6 +138,7 @@ namespace DaldeZo.Admin {
             SkinDrop.DataTextField = "SkinName";
             SkinDrop.DataValueField = "StyleUrl";
             SkinDrop.DataBind();
+            ((IDataReader)SkinDrop.DataSource).Close();
             for (int i = 0; i < SkinDrop.Items.Count; i++) {
                 if (i == SkinDrop.Items.Count - 1) {
                     SkinDrop.Items[i].Text = "└" + SkinDrop.Items[i].Text;

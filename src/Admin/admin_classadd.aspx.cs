@@ -261,6 +261,7 @@ namespace DaldeZo.Admin
 			dropDownList.DataTextField = "TemplateName";
 			dropDownList.DataValueField = "FileUrl";
 			dropDownList.DataBind();
+			((IDataReader)dropDownList.DataSource).Close();
 			for (int i=0; i<dropDownList.Items.Count; i++)
 			{
 				if (i==dropDownList.Items.Count-1)
@@ -281,6 +282,7 @@ namespace DaldeZo.Admin
 			SkinDrop.DataTextField = "SkinName";
 			SkinDrop.DataValueField = "StyleUrl";
 			SkinDrop.DataBind();
+			((IDataReader)SkinDrop.DataSource).Close();
 			for (int i=0; i<SkinDrop.Items.Count; i++)
 			{
 				if (i==SkinDrop.Items.Count-1)
