@@ -74,6 +74,7 @@ namespace DaldeZo
                     this.DataReader = OleDbHelper.ExecuteReader("Select * From Member Where Memberid=" + Convert.ToInt32(base.Request.QueryString["id"]));
                     if (!this.DataReader.Read())
                     {
+                        this.DataReader.Close();
                         base.Response.Redirect("admin_error.aspx?error=dataload");
                     }
                     else
@@ -133,6 +134,7 @@ namespace DaldeZo
                         this.SchoolTxt.Text = TextFormat.OutString(this.DataReader.GetValue(0x1b).ToString());
                         this.PhotoTxt.Text = this.DataReader.GetValue(0x1c).ToString();
                         this.IntroductionTxt.Text = TextFormat.OutString(this.DataReader.GetValue(0x1d).ToString());
+                        this.DataReader.Close();
                         if (Convert.ToInt32(base.Request.QueryString["id"]) == 1)
                         {
                             this.GroupDrop.Enabled = false;
@@ -206,6 +208,7 @@ namespace DaldeZo
                     this.DataReader = OleDbHelper.ExecuteReader("Select Memberid From Member Where Memberid<>" + Convert.ToInt32(base.Request.QueryString["id"]) + " And (MemberName='" + this.MemberNameTxt.Text + "' Or Email='" + this.EmailTxt.Text + "')");
                     if (this.DataReader.Read())
                     {
+                        this.DataReader.Close();
                         base.Response.Redirect("admin_error.aspx?error=modify");
                     }
                     else
