@@ -195,6 +195,8 @@ namespace DaldeZo.Pages {
                         this.CanRemarkPH.Visible = false;
                     }
                 } else {
+                    read.Close();
+                    oLeCmd.Connection.Close();
                     Response.Redirect("error.aspx?error=notpassed");
                 }
                 oLeCmd.Connection.Close();
@@ -242,11 +244,13 @@ namespace DaldeZo.Pages {
             oLeCmd.Connection.Open();
             System.Data.IDataReader read = oLeCmd.ExecuteReader(System.Data.CommandBehavior.CloseConnection);
             if (!read.Read()) {
+                read.Close();
                 Response.Redirect("memberlogin.aspx?log=error");
             } else {
                 if (read.GetBoolean(1)) {
                     Response.Cookies["MemberName"].Expires = System.DateTime.Now;
                     Response.Cookies["MemberPass"].Expires = System.DateTime.Now;
+                    read.Close();
                     Response.Redirect("memberlogin.aspx?log=lock");
                 } else {
                     read.Close();
@@ -381,6 +385,7 @@ namespace DaldeZo.Pages {
                         this.LinkRemarkTxt.EnableViewState = false;
                         this.LinkAddBtn.EnableViewState = false;
                     } else {
+                        read.Dispose();
                         Response.Redirect("error.aspx?error=dataload");
                     }
                     read.Dispose();

@@ -158,10 +158,12 @@ function CallTheServer(arg) {
 			if (DataReader.Read())
 			{
 				returnValue = DataReader.GetString(0);
+				DataReader.Close();
 				return;
 			}
 			else
 				returnValue = string.Empty;
+			DataReader.Close();
 		}
 
 		///<summary>

@@ -178,6 +178,7 @@ namespace DaldeZo.Pages
                 DataReader = DaldeZo.Data.OleDbHelper.ExecuteReader("Select Memberid From Member Where MemberName='" + MemberNameTxt.Text + "' Or Email='" + EmailTxt.Text + "'");
                 if (DataReader.Read())
                 {
+                    DataReader.Close();
                     Response.Redirect("error.aspx?error=reg");
                 }
                 else

@@ -131,7 +131,8 @@ namespace DaldeZo.Pages
 			else
 			{
 				DataReader=OleDbHelper.ExecuteReader(@"Select Memberid From Member Where MemberName='"+TextFormat.InString(Request.Cookies["MemberName"].Value)+@"' And MemberPass='"+TextFormat.InString(Request.Cookies["MemberPass"].Value)+@"' And Vip=true");
-				if (DataReader.Read()) TmpCanAdd=true; else Response.Redirect(@"error.aspx?error=notvip");
+				if (DataReader.Read()) TmpCanAdd=true; else {DataReader.Close(); Response.Redirect(@"error.aspx?error=notvip");}
+				DataReader.Close();
 			}
 			if (TmpCanAdd)
 			{
@@ -153,6 +154,7 @@ namespace DaldeZo.Pages
 				TopicDrop.DataTextField="Topic";
 				TopicDrop.DataValueField="Topicid";
 				TopicDrop.DataBind();				
+				((IDataReader)TopicDrop.DataSource).Close();
 				for (int i=0; i<TopicDrop.Items.Count; i++)
 				{
 					if (i==TopicDrop.Items.Count-1) TopicDrop.Items[i].Text="└"+TopicDrop.Items[i].Text;

@@ -128,6 +128,7 @@ namespace DaldeZo.Pages
                 VoteItems = tempVoteItems.ToString();
                 VoteSum = @"<input type=""submit"" value=""投票"" />&nbsp;&nbsp;<input type=""button"" value=""查看"" onclick=""window.location='pollview.aspx?Pollid=" + Voteid + @"&poll=view'"" />" + System.Environment.NewLine;
             }
+            DataReader.Close();
         }
 
         protected void Page_Load(object sender, System.EventArgs e)
@@ -192,11 +193,13 @@ namespace DaldeZo.Pages
                 }
                 else
                 {
+                    DataReader.Close();
                     Response.Redirect(@"pollview.aspx?Pollid=" + Voteid + @"&poll=not");
                 }
             }
             else
             {
+                DataReader.Close();
                 Response.Redirect("error.aspx?error=dataload");
             }
         }
@@ -243,6 +246,7 @@ namespace DaldeZo.Pages
             }
             else
             {
+                DataReader.Close();
                 Response.Redirect("error.aspx?error=datawrite");
             }
         }

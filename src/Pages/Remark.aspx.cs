@@ -36,6 +36,7 @@ namespace DaldeZo.Pages
 					pds.Connection.Close();
 					pds.Dispose();
 				}
+				DataReader.Close();
 				//********载入文件头尾
 				Header.Title+=ApplicationInfo.ApplicationName;
 				HeaderTextInfo header=new HeaderTextInfo();

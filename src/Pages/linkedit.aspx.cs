@@ -80,11 +80,15 @@ namespace DaldeZo.Pages
 					}
 					else
 					{
+						DataReader.Dispose();
+						cmd.Connection.Close();
 						Response.Redirect("error.aspx?error=dataload");
 					}
 				}
 				else
 				{
+					DataReader.Dispose();
+					cmd.Connection.Close();
 					Response.Redirect("error.aspx?error=dataload");
 				}
 

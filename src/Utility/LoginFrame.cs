@@ -37,6 +37,7 @@ namespace DaldeZo.Utility
 					Response.Cookies["MemberPass"].Expires = DateTime.Now;
 					LoginTbl.Visible = false;
 				}
+				DataReader.Close();
 			}
 			else
 			{

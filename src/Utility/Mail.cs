@@ -84,9 +84,11 @@ namespace DaldeZo.Utility
                     MailFromTxt.EnableViewState = false;
                     MailToTxt.EnableViewState = false;
                     MailSendBtn.EnableViewState = false;
+                    DataReader.Close();
                 }
                 else
                 {
+                    DataReader.Close();
                     MessageBox.Show("未登录用户无法使用此服务。", true);
                 }
             }
@@ -107,6 +109,7 @@ namespace DaldeZo.Utility
                 StringBuilder.Append("您的朋友：<strong>" + TextFormat.InString(UserNameTxt.Text) + "</strong>" + Environment.NewLine);
                 StringBuilder.Append("从<a href=\"http://" + Request.Url.Authority + "\" target=\"_blank\">〖" + ApplicationInfo.ApplicationName + "〗</a>给您推荐了一篇文章：<br />" + Environment.NewLine);
                 StringBuilder.Append("<a href=\"http://" + Request.Url.Authority + ApplicationInfo.ApplicationPath + (Common.ConfigInfo.Rewriter ? "n" + Request.QueryString["Newsid"] + "." + Common.ConfigInfo.UrlRewriteExt : "shownews.aspx?Newsid=" + Request.QueryString["Newsid"]) + "\" target=\"_blank\">《" + DataReader.GetString(0) + "》请点击此处查看文章详细内容。</a>" + Environment.NewLine);
+                DataReader.Close();
                 StringBuilder.Append("</body>" + Environment.NewLine);
                 StringBuilder.Append("</html>" + Environment.NewLine);
                 XmlDocument XmlDoc = new XmlDocument();
@@ -132,6 +135,7 @@ namespace DaldeZo.Utility
             }
             else
             {
+                DataReader.Close();
                 MessageBox.Show("对不起，您推荐的新闻不存在。", true);
             }
         }
