@@ -398,6 +398,15 @@ namespace DaldeZo.Pages {
         }
         protected void LinkAddBtn_Click(object sender, System.EventArgs e) {
             if (this.Page.IsValid) {
+                System.Data.OleDb.OleDbCommand checkCmd = DaldeZo.Data.OleDbHelper.CreateCommand("Select Memberid From Member Where MemberName=? And MemberPass=?");
+                checkCmd.Parameters.AddWithValue("@MemberName", DaldeZo.Function.TextFormat.InString(Request.Cookies["MemberName"].Value));
+                checkCmd.Parameters.AddWithValue("@MemberPass", DaldeZo.Function.TextFormat.InString(Request.Cookies["MemberPass"].Value));
+                checkCmd.Connection.Open();
+                object memberid = checkCmd.ExecuteScalar();
+                checkCmd.Connection.Close();
+                if (memberid == null) {
+                    Response.Redirect("error.aspx?error=dataload");
+                }
                 string linkLogo = DaldeZo.Function.TextFormat.InStrUrl(this.LinkLogoTxt.Text);
                 System.Data.OleDb.OleDbCommand oLeCmd = DaldeZo.Data.OleDbHelper.CreateCommand("Insert Into aLink (LinkName,LinkUrl,LinkLogo,LinkRemark,MemberName,LinkIndex) Values(?,?,?,?,?,?)");
                 oLeCmd.Parameters.AddWithValue("@LinkName", DaldeZo.Function.TextFormat.InString(this.LinkNameTxt.Text));

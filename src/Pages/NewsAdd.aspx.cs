@@ -186,6 +186,16 @@ namespace DaldeZo.Pages
 				{
 					DataLoad();
 				}
+				else
+				{
+					System.Data.OleDb.OleDbCommand cmd=OleDbHelper.CreateCommand(@"Select Count(Memberid) From Member Where MemberName=? And MemberPass=?"+(DaldeZo.Common.ConfigInfo.AddNews ? "" : " And Vip=true"));
+					cmd.Parameters.AddWithValue("@MemberName",TextFormat.InString(Request.Cookies["MemberName"].Value));
+					cmd.Parameters.AddWithValue("@MemberPass",TextFormat.InString(Request.Cookies["MemberPass"].Value));
+					cmd.Connection.Open();
+					int found=Convert.ToInt32(cmd.ExecuteScalar());
+					cmd.Connection.Close();
+					if (found==0) Response.Redirect(DaldeZo.Common.ConfigInfo.AddNews ? @"error.aspx?error=logout" : @"error.aspx?error=notvip");
+				}
 			}
 			else Response.Redirect(@"error.aspx?error=logout");
 		}

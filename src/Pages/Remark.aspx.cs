@@ -51,9 +51,17 @@ namespace DaldeZo.Pages
 		//********写入数据库
 		private void DataWrite()
 		{
-			if(Request.Cookies["MemberName"]!=null&&Request.Form["body"].Trim()!=""&&Request.Form["body"].Length<=255)
+			if(Request.Cookies["MemberName"]!=null&&Request.Cookies["MemberPass"]!=null&&Request.Form["body"].Trim()!=""&&Request.Form["body"].Length<=255)
 			{
+				System.Data.OleDb.OleDbCommand cmd=Data.OleDbHelper.CreateCommand("Select Count(Articleid) From Article,Member Where Articleid=? And Passed=true And ReMark=true And MemberName=? And MemberPass=?");
+				cmd.Parameters.AddWithValue("@Articleid",Convert.ToInt32(Request.Form["Newsid"]));
+				cmd.Parameters.AddWithValue("@MemberName",Function.TextFormat.InString(Request.Cookies["MemberName"].Value));
+				cmd.Parameters.AddWithValue("@MemberPass",Function.TextFormat.InString(Request.Cookies["MemberPass"].Value));
+				cmd.Connection.Open();
+				int allowed=Convert.ToInt32(cmd.ExecuteScalar());
+				cmd.Connection.Close();
 				//********执行插入
+				if(allowed>0)
 				Data.OleDbHelper.ExecuteNonQuery
 					("Insert Into Remark (Articleid,MemberName,RemarkBody,Face,MemberIP) Values("+Convert.ToInt32(Request.Form["Newsid"])+",'"+Function.TextFormat.InString(Request.Cookies["MemberName"].Value)+"','"+Function.TextFormat.InMultiLine(Request.Form["body"],255,false)+"','"+(Request.Form["face"]??"").Replace("'","''")+"','"+(Request.ServerVariables["REMOTE_ADDR"]??"").Replace("'","''")+"')");
 			}

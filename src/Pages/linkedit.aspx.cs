@@ -104,7 +104,14 @@ namespace DaldeZo.Pages
 
 		protected void LinkEditBtn_Click(object sender, EventArgs e)
 		{
-			if (this.Page.IsValid)
+			System.Data.OleDb.OleDbCommand check = OleDbHelper.CreateCommand("Select Count(Linkid) From aLink,Member Where Linkid=? And Member.MemberName=? And MemberPass=? And (aLink.MemberName=Member.MemberName Or Groupid=1)");
+			check.Parameters.AddWithValue("@Linkid", Convert.ToInt32(Request.QueryString["id"]));
+			check.Parameters.AddWithValue("@MemberName", TextFormat.InString(Request.Cookies["MemberName"].Value));
+			check.Parameters.AddWithValue("@MemberPass", TextFormat.InString(Request.Cookies["MemberPass"].Value));
+			check.Connection.Open();
+			int owned = Convert.ToInt32(check.ExecuteScalar());
+			check.Connection.Close();
+			if (this.Page.IsValid && owned > 0)
 			{
 				LinkNameTxt.Text = "'" + TextFormat.InString(LinkNameTxt.Text) + "'";
 				LinkUrlTxt.Text = "'" + TextFormat.InStrUrl(LinkUrlTxt.Text) + "'";

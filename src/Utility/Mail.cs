@@ -100,6 +100,13 @@ namespace DaldeZo.Utility
 
         protected void MailSendBtn_Click(object sender, EventArgs e)
         {
+            System.Data.OleDb.OleDbCommand cmd = OleDbHelper.CreateCommand("Select Memberid From Member Where MemberName=? And MemberPass=?");
+            cmd.Parameters.AddWithValue("@MemberName", TextFormat.InString(Request.Cookies["MemberName"].Value));
+            cmd.Parameters.AddWithValue("@MemberPass", TextFormat.InString(Request.Cookies["MemberPass"].Value));
+            cmd.Connection.Open();
+            object memberid = cmd.ExecuteScalar();
+            cmd.Connection.Close();
+            if (memberid == null) MessageBox.Show("未登录用户无法使用此服务。", true);
             System.Text.StringBuilder StringBuilder = new System.Text.StringBuilder();
             DataReader = OleDbHelper.ExecuteReader("Select Title From Article Where Articleid=" + Convert.ToInt32(Request.QueryString["Newsid"]));
             if (DataReader.Read())

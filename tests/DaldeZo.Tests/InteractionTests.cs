@@ -62,6 +62,24 @@ namespace DaldeZo.Tests
 			Assert.Contains(edit + "\"></a>", other.Get("links.aspx"));
 			other.Get(edit);
 			Assert.Contains("error=dataload", other.Location.Query);
+			other.Html = owner.Get(edit);
+			other.Submit("LinkEditBtn", "LinkNameTxt", "iact other name");
+			Assert.Equal("iact new name", site.Sql("SELECT LinkName FROM aLink WHERE Linkid=" + id));
+		}
+
+		[Fact]
+		public void LinkAndMailFromALoginWhosePasswordChangedAreRefused()
+		{
+			int id = site.AddArticle("互动旧登录文章");
+			Browser b = Member("iact_stale");
+			string mail = b.Get("Utility/Mail.aspx?Newsid=" + id);
+			b.Get("linkadd.aspx");
+			site.Sql("UPDATE Member SET MemberPass='changed' WHERE MemberName='iact_stale'");
+			b.Submit("LinkAddBtn", "LinkNameTxt", "iact stale link", "LinkUrlTxt", "http://stale.example/", "LinkRemarkTxt", "a link");
+			Assert.Equal(0L, site.Count("SELECT COUNT(*) FROM aLink WHERE LinkName='iact stale link'"));
+			b.Html = mail;
+			b.Location = new Uri(new Uri(site.Url), "Utility/Mail.aspx?Newsid=" + id);
+			Assert.Contains("未登录用户无法使用此服务", b.Submit("MailSendBtn", "UserNameTxt", "iact stale", "MailFromTxt", "stale@example.com", "MailToTxt", "friend@example.com"));
 		}
 
 		[Fact]
@@ -115,6 +133,8 @@ namespace DaldeZo.Tests
 			Browser b = Member("iact_owner");
 			Assert.Contains("name=\"body\"", b.Get("remark.aspx?Newsid=" + open));
 			Assert.DoesNotContain("name=\"body\"", b.Get("remark.aspx?Newsid=" + closed));
+			b.Post("remark.aspx", new[] { new KeyValuePair<string, string>("Newsid", closed.ToString()), new KeyValuePair<string, string>("body", "iact closed comment") });
+			Assert.Equal(0L, site.Count("SELECT COUNT(*) FROM Remark WHERE Articleid=" + closed));
 		}
 
 		[Fact]

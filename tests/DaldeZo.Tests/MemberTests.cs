@@ -150,6 +150,17 @@ namespace DaldeZo.Tests
 		}
 
 		[Fact]
+		public void ArticleFromALoginWhosePasswordChangedIsRefused()
+		{
+			site.AddMember("mtstale", "secret1");
+			Browser b = LoggedIn("mtstale", "secret1");
+			b.Get("newsadd.aspx");
+			site.Sql("UPDATE Member SET MemberPass='changed' WHERE MemberName='mtstale'");
+			b.Submit("ArticleAddBtn", "TitleTxt", "mtStale", "SummaryTxt", "summary", "PageTxt", "first", "PageContent", "one body");
+			Assert.Equal(0, site.Count("SELECT COUNT(*) FROM Article WHERE Title='mtStale'"));
+		}
+
+		[Fact]
 		public void DeletingTheFirstPageKeepsTheOthersOnce()
 		{
 			site.AddMember("mtdeleter", "secret1");
