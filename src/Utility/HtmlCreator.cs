@@ -18,7 +18,7 @@ namespace DaldeZo.Utility
 			string ServerPath = Request.ApplicationPath;
 			ServerPath = (ServerPath == "/") ? null : ServerPath;
 
-			if ((DaldeZo.Strings.StringHandler.CheckValiable(Request.QueryString["file"]) && DaldeZo.Strings.StringHandler.CheckIsNumberAndValiable(Request.QueryString["classid"])) || DaldeZo.Strings.StringHandler.CheckIsNumberAndValiable(Request.QueryString["newsid"]) || (DaldeZo.Strings.StringHandler.CheckIsNumberAndValiable(Request.QueryString["topicid"]) && DaldeZo.Strings.StringHandler.CheckIsNumberAndValiable(Request.QueryString["page"])))
+			if (((Request.QueryString["file"] == "newslist" && DaldeZo.Strings.StringHandler.CheckIsNumberAndValiable(Request.QueryString["classid"])) || (Request.QueryString["file"] == "shownews" && DaldeZo.Strings.StringHandler.CheckIsNumberAndValiable(Request.QueryString["newsid"])) || (Request.QueryString["file"] == "showtopic" && DaldeZo.Strings.StringHandler.CheckIsNumberAndValiable(Request.QueryString["topicid"]))) && DaldeZo.Strings.StringHandler.CheckIsNumberAndValiable(Request.QueryString["page"]))
 			{
 				if (Request.QueryString["file"] == "newslist")
 				{
