@@ -71,6 +71,7 @@ namespace DaldeZo.Utility
 				if (FileExtension == ".GIF" || FileExtension == ".JPG" || FileExtension == ".JPEG" || FileExtension == ".PNG" || FileExtension == ".SWF" || FileExtension == ".RAR" || FileExtension == ".ZIP")
 				{
 					DateTime thetime = System.DateTime.Now;
+					while (File.Exists(Server.MapPath("../UpLoad/") + thetime.ToString("yyyyMMddHHmmss") + FileExtension)) thetime = thetime.AddSeconds(1);
 					string ServerFileName = thetime.ToString("yyyyMMddHHmmss");
 
 					string FilePath = Server.MapPath("../UpLoad/") + ServerFileName + FileExtension;

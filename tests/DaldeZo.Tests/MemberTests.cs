@@ -214,6 +214,16 @@ namespace DaldeZo.Tests
 		}
 
 		[Fact]
+		public void UploadKeepsAFileStoredUnderTheSameSecond()
+		{
+			DateTime now = DateTime.Now;
+			string[] taken = Enumerable.Range(0, 60).Select(s => Path.Combine(site.Root, "UpLoad/" + now.AddSeconds(s).ToString("yyyyMMddHHmmss") + ".JPG")).ToArray();
+			foreach (string f in taken) File.WriteAllText(f, "earlier upload");
+			Upload(SmallMarkPng);
+			Assert.All(taken, f => Assert.Equal("earlier upload", File.ReadAllText(f)));
+		}
+
+		[Fact]
 		public void PictureSmallerThanTheWatermarkIsKept()
 		{
 			Assert.Equal(Convert.FromBase64String(PictureJpg), Upload(LargeMarkPng));
