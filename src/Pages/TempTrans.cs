@@ -45,7 +45,7 @@ namespace DaldeZo.Pages
 			} 
 			else if (Newsid > 0) 
 			{
-				Classid = (int)DaldeZo.Data.OleDbHelper.ExecuteScalar("Select Classid From Article Where Articleid=" + Newsid);
+				Classid = Convert.ToInt32(DaldeZo.Data.OleDbHelper.ExecuteScalar("Select Classid From Article Where Articleid=" + Newsid));
 				return GetTemp(type,Classid);
 			} 
 			else if (Topicid > 0) 

@@ -163,6 +163,8 @@ namespace DaldeZo.Tests
 			Assert.Equal("/error.aspx", b.Location.AbsolutePath);
 			Assert.Equal("?error=notpassed", b.Location.Query);
 			Assert.Contains("新闻不存在或未通过审核。", html);
+			b.Get("shownews.aspx?Newsid=999999");
+			Assert.Equal("?error=notpassed", b.Location.Query);
 		}
 
 		[Fact]
