@@ -195,6 +195,8 @@ namespace DaldeZo.Pages {
                         this.CanRemarkPH.Visible = false;
                     }
                 } else {
+                    read.Close();
+                    oLeCmd.Connection.Close();
                     Response.Redirect("error.aspx?error=notpassed");
                 }
                 oLeCmd.Connection.Close();
@@ -242,11 +244,13 @@ namespace DaldeZo.Pages {
             oLeCmd.Connection.Open();
             System.Data.IDataReader read = oLeCmd.ExecuteReader(System.Data.CommandBehavior.CloseConnection);
             if (!read.Read()) {
+                read.Close();
                 Response.Redirect("memberlogin.aspx?log=error");
             } else {
                 if (read.GetBoolean(1)) {
                     Response.Cookies["MemberName"].Expires = System.DateTime.Now;
                     Response.Cookies["MemberPass"].Expires = System.DateTime.Now;
+                    read.Close();
                     Response.Redirect("memberlogin.aspx?log=lock");
                 } else {
                     read.Close();
@@ -381,6 +385,7 @@ namespace DaldeZo.Pages {
                         this.LinkRemarkTxt.EnableViewState = false;
                         this.LinkAddBtn.EnableViewState = false;
                     } else {
+                        read.Dispose();
                         Response.Redirect("error.aspx?error=dataload");
                     }
                     read.Dispose();
@@ -393,6 +398,15 @@ namespace DaldeZo.Pages {
         }
         protected void LinkAddBtn_Click(object sender, System.EventArgs e) {
             if (this.Page.IsValid) {
+                System.Data.OleDb.OleDbCommand checkCmd = DaldeZo.Data.OleDbHelper.CreateCommand("Select Memberid From Member Where MemberName=? And MemberPass=?");
+                checkCmd.Parameters.AddWithValue("@MemberName", DaldeZo.Function.TextFormat.InString(Request.Cookies["MemberName"].Value));
+                checkCmd.Parameters.AddWithValue("@MemberPass", DaldeZo.Function.TextFormat.InString(Request.Cookies["MemberPass"].Value));
+                checkCmd.Connection.Open();
+                object memberid = checkCmd.ExecuteScalar();
+                checkCmd.Connection.Close();
+                if (memberid == null) {
+                    Response.Redirect("error.aspx?error=dataload");
+                }
                 string linkLogo = DaldeZo.Function.TextFormat.InStrUrl(this.LinkLogoTxt.Text);
                 System.Data.OleDb.OleDbCommand oLeCmd = DaldeZo.Data.OleDbHelper.CreateCommand("Insert Into aLink (LinkName,LinkUrl,LinkLogo,LinkRemark,MemberName,LinkIndex) Values(?,?,?,?,?,?)");
                 oLeCmd.Parameters.AddWithValue("@LinkName", DaldeZo.Function.TextFormat.InString(this.LinkNameTxt.Text));

@@ -131,7 +131,8 @@ namespace DaldeZo.Pages
 			else
 			{
 				DataReader=OleDbHelper.ExecuteReader(@"Select Memberid From Member Where MemberName='"+TextFormat.InString(Request.Cookies["MemberName"].Value)+@"' And MemberPass='"+TextFormat.InString(Request.Cookies["MemberPass"].Value)+@"' And Vip=true");
-				if (DataReader.Read()) TmpCanAdd=true; else Response.Redirect(@"error.aspx?error=notvip");
+				if (DataReader.Read()) TmpCanAdd=true; else {DataReader.Close(); Response.Redirect(@"error.aspx?error=notvip");}
+				DataReader.Close();
 			}
 			if (TmpCanAdd)
 			{
@@ -153,6 +154,7 @@ namespace DaldeZo.Pages
 				TopicDrop.DataTextField="Topic";
 				TopicDrop.DataValueField="Topicid";
 				TopicDrop.DataBind();				
+				((IDataReader)TopicDrop.DataSource).Close();
 				for (int i=0; i<TopicDrop.Items.Count; i++)
 				{
 					if (i==TopicDrop.Items.Count-1) TopicDrop.Items[i].Text="└"+TopicDrop.Items[i].Text;
@@ -183,6 +185,16 @@ namespace DaldeZo.Pages
 				if (!Page.IsPostBack)
 				{
 					DataLoad();
+				}
+				else
+				{
+					System.Data.OleDb.OleDbCommand cmd=OleDbHelper.CreateCommand(@"Select Count(Memberid) From Member Where MemberName=? And MemberPass=?"+(DaldeZo.Common.ConfigInfo.AddNews ? "" : " And Vip=true"));
+					cmd.Parameters.AddWithValue("@MemberName",TextFormat.InString(Request.Cookies["MemberName"].Value));
+					cmd.Parameters.AddWithValue("@MemberPass",TextFormat.InString(Request.Cookies["MemberPass"].Value));
+					cmd.Connection.Open();
+					int found=Convert.ToInt32(cmd.ExecuteScalar());
+					cmd.Connection.Close();
+					if (found==0) Response.Redirect(DaldeZo.Common.ConfigInfo.AddNews ? @"error.aspx?error=logout" : @"error.aspx?error=notvip");
 				}
 			}
 			else Response.Redirect(@"error.aspx?error=logout");

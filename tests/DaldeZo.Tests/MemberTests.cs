@@ -150,6 +150,17 @@ namespace DaldeZo.Tests
 		}
 
 		[Fact]
+		public void ArticleFromALoginWhosePasswordChangedIsRefused()
+		{
+			site.AddMember("mtstale", "secret1");
+			Browser b = LoggedIn("mtstale", "secret1");
+			b.Get("newsadd.aspx");
+			site.Sql("UPDATE Member SET MemberPass='changed' WHERE MemberName='mtstale'");
+			b.Submit("ArticleAddBtn", "TitleTxt", "mtStale", "SummaryTxt", "summary", "PageTxt", "first", "PageContent", "one body");
+			Assert.Equal(0, site.Count("SELECT COUNT(*) FROM Article WHERE Title='mtStale'"));
+		}
+
+		[Fact]
 		public void DeletingTheFirstPageKeepsTheOthersOnce()
 		{
 			site.AddMember("mtdeleter", "secret1");
@@ -200,6 +211,16 @@ namespace DaldeZo.Tests
 		public void UploadedPictureLandsInUpLoadWithTheWatermark()
 		{
 			Assert.False(Upload(SmallMarkPng).SequenceEqual(Convert.FromBase64String(PictureJpg)), "the watermark was drawn on the picture");
+		}
+
+		[Fact]
+		public void UploadKeepsAFileStoredUnderTheSameSecond()
+		{
+			DateTime now = DateTime.Now;
+			string[] taken = Enumerable.Range(0, 60).Select(s => Path.Combine(site.Root, "UpLoad/" + now.AddSeconds(s).ToString("yyyyMMddHHmmss") + ".JPG")).ToArray();
+			foreach (string f in taken) File.WriteAllText(f, "earlier upload");
+			Upload(SmallMarkPng);
+			Assert.All(taken, f => Assert.Equal("earlier upload", File.ReadAllText(f)));
 		}
 
 		[Fact]
