@@ -40,6 +40,7 @@ namespace DaldeZo.Controls
 		{
 			PictureRpt.DataSource = DaldeZo.Data.OleDbHelper.ExecuteReader("Select Top " + Common.ConfigInfo.TopImgNum + " Articleid,Title,HighLight,TitleImg From Article Where ImgNews=true And IndexTop=true And Passed=true Order By Articleid Desc");
 			PictureRpt.DataBind();
+			((IDataReader)PictureRpt.DataSource).Close();
 			PictureRpt.Visible = PictureRpt.Items.Count != 0;
 			NoPicturePH.Visible = !PictureRpt.Visible;
 

@@ -55,6 +55,7 @@ namespace DaldeZo.Controls
 			}
 			ArticleRpt.DataSource = OleDbHelper.ExecuteReader("Select Top 10 Articleid,Title,HighLight From Article Where Passed=true" + condition + " Order By Hits Desc,Articleid Desc");
 			ArticleRpt.DataBind();
+			((IDataReader)ArticleRpt.DataSource).Close();
 			ArticleRpt.Visible = !(ArticleRpt.Items.Count == 0);
 			NoHitsLit.Visible = !ArticleRpt.Visible;
 			this.EnableViewState = false;

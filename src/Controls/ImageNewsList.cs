@@ -73,6 +73,7 @@ namespace DaldeZo.Controls
 			}
 			PictureList.DataSource = DaldeZo.Data.OleDbHelper.ExecuteReader("Select Top " + Common.ConfigInfo.ImgNum + " Articleid,Title,HighLight,TitleImg From Article Where ImgNews=true And Passed=true" + Where + " Order By Articleid Desc");
 			PictureList.DataBind();
+			((IDataReader)PictureList.DataSource).Close();
 			PictureList.Visible = PictureList.Items.Count != 0;
 			NoPicturePH.Visible = !PictureList.Visible;
 			EnableViewState = false;

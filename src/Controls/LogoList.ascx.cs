@@ -27,6 +27,7 @@ namespace DaldeZo.Controls
       string Sqlstr="Select Linkid,LinkName,LinkUrl,LinkLogo From aLink Where LinkIndex=true And LinkPassed=true Order By LinkName Desc";
 			LogoDataList.DataSource=OleDbHelper.ExecuteReader(Sqlstr);
 			LogoDataList.DataBind();
+			((System.Data.IDataReader)LogoDataList.DataSource).Close();
 
       LogoDataList.Visible=!(LogoDataList.Items.Count==0);
       NoLogoLit.Visible=!LogoDataList.Visible;

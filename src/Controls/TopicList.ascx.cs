@@ -17,6 +17,7 @@ namespace DaldeZo.Controls
         {
             this.TopicRpt.DataSource = OleDbHelper.ExecuteReader("Select Top 10 Topicid,Topic From aTopic Order By Topicid Desc");
             this.TopicRpt.DataBind();
+            ((System.Data.IDataReader)this.TopicRpt.DataSource).Close();
             this.TopicRpt.Visible = this.TopicRpt.Items.Count != 0;
             this.NoTopicLit.Visible = !this.TopicRpt.Visible;
             base.EnableViewState = false;

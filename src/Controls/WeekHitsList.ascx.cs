@@ -16,6 +16,7 @@ namespace DaldeZo.Controls
         {
             ArticleRpt.DataSource = OleDbHelper.ExecuteReader("Select Top 10 Articleid,Title,AddTime,HighLight From Article Where Datediff('D',AddTime,Now())<7 And Passed=true Order By Hits Desc,Articleid Desc");
             ArticleRpt.DataBind();
+            ((System.Data.IDataReader)ArticleRpt.DataSource).Close();
             ArticleRpt.Visible = !(ArticleRpt.Items.Count == 0);
             NoWeekHitsLit.Visible = !ArticleRpt.Visible;
             this.EnableViewState = false;
