@@ -16,7 +16,7 @@ namespace DaldeZo.Controls
 		protected Repeater ArticleRpt;
 		protected Literal NoHitsLit;
 
-		string ClassCollect = null;
+		string ClassCollect = "0";
 		int Classid = 0;
 		System.Xml.XmlNode Node = null;
 	

@@ -27,7 +27,7 @@ namespace DaldeZo.Controls
 		///<summary>
 		///栏目集合
 		///</summary>
-		private string ClassCollect;
+		private string ClassCollect = "0";
 
 		///<summary>
 		///栏目编号
