@@ -112,7 +112,7 @@ namespace DaldeZo.Controls {
 				    }
 			    }
 
-			    sb.Append("	<span>" + Ds.Tables["ParentClass"].Rows[Ds.Tables["ParentClass"].Rows.Count-1]["ClassName"] + "</span>"+ Environment.NewLine); 
+			    if(Ds.Tables["ParentClass"].Rows.Count>0) sb.Append("	<span>" + Ds.Tables["ParentClass"].Rows[Ds.Tables["ParentClass"].Rows.Count-1]["ClassName"] + "</span>"+ Environment.NewLine); 
 			    sb.Append("</span>"+ Environment.NewLine);
 		    }else {
 			    sb.Append("<table id=\"PopMenuList\" cellspacing=\"0\" cellpadding=\"0\" width=\"100%\">"+ Environment.NewLine);
@@ -131,7 +131,7 @@ namespace DaldeZo.Controls {
 				    }
 			    }
 
-			    sb.Append("		<td align=\"center\">" + Ds.Tables["ParentClass"].Rows[Ds.Tables["ParentClass"].Rows.Count-1]["ClassName"] + "</td>"+ Environment.NewLine); 
+			    if(Ds.Tables["ParentClass"].Rows.Count>0) sb.Append("		<td align=\"center\">" + Ds.Tables["ParentClass"].Rows[Ds.Tables["ParentClass"].Rows.Count-1]["ClassName"] + "</td>"+ Environment.NewLine); 
 
 			    for(int i=0;i<Ds.Tables["ParentClass"].Rows.Count%RepeatColumns;i++) {
 				    sb.Append(AlternatingImage);

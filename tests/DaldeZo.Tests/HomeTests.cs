@@ -28,6 +28,22 @@ namespace DaldeZo.Tests
 		}
 
 		[Fact]
+		public void HomePageWithNoColumnsYetShowsAnEmptyMenu()
+		{
+			site.Sql("CREATE TABLE aClassBak AS SELECT * FROM aClass; DELETE FROM aClass");
+			try
+			{
+				site.RebuildCaches();
+				Assert.Contains("<span id=\"PopMenuList\">", new Browser(site).Get("index.aspx"));
+			}
+			finally
+			{
+				site.Sql("INSERT INTO aClass SELECT * FROM aClassBak; DROP TABLE aClassBak");
+				site.RebuildCaches();
+			}
+		}
+
+		[Fact]
 		public void AdministratorLogsIn()
 		{
 			Browser b = new Browser(site);
