@@ -36,6 +36,8 @@ namespace DaldeZo
 
 		public static void GetAdminHeader(Page CustomPage, string AppendScript)
 		{
+			StringBuilder StrAdminHeader = new StringBuilder();
+			Literal HeaderLit = new Literal();
 			StrAdminHeader.Append("\r\n\t<meta name=\"author\" content=\"newsauthor\" />" + Environment.NewLine);
 			StrAdminHeader.Append("\t<meta name=\"description\" content=\"示范新闻系统, Visual Studio 2005\" />" + Environment.NewLine);
 			StrAdminHeader.Append("\t<meta name=\"generator\" content=\"Visual Studio 2005, C# 2.0\" />" + Environment.NewLine);
@@ -53,6 +55,7 @@ namespace DaldeZo
 		public void GetDefaultHeader(Page CustomPage, string AppendScript)
 		{
 			StrDefaultHeader = new StringBuilder();
+			Literal HeaderLit = new Literal();
 			StrDefaultHeader.Append("\r\n\t<meta name=\"author\" content=\"" + Author + "\" />" + Environment.NewLine);
 			StrDefaultHeader.Append("\t<meta name=\"description\" content=\"" + Description + "\" />" + Environment.NewLine);
 			StrDefaultHeader.Append("\t<meta name=\"generator\" content=\"" + Generator + "\" />" + Environment.NewLine);
