@@ -11,9 +11,9 @@ namespace DaldeZo
 	public class Global : System.Web.HttpApplication
 	{
 		private static XmlDocument Document;
-		private static Regex Expressions;
-		private static string OldUrlPath;
-		private static string ReWriteUrl;
+		[ThreadStatic] private static Regex Expressions;
+		[ThreadStatic] private static string OldUrlPath;
+		[ThreadStatic] private static string ReWriteUrl;
 
 		public static System.Text.StringBuilder RunInfo;
 
@@ -21,7 +21,10 @@ namespace DaldeZo
 		{
 			Config.dtStartTime = DateTime.Now;
 
-			LoadStateInfo();
+			lock (Document)
+			{
+				LoadStateInfo();
+			}
 
 			if (SiteState())
 			{
@@ -290,7 +293,11 @@ namespace DaldeZo
 			if (System.Web.HttpContext.Current.Request.UserHostAddress != "127.0.0.1")
 			{
 				RefreshChk();
-				LogCount();
+
+				lock (Document)
+				{
+					LogCount();
+				}
 			}
 
 			OnLineIn();
