@@ -51,7 +51,7 @@ namespace DaldeZo {
                 if (Request.QueryString["page"] == null || Request.QueryString["page"] == "") {
                     return 1;
                 }
-                if (int.Parse(Request.QueryString["page"]) < 0) {
+                if (!DaldeZo.Strings.StringHandler.CheckIsNumberAndValiable(Request.QueryString["page"]) || int.Parse(Request.QueryString["page"]) < 1) {
                     return 1;
                 }
                 if (int.Parse(Request.QueryString["page"]) > pageNum) {
@@ -78,7 +78,7 @@ namespace DaldeZo {
 
         public int PageSize {
             get {
-                if (DaldeZo.Strings.StringHandler.CheckValiable(Request.QueryString["pagesize"])) {
+                if (DaldeZo.Strings.StringHandler.CheckIsNumberAndValiable(Request.QueryString["pagesize"]) && int.Parse(Request.QueryString["pageSize"]) > 0) {
                     _PageSize = int.Parse(Request.QueryString["pageSize"]);
                 } else if (_PageSize == 0) {
                     _PageSize = 10;
