@@ -29,6 +29,7 @@ namespace DaldeZo.Admin
 			DataReader = OleDbHelper.ExecuteReader("Select Groupid From Member Where Groupid>0 And MemberName='" + TextFormat.InString(Request.Cookies["MemberName"].Value) + "' And MemberPass='" + TextFormat.InString(Request.Cookies["MemberPass"].Value) + "'");
 			if (DataReader.Read())
 			{
+				DataReader.Close();
 				Header.Title = ApplicationInfo.ApplicationName + " - 管理员登陆";
 				HeaderTextInfo.Initialization();
 				HeaderTextInfo.AdminStyle = "Styles/Default.css";
@@ -47,16 +48,19 @@ namespace DaldeZo.Admin
 			}
 			else
 			{
+				DataReader.Close();
 				Response.Redirect("admin_error.aspx?error=cantlog");
 			}
 		}
 
 		protected void LoginBtn_Click(object sender, EventArgs e)
 		{
-			if (this.Page.IsValid && Request.Cookies["ValiCode"] != null)
+			if (this.Page.IsValid && Session["ValiCode"] != null)
 			{
 				string verstr = Common.ConfigInfo.CnCode ? ValidateTxt.Text : TextFormat.EncryptPassWord(ValidateTxt.Text.ToUpper());
-				if (verstr != Request.Cookies["ValiCode"].Value)
+				string valicode = (string)Session["ValiCode"];
+				Session.Remove("ValiCode");
+				if (verstr != valicode)
 				{
 					MessageBox.Show("验证码错误，请重新登陆。", "admin_login.aspx");
 				}
@@ -72,6 +76,7 @@ namespace DaldeZo.Admin
 					}
 					else
 					{
+						DataReader.Close();
 						MessageBox.Show("用户名或密码错误，请重新登陆。", "admin_login.aspx");
 					}
 				}

@@ -71,6 +71,17 @@ namespace DaldeZo.Tests
 		}
 
 		[Fact]
+		public void CaptchaCodeSetInACookieIsRefused()
+		{
+			Browser b = new Browser(site);
+			b.LogIn("admin", "admin888");
+			b.Get("Admin/admin_login.aspx");
+			b.Cookies.Add(new Uri(site.Url), new System.Net.Cookie("ValiCode", Function.TextFormat.EncryptPassWord("1234")));
+			Assert.Contains("验证码已过期", b.Submit("LoginBtn", "AdminNameTxt", "admin", "AdminPwdTxt", "admin888", "ValidateTxt", "1234"));
+			Assert.EndsWith("/Admin/admin_login.aspx", b.Location.AbsolutePath);
+		}
+
+		[Fact]
 		public void MemberOutsideAdminGroupsIsRefused()
 		{
 			site.AddMember("memberACT", "pass123");

@@ -1,11 +1,15 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
+using System.Drawing;
+using System.Drawing.Imaging;
 using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Http;
 using System.Net.Sockets;
+using System.Runtime.InteropServices;
+using System.Security.Cryptography;
 using System.Text;
 using System.Text.RegularExpressions;
 using System.Threading;
@@ -271,19 +275,41 @@ namespace DaldeZo.Tests
 
 		/// <summary>
 		/// Logs in on the site, then to the admin area: the captcha is read as a user reads the picture,
-		/// by trying the codes the page can draw against the ValiCode cookie.
+		/// by finding the code that, drawn as verifyimg.aspx draws it, gives the same pixels.
 		/// </summary>
 		public string LogInAdmin(string name = "admin", string password = "admin888", bool rightCode = true)
 		{
 			LogIn(name, password);
 			Get("Admin/admin_login.aspx");
-			string html = Html;
-			Get("Admin/verifyimg.aspx");
-			string hash = Cookie("ValiCode");
-			string code = Enumerable.Range(0, 10000).Select(n => n.ToString("0000")).First(c => Function.TextFormat.EncryptPassWord(c) == hash);
-			Html = html;
-			Location = new Uri(new Uri(site.Url), "Admin/admin_login.aspx");
+			string code;
+			using (Bitmap image = new Bitmap(new MemoryStream(http.GetByteArrayAsync(new Uri(new Uri(site.Url), "Admin/verifyimg.aspx")).Result)))
+				code = Captchas.Value[Pixels(image)];
 			return Submit("LoginBtn", "AdminNameTxt", name, "AdminPwdTxt", password, "ValidateTxt", rightCode ? code : (code == "0000" ? "1111" : "0000"));
+		}
+
+		/// <summary>Each code drawn as verifyimg.aspx draws it, by its pixels.</summary>
+		private static readonly Lazy<Dictionary<string, string>> Captchas = new Lazy<Dictionary<string, string>>(() =>
+		{
+			Dictionary<string, string> codes = new Dictionary<string, string>();
+			using (Bitmap image = new Bitmap(60, 22))
+			using (Graphics g = Graphics.FromImage(image))
+			using (Font font = new Font(FontFamily.GenericSansSerif, 12, FontStyle.Bold))
+				for (int n = 0; n < 10000; n++)
+				{
+					g.Clear(Color.White);
+					g.DrawString(n.ToString("0000"), font, Brushes.Black, 4, 2);
+					codes[Pixels(image)] = n.ToString("0000");
+				}
+			return codes;
+		});
+
+		private static string Pixels(Bitmap image)
+		{
+			BitmapData data = image.LockBits(new Rectangle(0, 0, image.Width, image.Height), ImageLockMode.ReadOnly, PixelFormat.Format32bppArgb);
+			byte[] bytes = new byte[data.Stride * data.Height];
+			Marshal.Copy(data.Scan0, bytes, 0, bytes.Length);
+			image.UnlockBits(data);
+			using (SHA1 sha = SHA1.Create()) return Convert.ToBase64String(sha.ComputeHash(bytes));
 		}
 
 		private string Send(HttpRequestMessage request)
