@@ -66,7 +66,6 @@ namespace DaldeZo.Admin {
 			DataBaseFilePath=Server.MapPath(@"../"+ConfigurationManager.ConnectionStrings["ConnectionString"]);
 
 			File.Copy(DataBaseFilePath,DataBaseFilePath+".bak",true);
-			File.Delete(DataBaseFilePath);
 
 			String SourceConnectionStr="Provider=Microsoft.Jet.OLEDB.4.0;Data Source=" + DataBaseFilePath + ".bak";
 			String DestConnectionStr  ="Provider=Microsoft.Jet.OLEDB.4.0;Data Source=" + DataBaseFilePath;

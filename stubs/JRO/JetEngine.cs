@@ -9,8 +9,9 @@ namespace JRO
 	public class JetEngine
 	{
 		/// <summary>
-		/// Writes a compacted copy of the database that the source connection string names to
-		/// the file that the destination names, which must not exist.
+		/// Writes a compacted copy of the database that the source connection string names (a copy
+		/// of the destination) and, once it is complete, puts it in place of the file that the
+		/// destination names; until then that file stays as it is.
 		/// </summary>
 		public void CompactDatabase(string SourceConnection, string Destconnection)
 		{
@@ -21,17 +22,19 @@ namespace JRO
 			// let connections that were never closed let go of the old file and its log
 			GC.Collect();
 			GC.WaitForPendingFinalizers();
-			File.Delete(dest + "-wal");
-			File.Delete(dest + "-shm");
+			File.Delete(dest + ".tmp");
 			using (SqliteConnection conn = new SqliteConnection("Data Source=" + source))
 			{
 				conn.Open();
 				using (SqliteCommand cmd = new SqliteCommand("VACUUM INTO ?", conn))
 				{
-					cmd.Parameters.Add(new SqliteParameter { Value = dest });
+					cmd.Parameters.Add(new SqliteParameter { Value = dest + ".tmp" });
 					cmd.ExecuteNonQuery();
 				}
 			}
+			File.Delete(dest + "-wal");
+			File.Delete(dest + "-shm");
+			File.Replace(dest + ".tmp", dest, null);
 		}
 	}
 }

@@ -232,6 +232,21 @@ namespace DaldeZo.Tests
 		}
 
 		[Fact]
+		public void FailedCompactionLeavesTheDatabaseInPlace()
+		{
+			site.Sql("INSERT INTO Article (Classid,Title,Content,Passed) VALUES (1,'压缩失败文章AST','正文<caption>正文',-1)");
+			Directory.CreateDirectory(site.Db + ".bak-wal");
+			try
+			{
+				site.Admin.Get("Admin/admin_maintain.aspx");
+				site.Admin.Submit("CompressBtn");
+			}
+			finally { Directory.Delete(site.Db + ".bak-wal", true); }
+			site.RebuildCaches();
+			Assert.Contains("压缩失败文章AST", new Browser(site).Get("index.aspx"));
+		}
+
+		[Fact]
 		public void StaticPagesDeletedAndOtherFilesKept()
 		{
 			string[] pages = { "c91p1.html", "n92p2.html", "t93.html" };
