@@ -159,7 +159,7 @@ namespace DaldeZo.Admin
             string mailBody = SelChildNode.SelectSingleNode("MailBody").InnerText;
             string search = SelChildNode.SelectSingleNode("Search").InnerText;
             int item = Convert.ToInt32(SelChildNode.Attributes["LasterUserID"].Value);
-            string queryString = "Select Email From Member where Memberid>= " + item;
+            string queryString = "Select Email,Memberid From Member where Memberid>= " + item;
             if (search != string.Empty && search != null)
             {
                 queryString = queryString + " and " + search;
@@ -178,7 +178,9 @@ namespace DaldeZo.Admin
                 {
                     mailAddress.Append("," + DataReader.GetValue(0).ToString());
                 }
+                item = Convert.ToInt32(DataReader.GetValue(1)) + 1;
             }
+            DataReader.Close();
 
             XmlDoc = new XmlDocument();
             XmlDoc.Load(Server.MapPath("../Config/AppConfig.config"));
@@ -198,6 +200,8 @@ namespace DaldeZo.Admin
             {
                 MessageBox.Show("邮件未能正确发送。"+mailAddress.ToString(), false);
             }
+            SelChildNode.Attributes["LasterUserID"].Value = item.ToString();
+            SelChildNode.OwnerDocument.Save(FilePath);
             MessageBox.Show("邮件已成功发送。", false);
 
         }

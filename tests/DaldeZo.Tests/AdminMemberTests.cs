@@ -202,6 +202,9 @@ namespace DaldeZo.Tests
 			Assert.Equal(2, mails.Length);
 			Assert.Contains(mails, m => m.Contains("To: ammailone@mail.example"));
 			Assert.Contains(mails, m => m.Contains("To: ammailtwo@mail.example"));
+			// opening the link again sends the mailing no more
+			site.Admin.Get("Admin/" + HttpUtility.HtmlDecode(send));
+			Assert.Equal(2, site.Mails().Count(m => m.Contains("会员群发测试")));
 		}
 
 		[Fact]
