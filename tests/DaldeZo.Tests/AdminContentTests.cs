@@ -197,6 +197,16 @@ namespace DaldeZo.Tests
 			Assert.DoesNotContain("分页新闻ACT121", page2);
 		}
 
+		[Fact]
+		public void UncheckedArticleListKeepsTheColumnFilterOnPageTwo()
+		{
+			int column = AddColumn("待审分页栏目ACT");
+			site.Sql("WITH RECURSIVE n(i) AS (SELECT 101 UNION ALL SELECT i+1 FROM n WHERE i<121) INSERT INTO Article (Classid,Title,Content,Passed) SELECT " + column + ",'待审分页新闻ACT'||i,'一<caption>甲',0 FROM n");
+			string next = Regex.Match(site.Admin.Get("Admin/admin_articlechk.aspx?id=" + column), "href=\"([^\"]*)\">下一页").Groups[1].Value;
+			Assert.Equal("admin_articlechk.aspx?id=" + column + "&page=2", next);
+			Assert.Contains("待审分页新闻ACT101", site.Admin.Get("Admin/" + next));
+		}
+
 		// columns
 
 		[Fact]
