@@ -102,6 +102,7 @@ namespace DaldeZo.Admin
 					FootCodeTxt.Text=DataReader.GetValue(16).ToString();
 					ViewState["Pid"]=Convert.ToInt32(DataReader.GetValue(3));
 				}
+				DataReader.Close();
 			}
 			else
 			{
@@ -116,6 +117,7 @@ namespace DaldeZo.Admin
 			dropDownList.DataTextField="TemplateName";
 			dropDownList.DataValueField="FileUrl";
 			dropDownList.DataBind();
+			((IDataReader)dropDownList.DataSource).Close();
 			//设置下拉列表项显示模式
 			for(int i=0;i<dropDownList.Items.Count;i++)
 			{
@@ -138,6 +140,7 @@ namespace DaldeZo.Admin
 			SkinDrop.DataTextField="SkinName";
 			SkinDrop.DataValueField="StyleUrl";
 			SkinDrop.DataBind();
+			((IDataReader)SkinDrop.DataSource).Close();
 			//设置下拉列表项显示模式
 			for(int i=0;i<SkinDrop.Items.Count;i++)
 			{

@@ -102,6 +102,7 @@ namespace DaldeZo.Admin
             TopicDrop.DataTextField = "Topic";
             TopicDrop.DataValueField = "Topicid";
             TopicDrop.DataBind();
+            ((IDataReader)TopicDrop.DataSource).Close();
 
             for (int i = 0; i < TopicDrop.Items.Count; i++)
             {
@@ -223,6 +224,7 @@ namespace DaldeZo.Admin
                     if (DataReader.Read())
                     {
                         Content = DataReader.GetString(0);
+                        DataReader.Close();
                         string[] temp = System.Text.RegularExpressions.Regex.Split(Content, "<page>");
                         //此处判断是否为第一页
                         if (Convert.ToInt32(ViewState["Page"]) == 0)
@@ -268,6 +270,7 @@ namespace DaldeZo.Admin
                 if (DataReader.Read())
                 {
                     Content = DataReader.GetString(0);
+                    DataReader.Close();
                     string[] temp = System.Text.RegularExpressions.Regex.Split(Content, "<page>");
                     string tmpContent = "";
                     for (int i = 0; i < PageDrop.Items.Count; i++)
@@ -311,6 +314,7 @@ namespace DaldeZo.Admin
                 if (DataReader.Read())
                 {
                     Content = DataReader.GetString(0);
+                    DataReader.Close();
                     string[] temp = System.Text.RegularExpressions.Regex.Split(Content, "<page>");
                     string[] temp2 = temp[PageDrop.SelectedIndex].Split(new string[] { "<caption>" }, StringSplitOptions.None);
                     if (Convert.ToInt32(ViewState["Page"]) == 0)

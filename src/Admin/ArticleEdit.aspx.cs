@@ -157,6 +157,7 @@ namespace DaldeZo.Admin
                 TopicDrop.DataTextField = "Topic";
                 TopicDrop.DataValueField = "Topicid";
                 TopicDrop.DataBind();
+                ((OleDbDataReader)TopicDrop.DataSource).Close();
                 for (int i = 0; i < TopicDrop.Items.Count; i++)
                 {
                     if (i == TopicDrop.Items.Count - 1)
@@ -284,6 +285,7 @@ namespace DaldeZo.Admin
                 if (DataReader.Read())
                 {
                     Content = DataReader.GetString(0);
+                    DataReader.Close();
                     string[] PageSplit = Regex.Split(Content, "<page>");
                     if (Convert.ToInt32(ViewState["Page"]) == 0)
                     {
@@ -335,6 +337,7 @@ namespace DaldeZo.Admin
                 if (DataReader.Read())
                 {
                     Content = DataReader.GetString(0);
+                    DataReader.Close();
                     string[] PageSplit = Regex.Split(Content, "<page>");
                     for (int i = 0; i < PageDrop.Items.Count; i++)
                     {
@@ -381,6 +384,7 @@ namespace DaldeZo.Admin
                 if (DataReader.Read())
                 {
                     Content = DataReader.GetString(0);
+                    DataReader.Close();
                     string[] PageSplit = Regex.Split(Content, "<page>");
                     string SelectedData = PageSplit[PageDrop.SelectedIndex];
                     string[] PageSplits = Regex.Split(SelectedData, "<caption>");

@@ -129,6 +129,7 @@ namespace DaldeZo.Admin
                 this.DataReader = DaldeZo.Data.OleDbHelper.ExecuteReader("Select Memberid From Member Where MemberName='" + MemberNameTxt.Text + "' Or Email='" + EmailTxt.Text + "'");
                 if (this.DataReader.Read())
                 {
+                    this.DataReader.Close();
                     base.Response.Redirect("admin_error.aspx?error=reg");
                 }
                 else
