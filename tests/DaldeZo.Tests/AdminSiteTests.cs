@@ -235,6 +235,7 @@ namespace DaldeZo.Tests
 		public void FailedCompactionLeavesTheDatabaseInPlace()
 		{
 			site.Sql("INSERT INTO Article (Classid,Title,Content,Passed) VALUES (1,'压缩失败文章AST','正文<caption>正文',-1)");
+			// a folder where the backup copy's log goes makes the engine fail
 			Directory.CreateDirectory(site.Db + ".bak-wal");
 			try
 			{
