@@ -71,6 +71,17 @@ namespace DaldeZo.Tests
 		}
 
 		[Fact]
+		public void CaptchaCodeSetInACookieIsRefused()
+		{
+			Browser b = new Browser(site);
+			b.LogIn("admin", "admin888");
+			b.Get("Admin/admin_login.aspx");
+			b.Cookies.Add(new Uri(site.Url), new System.Net.Cookie("ValiCode", Function.TextFormat.EncryptPassWord("1234")));
+			Assert.Contains("验证码已过期", b.Submit("LoginBtn", "AdminNameTxt", "admin", "AdminPwdTxt", "admin888", "ValidateTxt", "1234"));
+			Assert.EndsWith("/Admin/admin_login.aspx", b.Location.AbsolutePath);
+		}
+
+		[Fact]
 		public void MemberOutsideAdminGroupsIsRefused()
 		{
 			site.AddMember("memberACT", "pass123");
@@ -184,6 +195,16 @@ namespace DaldeZo.Tests
 			string page2 = site.Admin.Get("Admin/" + next);
 			Assert.Contains("分页新闻ACT101", page2);
 			Assert.DoesNotContain("分页新闻ACT121", page2);
+		}
+
+		[Fact]
+		public void UncheckedArticleListKeepsTheColumnFilterOnPageTwo()
+		{
+			int column = AddColumn("待审分页栏目ACT");
+			site.Sql("WITH RECURSIVE n(i) AS (SELECT 101 UNION ALL SELECT i+1 FROM n WHERE i<121) INSERT INTO Article (Classid,Title,Content,Passed) SELECT " + column + ",'待审分页新闻ACT'||i,'一<caption>甲',0 FROM n");
+			string next = Regex.Match(site.Admin.Get("Admin/admin_articlechk.aspx?id=" + column), "href=\"([^\"]*)\">下一页").Groups[1].Value;
+			Assert.Equal("admin_articlechk.aspx?id=" + column + "&page=2", next);
+			Assert.Contains("待审分页新闻ACT101", site.Admin.Get("Admin/" + next));
 		}
 
 		// columns
