@@ -66,12 +66,18 @@ namespace DaldeZo.Admin {
 			DataBaseFilePath=Server.MapPath(@"../"+ConfigurationManager.ConnectionStrings["ConnectionString"]);
 
 			File.Copy(DataBaseFilePath,DataBaseFilePath+".bak",true);
+			File.Delete(DataBaseFilePath);
 
 			String SourceConnectionStr="Provider=Microsoft.Jet.OLEDB.4.0;Data Source=" + DataBaseFilePath + ".bak";
 			String DestConnectionStr  ="Provider=Microsoft.Jet.OLEDB.4.0;Data Source=" + DataBaseFilePath;
 
 			JetEngine myjet=new JetEngine();
-			myjet.CompactDatabase(SourceConnectionStr,DestConnectionStr);
+			try {
+				myjet.CompactDatabase(SourceConnectionStr,DestConnectionStr);
+			} catch {
+				File.Copy(DataBaseFilePath + ".bak",DataBaseFilePath,true);
+				throw;
+			}
 
 			File.Delete(DataBaseFilePath + ".bak");
 
