@@ -382,6 +382,7 @@ namespace DaldeZo.Admin
             dropDownList.DataTextField = "TemplateName";
             dropDownList.DataValueField = "FileUrl";
             dropDownList.DataBind();
+            ((System.Data.IDataReader)dropDownList.DataSource).Close();
 
             //添加树形前缀及空值
             for (int i = 0; i < dropDownList.Items.Count; i++)
@@ -407,6 +408,7 @@ namespace DaldeZo.Admin
             SkinDrop.DataTextField = "SkinName";
             SkinDrop.DataValueField = "StyleUrl";
             SkinDrop.DataBind();
+            ((System.Data.IDataReader)SkinDrop.DataSource).Close();
 
             //添加树形前缀及空值
             for (int i = 0; i < SkinDrop.Items.Count; i++)
