@@ -69,8 +69,7 @@ namespace DaldeZo.Function {
 					for(int j = 0; j < NavigateTree.Document.GetElementsByTagName("siteMapNode").Count; j ++){
 						if(NavigateTree.Document.GetElementsByTagName("siteMapNode").Item(j).Attributes["Classid"].Value == ClassTable.Rows[i]["Parentid"].ToString()){
 							XmlNode NavNode = NavigateTree.Document.GetElementsByTagName("siteMapNode").Item(j);
-							object NodeValue = NavNode.InnerXml;
-							NavNode.InnerXml = (string)NodeValue +
+							NavNode.InnerXml = NavNode.InnerXml +
 								"<siteMapNode Classid=\"" + ClassTable.Rows[i]["Classid"] +
 								"\" url=\"" + (Extension == null?NavigatePage + "=" + ClassTable.Rows[i]["Classid"]:NavigatePage + ClassTable.Rows[i]["Classid"] + Extension) +
 								"\" title=\"" + ClassTable.Rows[i]["ClassName"] + "\" description=\"" + ClassTable.Rows[i]["ClassName"] + "\" />";
