@@ -104,8 +104,7 @@ namespace DaldeZo
         protected string GetClassName(int ClassID)
         {
             commandText = "Select ClassName From aClass Where Classid=" + ClassID;
-            string AdSource = OleDbHelper.ExecuteScalar(commandText).ToString();
-            return AdSource;
+            return OleDbHelper.ExecuteScalar(commandText).ToString();
         }
         protected string GetTitlePic(string TitleName, string Imagepath)
         {
