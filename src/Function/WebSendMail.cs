@@ -40,9 +40,9 @@ namespace DaldeZo.Function
 				client.Credentials=new NetworkCredential(SendUserName,SendPassWord);
 				client.DeliveryMethod=SmtpDeliveryMethod.Network;
 
-				foreach(string i in toArray)
+				foreach(string address in toArray)
 				{
-					MailMessage msg=new MailMessage(from,i,subject,body);
+					MailMessage msg=new MailMessage(from,address,subject,body);
 					msg.SubjectEncoding=Encoding.Default;
 					msg.BodyEncoding=Encoding.Default;
 					msg.IsBodyHtml=true;
