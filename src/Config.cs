@@ -20,19 +20,19 @@ namespace DaldeZo {
 		/// <param name="privateKeyFilePath">RSA对称密钥私钥文件地址</param>
 		/// <param name="keyValue">DES密钥</param>
 		public static string DecryptString(string str,string privateKeyFilePath,string keyValue) {
-			String privateKeyPath=str;
+			String result=str;
 			if(StringHandler.CheckValiable(str)) {
 				if(StringHandler.CheckValiable(privateKeyFilePath)) {//解密str
 					string privateKey=FObject.ReadFile(StringHandler.GetRealFile(privateKeyFilePath));
 					RSACrypto rsa = new RSACrypto();
-					privateKeyPath=rsa.RSADecrypt(privateKey,privateKeyPath);
+					result=rsa.RSADecrypt(privateKey,result);
 				}
 				if(StringHandler.CheckValiable(keyValue)) {//解密之前的字符串
 					DESCrypto des = new DESCrypto();
-					privateKeyPath=des.DecryptString(privateKeyPath,keyValue);
+					result=des.DecryptString(result,keyValue);
 				}			
 			}
-			return privateKeyPath;
+			return result;
 		}
 		#endregion
 		#region	非对称RSA加密
@@ -43,11 +43,11 @@ namespace DaldeZo {
 		/// <param name="keyValue">DES密钥</param>
 		/// <param name="privateKeyFilePath">RSA对称密钥私钥文件地址</param>
 		public static string EncryptString(string str,string keyValue,string privateKeyFilePath) {
-			string encryptFile=str;
+			string result=str;
 			if(StringHandler.CheckValiable(str)) {
 				if(StringHandler.CheckValiable(keyValue)) {//加密str
 					DESCrypto des = new DESCrypto();
-					encryptFile=des.EncryptString(encryptFile,keyValue,keyValue);
+					result=des.EncryptString(result,keyValue,keyValue);
 				}
 				if(StringHandler.CheckValiable(privateKeyFilePath)) {//加密被DES加密的字符串
 					string privateKey=FObject.ReadFile(StringHandler.GetRealFile(privateKeyFilePath));
@@ -55,10 +55,10 @@ namespace DaldeZo {
 					System.Text.RegularExpressions.MatchCollection mc = r.Matches(privateKey);
 					string strPublicKey="<RSAKeyValue><Modulus>"+mc[0].Groups[1].Value+"</Exponent></RSAKeyValue>";
 					RSACrypto rsa = new RSACrypto();
-					encryptFile=rsa.RSAEncrypt(strPublicKey,encryptFile);
+					result=rsa.RSAEncrypt(strPublicKey,result);
 				}
 			}
-			return encryptFile;
+			return result;
 		}
 		#endregion
 	}
