@@ -6,7 +6,7 @@ namespace DaldeZo {
     /// 链接与文本转换
     /// </summary>
     public static class TextConvert {
-        public const string HeighLight = " class=\"highlight\"";
+        public const string HighLightClass = " class=\"highlight\"";
 
         #region 地址生成
         private static string ClassUrl(int Pageid) {
@@ -78,11 +78,11 @@ namespace DaldeZo {
         }
 
         public static string GetNewsLink(int Pageid, string PageTitle, int Count, bool HighLight) {
-            return "<a" + (HighLight ? HeighLight : null) + " href=\"" + ApplicationInfo.ApplicationPath + NewsUrl(Pageid) + "\" target=\"_blank\" title=\"" + PageTitle + "\">" + Function.TextFormat.OutString(PageTitle, Count, true) + "</a>";
+            return "<a" + (HighLight ? HighLightClass : null) + " href=\"" + ApplicationInfo.ApplicationPath + NewsUrl(Pageid) + "\" target=\"_blank\" title=\"" + PageTitle + "\">" + Function.TextFormat.OutString(PageTitle, Count, true) + "</a>";
         }
 
         public static string GetNewsLink(int Pageid, string PageTitle, int Count, DateTime Time, bool HighLight) {
-            return "<a" + (HighLight ? HeighLight : null) + " href=\"" + ApplicationInfo.ApplicationPath + NewsUrl(Pageid) + "\" target=\"_blank\" title=\"" + PageTitle + "\">" + Function.TextFormat.OutString(PageTitle, Count, true) + "</a>" + GetNewImage(Time);
+            return "<a" + (HighLight ? HighLightClass : null) + " href=\"" + ApplicationInfo.ApplicationPath + NewsUrl(Pageid) + "\" target=\"_blank\" title=\"" + PageTitle + "\">" + Function.TextFormat.OutString(PageTitle, Count, true) + "</a>" + GetNewImage(Time);
         }
 
         public static string GetTopicLink(int Pageid, string PageTitle, int Count) {
