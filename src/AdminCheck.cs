@@ -6,7 +6,6 @@ namespace DaldeZo
 {
 	public static class AdminCheck
 	{
-		private static System.Data.IDataReader DataReader;
 		public static string RedirectPage;
 		public static bool Check(Page ValidatePage,string Area)
 		{
