@@ -32,7 +32,7 @@ namespace DaldeZo.Pages {
         }
         private void DataLoad() {
             if (DaldeZo.Strings.StringHandler.CheckIsNumberAndValiable(Request.QueryString["Newsid"])) {
-                int intonlyId = 0;
+                int classid = 0;
                 this.Articleid = System.Convert.ToInt32(Request.QueryString["Newsid"]);
                 System.Data.OleDb.OleDbCommand oLeCmd = DaldeZo.Data.OleDbHelper.CreateCommand("Select * From Article Where Articleid=" + this.Articleid + " And Passed=true");
                 oLeCmd.Connection.Open();
@@ -45,34 +45,33 @@ namespace DaldeZo.Pages {
                     this.EnableViewState = false;
                     Response.BufferOutput = false;
                     this.Articleid = System.Convert.ToInt32(read.GetValue(0));
-                    intonlyId = System.Convert.ToInt32(read.GetValue(1));
+                    classid = System.Convert.ToInt32(read.GetValue(1));
                     this.Header.Title = read.GetString(2) + " - " + this.Header.Title;
                     string strpagedata = read.GetString(3);
-                    string strtemp = read.GetValue(5).ToString();
-                    head.KeyWords = strtemp;
-                    System.DateTime AddTime2 = read.GetDateTime(11);
-                    this.AddTime = AddTime2.ToShortDateString();
+                    string nkey = read.GetValue(5).ToString();
+                    head.KeyWords = nkey;
+                    this.AddTime = read.GetDateTime(11).ToShortDateString();
                     this.Hits = System.Convert.ToString(System.Convert.ToInt32(read.GetValue(12)) + 1);
                     this.AddUserName = read.GetValue(16).ToString();
                     this.Source = read.GetValue(18).ToString();
                     this.SourceUrl = read.GetValue(19).ToString();
                     this.Author = read.GetValue(20).ToString();
                     this.AuthorEmail = read.GetValue(21).ToString();
-                    bool allowremark2 = read.GetBoolean(22);
-                    bool restrictread2 = read.GetBoolean(23);
-                    bool restrictread1 = read.GetBoolean(24);
+                    bool allowRemark = read.GetBoolean(22);
+                    bool vipNews = read.GetBoolean(23);
+                    bool memberNews = read.GetBoolean(24);
                     read.Close();
                     if (DaldeZo.Common.ConfigInfo.CreateHtml) {
-                        allowremark2 = false;
-                        restrictread2 = false;
-                        restrictread1 = false;
+                        allowRemark = false;
+                        vipNews = false;
+                        memberNews = false;
                     } else {
                         oLeCmd.CommandText = "Update Article Set Hits=Hits+1 Where Articleid=" + this.Articleid;
                         oLeCmd.ExecuteNonQuery();
                     }
-                    if ((strtemp != "")) {
+                    if ((nkey != "")) {
                         oLeCmd.CommandText = "Select Top 5 Articleid,Title,AddTime,Hits From Article Where Articleid<>" + this.Articleid + " And Title Like ? And Passed=true Order By Articleid Desc";
-                        oLeCmd.Parameters.AddWithValue("@Title", "%" + strtemp.Replace(" ", "%") + "%");
+                        oLeCmd.Parameters.AddWithValue("@Title", "%" + nkey.Replace(" ", "%") + "%");
                         read = oLeCmd.ExecuteReader();
                         this.CorrelaRpt.DataSource = read;
                         this.CorrelaRpt.DataBind();
@@ -80,26 +79,26 @@ namespace DaldeZo.Pages {
                         oLeCmd.Parameters.Clear();
                         this.CorrelaRpt.Visible = (this.CorrelaRpt.Items.Count > 0);
                     }
-                    bool haveread = true;
+                    bool isMember = true;
                     bool vRead = true;
                     bool pRead = true;
-                    if ((restrictread2 || restrictread1)) {
+                    if ((vipNews || memberNews)) {
                         if (((Request.Cookies["MemberName"] != null) && (Request.Cookies["MemberPass"] != null))) {
                             oLeCmd.CommandText = "Select Vip From Member Where MemberName=? And MemberPass=?";
                             oLeCmd.Parameters.AddWithValue("@MemberName", DaldeZo.Function.TextFormat.InString(Request.Cookies["MemberName"].Value));
                             oLeCmd.Parameters.AddWithValue("@MemberPass", DaldeZo.Function.TextFormat.InString(Request.Cookies["MemberPass"].Value));
                             read = oLeCmd.ExecuteReader();
                             if (read.Read()) {
-                                haveread = true;
+                                isMember = true;
                                 vRead = read.GetBoolean(0);
-                                pRead = (restrictread2 ? vRead : true);
+                                pRead = (vipNews ? vRead : true);
                             } else {
-                                haveread = (pRead = (vRead = false));
+                                isMember = (pRead = (vRead = false));
                             }
                             read.Close();
                             oLeCmd.Parameters.Clear();
                         } else {
-                            haveread = (pRead = (vRead = false));
+                            isMember = (pRead = (vRead = false));
                         }
                     }
                     if (pRead) {
@@ -115,10 +114,10 @@ namespace DaldeZo.Pages {
                             }
                         }
                         string tempPageData = content[(curpage - 1)];
-                        string[] a1 = System.Text.RegularExpressions.Regex.Split(tempPageData, "<caption>");
-                        this.PageTitle = a1[0];
+                        string[] pageParts = System.Text.RegularExpressions.Regex.Split(tempPageData, "<caption>");
+                        this.PageTitle = pageParts[0];
                         head.Description = this.PageTitle;
-                        this.PageContent = a1[1];
+                        this.PageContent = pageParts[1];
                         if (DaldeZo.Common.ConfigInfo.Rewriter) {
                             this.Pagination = DaldeZo.Function.ReWriteLink.GetNumericPages(("n" + this.Articleid), DaldeZo.Common.ConfigInfo.UrlRewriteExt, content.Length, curpage, true, true);
                         } else {
@@ -135,11 +134,11 @@ namespace DaldeZo.Pages {
                         }
                         ds.Dispose();
                     } else {
-                        if ((restrictread2 && !vRead)) {
+                        if ((vipNews && !vRead)) {
                             this.PageTitle = "VIP会员新闻";
                             this.PageContent = "<div style=\"text-align: center; width: 100%\">限VIP会员查看</div>";
                         } else {
-                            if ((restrictread1 && !haveread)) {
+                            if ((memberNews && !isMember)) {
                                 this.PageTitle = "会员新闻";
                                 this.PageContent = "<div style=\"text-align: center; width: 100%\">限注册会员查看</div>";
                             }
@@ -147,7 +146,7 @@ namespace DaldeZo.Pages {
                     }
                     head.Author = this.Author;
                     head.Description = this.PageTitle;
-                    oLeCmd.CommandText = "Select ClassStyle,HeadCode,FootCode From aClass Where Classid=" + intonlyId;
+                    oLeCmd.CommandText = "Select ClassStyle,HeadCode,FootCode From aClass Where Classid=" + classid;
                     read = oLeCmd.ExecuteReader();
                     if (read.Read()) {
                         head.DefaultStyle = read.IsDBNull(0) ? head.DefaultStyle : read.GetString(0);
@@ -157,19 +156,19 @@ namespace DaldeZo.Pages {
                     read.Close();
                     head.GetDefaultHeader(this, "	<script language=\"javascript\" src=\"JScript/TextManage.js\" type=\"text/javascript\"></script>\r\n");
                     for (i = 0; (i < DaldeZo.Function.NavigateTree.Document.GetElementsByTagName("siteMapNode").Count); i++) {
-                        if ((DaldeZo.Function.NavigateTree.Document.GetElementsByTagName("siteMapNode").Item(i).Attributes["Classid"].Value == intonlyId.ToString())) {
+                        if ((DaldeZo.Function.NavigateTree.Document.GetElementsByTagName("siteMapNode").Item(i).Attributes["Classid"].Value == classid.ToString())) {
                             this.Node = DaldeZo.Function.NavigateTree.Document.GetElementsByTagName("siteMapNode").Item(i);
                             this.CreateNavigate();
                             break;
                         }
                     }
-                    oLeCmd.CommandText = (((("Select Top 1 Articleid,Title From Article Where Articleid<" + this.Articleid) + " And Classid=" + intonlyId) + " And Passed=true Order By Articleid Desc"));
+                    oLeCmd.CommandText = (((("Select Top 1 Articleid,Title From Article Where Articleid<" + this.Articleid) + " And Classid=" + classid) + " And Passed=true Order By Articleid Desc"));
                     read = oLeCmd.ExecuteReader();
                     if (read.Read()) {
                         this.PrevArticle = DaldeZo.Pages.ShowNews.GetNewsLink(System.Convert.ToInt32(read.GetValue(0)), read.GetString(1), 26, false);
                     }
                     read.Close();
-                    oLeCmd.CommandText = (((("Select Top 1 Articleid,Title From Article Where Articleid>" + this.Articleid) + " And Classid=" + intonlyId) + " And Passed=true Order By Articleid"));
+                    oLeCmd.CommandText = (((("Select Top 1 Articleid,Title From Article Where Articleid>" + this.Articleid) + " And Classid=" + classid) + " And Passed=true Order By Articleid"));
                     read = oLeCmd.ExecuteReader();
                     if (read.Read()) {
                         this.NextArticle = DaldeZo.Pages.ShowNews.GetNewsLink(System.Convert.ToInt32(read.GetValue(0)), read.GetString(1), 26, false);
@@ -183,7 +182,7 @@ namespace DaldeZo.Pages {
                     }
                     read.Close();
                     oLeCmd.Parameters.Clear();
-                    if (allowremark2) {
+                    if (allowRemark) {
                         oLeCmd.CommandText = (((("Select Top 5 MemberName,RemarkBody,Face,AddTime From Remark Where Articleid=" + this.Articleid) + " Order By Remarkid Desc")));
                         read = oLeCmd.ExecuteReader();
                         this.RemarkRpt.DataSource = read;
@@ -477,17 +476,17 @@ namespace DaldeZo.Pages {
         protected string GetBulletin(string BulletinImage, string RepeatDirection, bool Roll) {
             System.Data.DataSet BulletinDts = new System.Data.DataSet();
             DaldeZo.Data.OleDbHelper.FillDataset("Select Bulletinid,BulletinTitle,AddDate From aBulletin Where DateDiff(\'D\',EndDate,Date())<=0 Order By Bulletinid Desc", BulletinDts, new string[] {
-                        "table1"});
-            if ((BulletinDts.Tables["table1"].Rows.Count > 0)) {
+                        "Bulletin"});
+            if ((BulletinDts.Tables["Bulletin"].Rows.Count > 0)) {
                 System.Text.StringBuilder sb = new System.Text.StringBuilder();
                 sb.Append(((Roll == true) ? ((System.Environment.NewLine + "<marquee class=\"bulletin\" direction=\"" + RepeatDirection + "\" onmouseout=\"this.start()\" onmouseover=\"this.stop()\" scrollamount=\"1\" scrolldelay=\"4\">" + System.Environment.NewLine)) : null));
                 int i = 0;
-                for (; (i < BulletinDts.Tables["table1"].Rows.Count); i++) {
-                    sb.Append((("	<img alt=\"" + BulletinDts.Tables["table1"].Rows[i]["BulletinTitle"] + "\" src=\"" + BulletinImage + "\" />&nbsp;")));
-                    sb.Append((("<a title=\"" + BulletinDts.Tables["table1"].Rows[i]["BulletinTitle"] + "\" href=\"bulletin.aspx?Bulletinid=" + BulletinDts.Tables["table1"].Rows[i]["Bulletinid"] + "\" target=\"_blank\">" + BulletinDts.Tables["table1"].Rows[i]["BulletinTitle"] + "</a>&nbsp;")));
-                    System.DateTime addtime = System.Convert.ToDateTime(BulletinDts.Tables["table1"].Rows[i]["AddDate"]);
+                for (; (i < BulletinDts.Tables["Bulletin"].Rows.Count); i++) {
+                    sb.Append((("	<img alt=\"" + BulletinDts.Tables["Bulletin"].Rows[i]["BulletinTitle"] + "\" src=\"" + BulletinImage + "\" />&nbsp;")));
+                    sb.Append((("<a title=\"" + BulletinDts.Tables["Bulletin"].Rows[i]["BulletinTitle"] + "\" href=\"bulletin.aspx?Bulletinid=" + BulletinDts.Tables["Bulletin"].Rows[i]["Bulletinid"] + "\" target=\"_blank\">" + BulletinDts.Tables["Bulletin"].Rows[i]["BulletinTitle"] + "</a>&nbsp;")));
+                    System.DateTime addtime = System.Convert.ToDateTime(BulletinDts.Tables["Bulletin"].Rows[i]["AddDate"]);
                     sb.Append((("<span class=\"time\">[" + addtime.ToShortDateString() + "]</span>")));
-                    if ((i != (BulletinDts.Tables["table1"].Rows.Count - 1))) {
+                    if ((i != (BulletinDts.Tables["Bulletin"].Rows.Count - 1))) {
                         if ((RepeatDirection.ToUpper() == "LEFT" || RepeatDirection.ToUpper() == "RIGHT")) {
                             sb.Append((("&nbsp;&nbsp;" + System.Environment.NewLine)));
                         } else {
