@@ -42,14 +42,14 @@ namespace DaldeZo.Pages
 				Reader.Dispose();
 			}
 			System.Data.DataSet Ds=new System.Data.DataSet();
-			OleDbHelper.FillDataset(@"Select Memberid,MemberName,Groupid From Member",Ds,new string[] {"table1"});
+			OleDbHelper.FillDataset(@"Select Memberid,MemberName,Groupid From Member",Ds,new string[] {"Member"});
 			DataSet.PagedTable.Columns.Add("Memberid",typeof(int));
 			for(int i=0;i<DataSet.PagedTable.Rows.Count;i++)
 			{
-				for(int j=0;j<Ds.Tables["table1"].Rows.Count;j++)
+				for(int j=0;j<Ds.Tables["Member"].Rows.Count;j++)
 				{
-					if (DataSet.PagedTable.Rows[i]["MemberName"].ToString() == Ds.Tables["table1"].Rows[j]["MemberName"].ToString())
-						DataSet.PagedTable.Rows[i]["Memberid"]=Ds.Tables["table1"].Rows[j]["Memberid"];
+					if (DataSet.PagedTable.Rows[i]["MemberName"].ToString() == Ds.Tables["Member"].Rows[j]["MemberName"].ToString())
+						DataSet.PagedTable.Rows[i]["Memberid"]=Ds.Tables["Member"].Rows[j]["Memberid"];
 				}
 			}
 			LinkGrid.DataSource=DataSet.PagedTable;

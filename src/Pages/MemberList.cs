@@ -61,14 +61,14 @@ namespace DaldeZo.Pages
             Pagination = PagedLink.GetNumericPages("memberlist.aspx", LinkUrl, p.PageCount, p.CurrentPage, false, true);
 
             p.PagedTable.Columns.Add("GroupName", typeof(string));
-            OleDbHelper.FillDataset("Select Groupid,GroupName From Groups", ds, new string[] { "table1" });
+            OleDbHelper.FillDataset("Select Groupid,GroupName From Groups", ds, new string[] { "Groups" });
             for (int i = 0; i < p.PagedTable.Rows.Count; i++)
             {
-                for (int j = 0; j < ds.Tables["table1"].Rows.Count; j++)
+                for (int j = 0; j < ds.Tables["Groups"].Rows.Count; j++)
                 {
-                    if (Convert.ToInt32(p.PagedTable.Rows[i]["Groupid"]) == Convert.ToInt32(ds.Tables["table1"].Rows[j]["Groupid"]))
+                    if (Convert.ToInt32(p.PagedTable.Rows[i]["Groupid"]) == Convert.ToInt32(ds.Tables["Groups"].Rows[j]["Groupid"]))
                     {
-                        p.PagedTable.Rows[i]["GroupName"] = ds.Tables["table1"].Rows[j]["GroupName"];
+                        p.PagedTable.Rows[i]["GroupName"] = ds.Tables["Groups"].Rows[j]["GroupName"];
                     }
                 }
                 if (p.PagedTable.Rows[i]["GroupName"] == System.DBNull.Value)
