@@ -62,9 +62,9 @@ namespace DaldeZo.Pages
 						LinkLogoTxt.Text = DataReader.GetValue(3).ToString();
 						LinkIndexChk.Checked = DataReader.GetBoolean(4);
 						Header.Title = ApplicationInfo.ApplicationName + " - 友情链接";
-						HeaderTextInfo info1 = new HeaderTextInfo();
-						info1.DefaultStyle = DaldeZo.Common.ConfigInfo.StyleSheet;
-						info1.GetDefaultHeader(this, null);
+						HeaderTextInfo HeaderText = new HeaderTextInfo();
+						HeaderText.DefaultStyle = DaldeZo.Common.ConfigInfo.StyleSheet;
+						HeaderText.GetDefaultHeader(this, null);
 						LinkEditBtn.OnClientClick = "if (this.value == '请稍候……') this.disabled = true; else if (Page_ClientValidate()) this.value = '请稍候……';";
 						LinkNameValR.ControlToValidate = "LinkNameTxt";
 						LinkUrlValR.ControlToValidate = "LinkUrlTxt";

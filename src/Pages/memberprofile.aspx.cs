@@ -73,9 +73,9 @@ namespace DaldeZo.Pages
 			{
 				EnableViewState = false;
 				Header.Title = ApplicationInfo.ApplicationName + " - 会员资料";
-				HeaderTextInfo info1 = new HeaderTextInfo();
-				info1.DefaultStyle = DaldeZo.Common.ConfigInfo.StyleSheet;
-				info1.GetDefaultHeader(this, null);
+				HeaderTextInfo HeaderText = new HeaderTextInfo();
+				HeaderText.DefaultStyle = DaldeZo.Common.ConfigInfo.StyleSheet;
+				HeaderText.GetDefaultHeader(this, null);
 				string SqlString;
 				if (Convert.ToInt32(Request.QueryString["Memberid"]) <= 0)
 				{
@@ -110,11 +110,11 @@ namespace DaldeZo.Pages
 					Photo = DataReader.IsDBNull(28) == true ? "<img alt=\"个人照片\" src=\"Images/no_picture.gif\" width=\"120\" height=\"90\" />" : "<img alt=\"个人照片\" src=\"" + DataReader.GetValue(28).ToString() + "\" width=\"120\" height=\"90\" />";
 					Introduction = DataReader.GetValue(29).ToString();
 					
-					string Fileds = "Articleid,Title,Summary,AddTime,HighLight,Hits,Passed";
-					string From = "AddUserName='" + MemberName.Replace("'", "''") + "'";
+					string Fields = "Articleid,Title,Summary,AddTime,HighLight,Hits,Passed";
+					string Where = "AddUserName='" + MemberName.Replace("'", "''") + "'";
 					string Query = "Memberid=" + Convert.ToInt32(Request.QueryString["Memberid"]);
 					PagedDataSet NewsData = new PagedDataSet();
-					NewsData.DataSource("Article", "Articleid", Fileds, From, "Articleid", PagedDataSet.SortBy.Desc, 20, Convert.ToInt32(Request.QueryString["page"]));
+					NewsData.DataSource("Article", "Articleid", Fields, Where, "Articleid", PagedDataSet.SortBy.Desc, 20, Convert.ToInt32(Request.QueryString["page"]));
 					NextPrev = PagedLink.GetNextPrev("memberprofile.aspx", Query, NewsData.PageCount, NewsData.CurrentPage, true);
 					Pagination = PagedLink.GetNumericPages("memberprofile.aspx", Query, NewsData.PageCount, NewsData.CurrentPage, false, true);
 					NewsData.Connection.Open();
