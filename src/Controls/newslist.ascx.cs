@@ -7,7 +7,7 @@ namespace DaldeZo.Controls
 	{
 		protected System.Web.UI.WebControls.DataList ArticleList;
 
-		private string Classid;
+		private string ClassCollect;
 
 		protected static string GetClassImgLink(int Pageid, string PageTitle, string TitleImg, bool target)
 		{
@@ -54,9 +54,9 @@ namespace DaldeZo.Controls
 				{
 					for (int i = 0; i < ArticleSet.Tables["ParentClass"].Rows.Count; ++i)
 					{
-						Classid = ArticleSet.Tables["ParentClass"].Rows[i]["Classid"].ToString();
+						ClassCollect = ArticleSet.Tables["ParentClass"].Rows[i]["Classid"].ToString();
 						GetChildClass(Convert.ToInt32(ArticleSet.Tables["ParentClass"].Rows[i]["Classid"]));
-						string SqlString = "Select Top " + Common.ConfigInfo.NewsNum + " Articleid,Title,AddTime,HighLight," + ArticleSet.Tables["ParentClass"].Rows[i]["Classid"] + " As Parentid From Article Where Classid in (" + Classid + ") And Passed=true Order By Articleid Desc";
+						string SqlString = "Select Top " + Common.ConfigInfo.NewsNum + " Articleid,Title,AddTime,HighLight," + ArticleSet.Tables["ParentClass"].Rows[i]["Classid"] + " As Parentid From Article Where Classid in (" + ClassCollect + ") And Passed=true Order By Articleid Desc";
 						Data.OleDbHelper.FillDataset(SqlString, ArticleSet, new string[] { "Article" });
 					}
 
@@ -81,7 +81,7 @@ namespace DaldeZo.Controls
 			{
 				if (Convert.ToInt32(Function.NavigateTree.InfinityTree.Rows[i]["Parentid"]) == Pid)
 				{
-					Classid += ","+Function.NavigateTree.InfinityTree.Rows[i]["Classid"];
+					ClassCollect += ","+Function.NavigateTree.InfinityTree.Rows[i]["Classid"];
 					GetChildClass(Convert.ToInt32(Function.NavigateTree.InfinityTree.Rows[i]["Classid"]));
 				}
 			}

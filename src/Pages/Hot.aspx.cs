@@ -15,7 +15,7 @@ namespace DaldeZo.Pages
 	public partial class Hot : BasePage
 	{
 		//设置区块子节点集
-		private string Classid;
+		private string ClassCollect;
 
 		private void DataLoad()
 		{
@@ -31,14 +31,14 @@ namespace DaldeZo.Pages
 				for(int i=0;i<RootDataSet.Tables["ParentClass"].Rows.Count;i++)	//循环所有父节点(区块)
 				{
 					//得到子节点集
-					Classid=RootDataSet.Tables["ParentClass"].Rows[i]["Classid"].ToString();
+					ClassCollect=RootDataSet.Tables["ParentClass"].Rows[i]["Classid"].ToString();
 					GetChildClass(Convert.ToInt32(RootDataSet.Tables["ParentClass"].Rows[i]["Classid"]));
 
 					//生成父分类新闻节点
 					SqlText = ("Select Top 10"+
 						" Articleid,Classid,Title,AddTime,HighLight,Hits,"+RootDataSet.Tables["ParentClass"].Rows[i]["Classid"]+" As Parentid"+
 						" From Article"+
-						" Where Classid in ("+Classid+") And Passed=true"+
+						" Where Classid in ("+ClassCollect+") And Passed=true"+
 						" Order By Hits Desc,Articleid Desc");
 					//查询并填充数据集
 					OleDbHelper.FillDataset(SqlText,RootDataSet,"Article");
@@ -69,7 +69,7 @@ namespace DaldeZo.Pages
 			{
 				if ( Convert.ToInt32(NavigateTree.InfinityTree.Rows[i]["Parentid"])==pid )
 				{
-					Classid+="," + NavigateTree.InfinityTree.Rows[i]["Classid"];
+					ClassCollect+="," + NavigateTree.InfinityTree.Rows[i]["Classid"];
 					GetChildClass(Convert.ToInt32(NavigateTree.InfinityTree.Rows[i]["Classid"]));
 				}
 			}
