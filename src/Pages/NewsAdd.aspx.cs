@@ -95,8 +95,7 @@ namespace DaldeZo.Pages
 							}
 							else if (i==PageDrop.SelectedIndex && i>0)
 							{
-								string tmp=Content;
-								Content=tmp+@"<page>"+TextFormat.InString(PageTxt.Text)+@"<caption>"+PageContent.InDataBaseText;
+								Content=Content+@"<page>"+TextFormat.InString(PageTxt.Text)+@"<caption>"+PageContent.InDataBaseText;
 							}
 							else if (i>0 && i!=PageDrop.SelectedIndex)
 							{
@@ -244,8 +243,7 @@ namespace DaldeZo.Pages
 							}
 							else if (i==Convert.ToInt32(ViewState["Page"]) && i>0)
 							{
-								string tmp=Content;
-								Content=tmp+@"<page>"+TextFormat.InString(PageTxt.Text)+@"<caption>"+PageContent.InDataBaseText+@"<page><caption>";
+								Content=Content+@"<page>"+TextFormat.InString(PageTxt.Text)+@"<caption>"+PageContent.InDataBaseText+@"<page><caption>";
 							}
 							else if (i != Convert.ToInt32(ViewState["Page"]) && i>0)
 							{
@@ -336,8 +334,7 @@ namespace DaldeZo.Pages
 						}
 						else if (i==Convert.ToInt32(ViewState["Page"]) && i>0)
 						{
-							string tmp=Content;
-							Content=tmp+@"<page>"+TextFormat.InString(PageTxt.Text)+@"<caption>"+PageContent.InDataBaseText;
+							Content=Content+@"<page>"+TextFormat.InString(PageTxt.Text)+@"<caption>"+PageContent.InDataBaseText;
 						}
 						else if (i>0 && i!=Convert.ToInt32(ViewState["Page"]))
 						{
