@@ -14,7 +14,7 @@
 <uc:NewsSearch ID="UC_NewsSearch" runat="server" />
 <div class="search"><%= ArticleSearch %></div>
 <asp:DataList ID="NewsList" runat="server">
-<ItemTemplate><%# HeighLight((int)Eval("Articleid"), (string)Eval("Title"), 40, (DateTime)Eval("AddTime")) %> <span class="time"><%# ((DateTime)Eval("AddTime")).ToShortDateString() %></span> µã»÷£º<%# Eval("Hits") %><br /><%# HeighLight((string)Eval("Summary")) %></ItemTemplate>
+<ItemTemplate><%# HighLight((int)Eval("Articleid"), (string)Eval("Title"), 40, (DateTime)Eval("AddTime")) %> <span class="time"><%# ((DateTime)Eval("AddTime")).ToShortDateString() %></span> µã»÷£º<%# Eval("Hits") %><br /><%# HighLight((string)Eval("Summary")) %></ItemTemplate>
 </asp:DataList>
 <div class="pages"><%= NextPrev %> <%= Pagination %></div>
 </td>

@@ -23,7 +23,7 @@ namespace DaldeZo.Pages
     protected System.Web.UI.WebControls.DataList NewsList;
     protected string NextPrev; 
     protected string Pagination; 
-		private static string[] sArray;
+		private static string[] KeyWords;
 		private int Classid=0;//新闻类
     protected System.Web.UI.UserControl UC_HitsList;
     protected System.Web.UI.UserControl UC_NavigateList;
@@ -39,10 +39,10 @@ namespace DaldeZo.Pages
 
       if(StringHandler.CheckValiable(Request.QueryString["keyword"]) && StringHandler.CheckValiable(Request.QueryString["where"]) && Regex.IsMatch(Request.QueryString["where"] ?? "","^[A-Za-z_][A-Za-z0-9_]*$"))
       {
-				sArray = Request.QueryString["keyword"].TrimEnd().Split(' ');
+				KeyWords = Request.QueryString["keyword"].TrimEnd().Split(' ');
         string ClassType=null;
-				string ClassType1=null;
-        string otherLink=null;
+				string ClassQuery=null;
+        string Fields=null;
         string SearchLink;
         string WhereStr;
 
@@ -51,21 +51,21 @@ namespace DaldeZo.Pages
         {
 					Classid=Convert.ToInt32(Request.QueryString["Classid"]);
           ClassType="Classid="+Classid+" And ";
-          ClassType1="&Classid="+Classid;
+          ClassQuery="&Classid="+Classid;
         }
         SearchLink="keyword="+Server.UrlEncode(SearchStr)+"&where="+Request.QueryString["where"];
         WhereStr=ClassType+Request.QueryString["where"]+" Like '%"+TextFormat.InString(SearchStr).Replace(" ","%")+"%' And Passed=true";
-        otherLink="Articleid,Title,Summary,AddTime,Hits";
+        Fields="Articleid,Title,Summary,AddTime,Hits";
         
         try
         {					
           PagedDataSet pagedds=new PagedDataSet();
-          pagedds.DataSource("Article","Articleid",otherLink,WhereStr,"Articleid",PagedDataSet.SortBy.Desc,20,Convert.ToInt32(Request.QueryString["page"]));
+          pagedds.DataSource("Article","Articleid",Fields,WhereStr,"Articleid",PagedDataSet.SortBy.Desc,20,Convert.ToInt32(Request.QueryString["page"]));
           if(pagedds.RowsCount>0)
           {
             ArticleSearch="共搜索到新闻&nbsp;<span style='color: black'>"+pagedds.RowsCount+"</span>&nbsp;条";
-            NextPrev=PagedLink.GetNextPrev("search.aspx",SearchLink+ClassType1,pagedds.PageCount,pagedds.CurrentPage,true);
-            Pagination=PagedLink.GetNumericPages("search.aspx",SearchLink+ClassType1,pagedds.PageCount,pagedds.CurrentPage,false,true);
+            NextPrev=PagedLink.GetNextPrev("search.aspx",SearchLink+ClassQuery,pagedds.PageCount,pagedds.CurrentPage,true);
+            Pagination=PagedLink.GetNumericPages("search.aspx",SearchLink+ClassQuery,pagedds.PageCount,pagedds.CurrentPage,false,true);
             pagedds.Connection.Open();
             NewsList.DataSource=pagedds.SelectCommand.ExecuteReader();
             NewsList.DataBind();
@@ -112,9 +112,9 @@ namespace DaldeZo.Pages
     /// 显示关键词
     /// </summary>
     /// <param name="instr">输入字符串</param>
-    protected static string HeighLight(string instr)
+    protected static string HighLight(string instr)
     {
-			return TextConvert.KeyWordHeighLight(instr,sArray);
+			return TextConvert.KeyWordHeighLight(instr,KeyWords);
     }
 
     /// <summary>
@@ -124,9 +124,9 @@ namespace DaldeZo.Pages
     /// <param name="PageTitle">新闻标题</param>
     /// <param name="Count">新闻标题长度</param>
     /// <param name="Time">发布时间</param>
-    protected static string HeighLight(int Pageid,string PageTitle,int Count,DateTime Time)
+    protected static string HighLight(int Pageid,string PageTitle,int Count,DateTime Time)
     {
-			return "<a href=\""+ApplicationInfo.ApplicationPath+((Common.ConfigInfo.Rewriter==false)?"shownews.aspx?Newsid="+Pageid:"n"+Pageid+"."+Common.ConfigInfo.UrlRewriteExt)+"\" target=\"_blank\" title=\""+PageTitle+"\">"+TextConvert.KeyWordHeighLight(TextFormat.OutString(PageTitle,Count,true),sArray)+"</a>"+TextConvert.GetNewImage(Time);
+			return "<a href=\""+ApplicationInfo.ApplicationPath+((Common.ConfigInfo.Rewriter==false)?"shownews.aspx?Newsid="+Pageid:"n"+Pageid+"."+Common.ConfigInfo.UrlRewriteExt)+"\" target=\"_blank\" title=\""+PageTitle+"\">"+TextConvert.KeyWordHeighLight(TextFormat.OutString(PageTitle,Count,true),KeyWords)+"</a>"+TextConvert.GetNewImage(Time);
 		}
     #endregion
     
