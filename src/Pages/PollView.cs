@@ -145,7 +145,7 @@ namespace DaldeZo.Pages
             DataReader = OleDbHelper.ExecuteReader(@"Select VoteTitle,VoteItems,VoteNum,CanView From aPoll Where Voteid=" + Voteid);
             if (DataReader.Read())
             {
-                if (((CanView == true) || (System.Convert.ToBoolean(DataReader.GetBoolean(3)) == true)))
+                if (((CanView == true) || (DataReader.GetBoolean(3) == true)))
                 {
                     PollTitle = DataReader.GetString(0);
                     string tempString = DataReader.GetString(1);
@@ -158,9 +158,9 @@ namespace DaldeZo.Pages
                     VoteTip = CanView ? "感谢您参与本次投票" : @"<a href=""pollview.aspx?Pollid=" + Voteid + @""">参加本次投票调查</a>";
                     int Sum = 0;
                     System.Text.StringBuilder tempVoteShow = new System.Text.StringBuilder();
-                    foreach (string tempTemp in tempVoteNum)
+                    foreach (string tempNum in tempVoteNum)
                     {
-                        Sum = (Sum + System.Convert.ToInt32(tempTemp));
+                        Sum = (Sum + System.Convert.ToInt32(tempNum));
                     }
                     VoteSum = @"总投票数：" + Sum.ToString();
                     tempVoteShow.Append(System.Environment.NewLine + @"<table width=""96%"">" + System.Environment.NewLine);
@@ -219,12 +219,12 @@ namespace DaldeZo.Pages
                 string[] tempInVoteNum = tempString.Split('\n');
                 DataReader.Close();
                 bool[] tempCounted = new bool[tempInVoteNum.Length];
-                foreach (string tempTemp in tempItem)
+                foreach (string tempValue in tempItem)
                 {
                     int tempIndex;
                     // Values that don't parse, fall outside the stored lines, or repeat are
                     // skipped. Each option gains at most one vote per post.
-                    if (int.TryParse(tempTemp, out tempIndex) && (tempIndex >= 0) && (tempIndex < tempInVoteNum.Length) && !tempCounted[tempIndex])
+                    if (int.TryParse(tempValue, out tempIndex) && (tempIndex >= 0) && (tempIndex < tempInVoteNum.Length) && !tempCounted[tempIndex])
                     {
                         tempCounted[tempIndex] = true;
                         tempInVoteNum[tempIndex] = System.Convert.ToString(System.Convert.ToInt32(tempInVoteNum[tempIndex]) + 1);
@@ -233,9 +233,9 @@ namespace DaldeZo.Pages
                 // Lines are joined with Environment.NewLine and the trailing one is trimmed.
                 // Reading splits on '\n', and any leftover '\r' is whitespace that Convert.ToInt32
                 // accepts.
-                foreach (string tempTemp in tempInVoteNum)
+                foreach (string tempNum in tempInVoteNum)
                 {
-                    tempVoteNum.Append(tempTemp + System.Environment.NewLine);
+                    tempVoteNum.Append(tempNum + System.Environment.NewLine);
                 }
                 OleDbHelper.ExecuteNonQuery(@"Update aPoll Set VoteNum='" + tempVoteNum.ToString().Trim() + @"' Where Voteid=" + Voteid);
                 // The cookie lasts one day. After it expires the same browser sees the ballot
