@@ -29,9 +29,9 @@ namespace DaldeZo.Controls
                 OleDbHelper.FillDataset((OleDbCommand) com, ds, new string[] { "ParentClass" });
                 com.CommandText = "Select Classid,ClassName,Parentid From aClass where Depth=1 And OnClass=True Order By Orderid";
                 OleDbHelper.FillDataset((OleDbCommand) com, ds, new string[] { "ChildClass" });
-                DataColumn column = ds.Tables["ParentClass"].Columns["Classid"];
-                DataColumn column2 = ds.Tables["ChildClass"].Columns["Parentid"];
-                ds.Relations.Add("Relation_ChildClass", column, column2);
+                DataColumn parentColumn = ds.Tables["ParentClass"].Columns["Classid"];
+                DataColumn childColumn = ds.Tables["ChildClass"].Columns["Parentid"];
+                ds.Relations.Add("Relation_ChildClass", parentColumn, childColumn);
                 base.Cache["ClassNavigation"] = ds.Copy();
                 this.ParentClassRpt.DataSource = ds.Tables["ParentClass"].DefaultView;
                 this.ParentClassRpt.DataBind();
