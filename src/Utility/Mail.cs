@@ -121,16 +121,16 @@ namespace DaldeZo.Utility
                 StringBuilder.Append("</html>" + Environment.NewLine);
                 XmlDocument XmlDoc = new XmlDocument();
                 XmlDoc.Load(Server.MapPath("../Config/AppConfig.config"));
-                string STRSERVER = XmlDoc.GetElementsByTagName("SmtpServer").Item(0).Attributes["value"].Value.ToString();
-                string STRSENDNAME = XmlDoc.GetElementsByTagName("SmtpName").Item(0).Attributes["value"].Value.ToString();
-                string STRSENDPWD = XmlDoc.GetElementsByTagName("SmtpPass").Item(0).Attributes["value"].Value.ToString();
+                string SmtpServer = XmlDoc.GetElementsByTagName("SmtpServer").Item(0).Attributes["value"].Value;
+                string SmtpName = XmlDoc.GetElementsByTagName("SmtpName").Item(0).Attributes["value"].Value;
+                string SmtpPass = XmlDoc.GetElementsByTagName("SmtpPass").Item(0).Attributes["value"].Value;
 
                 WebSendMail mail = new WebSendMail();
 
 
                 try
                 {
-                    mail.Send(MailFromTxt.Text, TextFormat.InString(MailToTxt.Text).Replace(",", ";"), "来自〖" + ApplicationInfo.ApplicationName + "〗的消息", StringBuilder.ToString(), STRSERVER, STRSENDNAME, STRSENDPWD);
+                    mail.Send(MailFromTxt.Text, TextFormat.InString(MailToTxt.Text).Replace(",", ";"), "来自〖" + ApplicationInfo.ApplicationName + "〗的消息", StringBuilder.ToString(), SmtpServer, SmtpName, SmtpPass);
                     Response.Cookies["SendMail"].Expires = DateTime.Now.AddMinutes(1);
                     Response.Cookies["SendMail"].Value = "Sended";
                 }
