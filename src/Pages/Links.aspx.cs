@@ -30,11 +30,11 @@ namespace DaldeZo.Pages
 		#region 数据绑定
 		private void DataLoad()
 		{
-			PagedDataSet DataSet=new PagedDataSet();
-			DataSet.DataSource("aLink","Linkid","Linkid,LinkName,LinkUrl,LinkRemark,LinkLogo,MemberName","LinkPassed=true","LinkName",PagedDataSet.SortBy.Asc,20,Convert.ToInt32(Request.QueryString["page"]));
-			DataSet.DataBind();
-			NextPrev=PagedLink.GetNextPrev("links.aspx",DataSet.PageCount,DataSet.CurrentPage,true);
-			Pagination=PagedLink.GetNumericPages("links.aspx",DataSet.PageCount,DataSet.CurrentPage,false,true);
+			PagedDataSet pds=new PagedDataSet();
+			pds.DataSource("aLink","Linkid","Linkid,LinkName,LinkUrl,LinkRemark,LinkLogo,MemberName","LinkPassed=true","LinkName",PagedDataSet.SortBy.Asc,20,Convert.ToInt32(Request.QueryString["page"]));
+			pds.DataBind();
+			NextPrev=PagedLink.GetNextPrev("links.aspx",pds.PageCount,pds.CurrentPage,true);
+			Pagination=PagedLink.GetNumericPages("links.aspx",pds.PageCount,pds.CurrentPage,false,true);
 			if ((Request.Cookies["MemberName"] != null) && (Request.Cookies["MemberPass"] != null))
 			{
 				IDataReader Reader=OleDbHelper.ExecuteReader(@"Select Groupid From Member Where MemberName='"+TextFormat.InString(Request.Cookies["MemberName"].Value)+@"' And MemberPass='"+TextFormat.InString(Request.Cookies["MemberPass"].Value)+@"'");
@@ -43,19 +43,19 @@ namespace DaldeZo.Pages
 			}
 			System.Data.DataSet Ds=new System.Data.DataSet();
 			OleDbHelper.FillDataset(@"Select Memberid,MemberName,Groupid From Member",Ds,new string[] {"Member"});
-			DataSet.PagedTable.Columns.Add("Memberid",typeof(int));
-			for(int i=0;i<DataSet.PagedTable.Rows.Count;i++)
+			pds.PagedTable.Columns.Add("Memberid",typeof(int));
+			for(int i=0;i<pds.PagedTable.Rows.Count;i++)
 			{
 				for(int j=0;j<Ds.Tables["Member"].Rows.Count;j++)
 				{
-					if (DataSet.PagedTable.Rows[i]["MemberName"].ToString() == Ds.Tables["Member"].Rows[j]["MemberName"].ToString())
-						DataSet.PagedTable.Rows[i]["Memberid"]=Ds.Tables["Member"].Rows[j]["Memberid"];
+					if (pds.PagedTable.Rows[i]["MemberName"].ToString() == Ds.Tables["Member"].Rows[j]["MemberName"].ToString())
+						pds.PagedTable.Rows[i]["Memberid"]=Ds.Tables["Member"].Rows[j]["Memberid"];
 				}
 			}
-			LinkGrid.DataSource=DataSet.PagedTable;
+			LinkGrid.DataSource=pds.PagedTable;
 			LinkGrid.AutoGenerateColumns=false;
 			LinkGrid.DataBind();
-			DataSet.Dispose();
+			pds.Dispose();
 			Ds.Dispose();
 			Header.Title = ApplicationInfo.ApplicationName + @" - 友情链接";
 			HeaderTextInfo myHeaderTextInfo=new HeaderTextInfo();
