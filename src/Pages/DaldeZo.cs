@@ -80,8 +80,8 @@ namespace DaldeZo.Pages {
                         this.CorrelaRpt.Visible = (this.CorrelaRpt.Items.Count > 0);
                     }
                     bool isMember = true;
-                    bool vRead = true;
-                    bool pRead = true;
+                    bool isVip = true;
+                    bool canRead = true;
                     if ((vipNews || memberNews)) {
                         if (((Request.Cookies["MemberName"] != null) && (Request.Cookies["MemberPass"] != null))) {
                             oLeCmd.CommandText = "Select Vip From Member Where MemberName=? And MemberPass=?";
@@ -90,18 +90,18 @@ namespace DaldeZo.Pages {
                             read = oLeCmd.ExecuteReader();
                             if (read.Read()) {
                                 isMember = true;
-                                vRead = read.GetBoolean(0);
-                                pRead = (vipNews ? vRead : true);
+                                isVip = read.GetBoolean(0);
+                                canRead = (vipNews ? isVip : true);
                             } else {
-                                isMember = (pRead = (vRead = false));
+                                isMember = (canRead = (isVip = false));
                             }
                             read.Close();
                             oLeCmd.Parameters.Clear();
                         } else {
-                            isMember = (pRead = (vRead = false));
+                            isMember = (canRead = (isVip = false));
                         }
                     }
-                    if (pRead) {
+                    if (canRead) {
                         string[] content = System.Text.RegularExpressions.Regex.Split(strpagedata, "<page>");
                         int curpage = 1;
                         if ((System.Convert.ToInt32(Request.QueryString["page"]) < 1)) {
@@ -134,7 +134,7 @@ namespace DaldeZo.Pages {
                         }
                         ds.Dispose();
                     } else {
-                        if ((vipNews && !vRead)) {
+                        if ((vipNews && !isVip)) {
                             this.PageTitle = "VIP会员新闻";
                             this.PageContent = "<div style=\"text-align: center; width: 100%\">限VIP会员查看</div>";
                         } else {
