@@ -48,7 +48,7 @@ namespace DaldeZo.Admin
         /// </summary>
         private void DataLoad()
         {
-            DateTime StratTime = DateTime.Now;
+            DateTime StartTime = DateTime.Now;
 
             //获取管理组名
             MemberName = Server.HtmlEncode(Request.Cookies["MemberName"].Value);
@@ -62,16 +62,16 @@ namespace DaldeZo.Admin
 
                 if (dr.Read())
                 {
-                    System.Text.StringBuilder Prower = new System.Text.StringBuilder();
-                    Prower.Append("<br />所属用户组：" + Server.HtmlEncode(dr.GetString(0)) + "<br /><br />\r\n");
-                    Prower.Append("新闻管理：" + (dr.GetBoolean(1) ? "<span style='color: #00cc33'>√</span>\r\n" : "<span style='color: Red'>×</span>") + "<br />\r\n");
-                    Prower.Append("公告/调查管理：" + (dr.GetBoolean(2) ? "<span style='color: #00cc33'>√</span>\r\n" : "<span style='color: Red'>×</span>") + "<br />\r\n");
-                    Prower.Append("分类管理：" + (dr.GetBoolean(3) ? "<span style='color: #00cc33'>√</span>\r\n" : "<span style='color: Red'>×</span>") + "<br />\r\n");
-                    Prower.Append("会员管理：" + (dr.GetBoolean(4) ? "<span style='color: #00cc33'>√</span>\r\n" : "<span style='color: Red'>×</span>") + "<br />\r\n");
-                    Prower.Append("友情链接管理：" + (dr.GetBoolean(5) ? "<span style='color: #00cc33'>√</span>\r\n" : "<span style='color: Red'>×</span>") + "<br />\r\n");
-                    Prower.Append("系统维护：" + (dr.GetBoolean(6) ? "<span style='color: #00cc33'>√</span>\r\n" : "<span style='color: Red'>×</span>") + "<br />\r\n");
+                    System.Text.StringBuilder Power = new System.Text.StringBuilder();
+                    Power.Append("<br />所属用户组：" + Server.HtmlEncode(dr.GetString(0)) + "<br /><br />\r\n");
+                    Power.Append("新闻管理：" + (dr.GetBoolean(1) ? "<span style='color: #00cc33'>√</span>\r\n" : "<span style='color: Red'>×</span>") + "<br />\r\n");
+                    Power.Append("公告/调查管理：" + (dr.GetBoolean(2) ? "<span style='color: #00cc33'>√</span>\r\n" : "<span style='color: Red'>×</span>") + "<br />\r\n");
+                    Power.Append("分类管理：" + (dr.GetBoolean(3) ? "<span style='color: #00cc33'>√</span>\r\n" : "<span style='color: Red'>×</span>") + "<br />\r\n");
+                    Power.Append("会员管理：" + (dr.GetBoolean(4) ? "<span style='color: #00cc33'>√</span>\r\n" : "<span style='color: Red'>×</span>") + "<br />\r\n");
+                    Power.Append("友情链接管理：" + (dr.GetBoolean(5) ? "<span style='color: #00cc33'>√</span>\r\n" : "<span style='color: Red'>×</span>") + "<br />\r\n");
+                    Power.Append("系统维护：" + (dr.GetBoolean(6) ? "<span style='color: #00cc33'>√</span>\r\n" : "<span style='color: Red'>×</span>") + "<br />\r\n");
 
-                    AdminLevel = Prower.ToString();
+                    AdminLevel = Power.ToString();
                 }
                 dr.Close();
             }
@@ -116,7 +116,7 @@ namespace DaldeZo.Admin
             this.EnableViewState = false;
 
             DateTime End = DateTime.Now;
-            TimeSpan Span = End - StratTime;
+            TimeSpan Span = End - StartTime;
             RunTime = Span.TotalMilliseconds.ToString();
         }
 
