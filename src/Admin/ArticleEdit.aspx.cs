@@ -48,12 +48,12 @@ namespace DaldeZo.Admin
                                           : "null");
                 if (PageDrop.Items.Count == 1)
                 {
-                    string[] SArry = {
+                    string[] Parts = {
                                          "'", TextFormat.InString(PageTxt.Text), "<caption>", PageContent.
                                                                                                   InDataBaseText,
                                          "'"
                                      };
-                    Content = String.Concat(SArry);
+                    Content = String.Concat(Parts);
                 }
                 else
                 {
@@ -80,14 +80,13 @@ namespace DaldeZo.Admin
                             }
                             else if (i == PageDrop.SelectedIndex && i != 0)
                             {
-                                string SConetnt = Content;
                                 string[]
-                                    SArry =
+                                    Parts =
                                         {
-                                            SConetnt, "<page>", TextFormat.InString(PageTxt.Text), "<caption>"
+                                            Content, "<page>", TextFormat.InString(PageTxt.Text), "<caption>"
                                             , PageContent.InDataBaseText
                                         };
-                                Content = String.Concat(SArry);
+                                Content = String.Concat(Parts);
                             }
                             else if (i > 0 && i != PageDrop.SelectedIndex)
                             {
@@ -236,12 +235,12 @@ namespace DaldeZo.Admin
                     }
                     else
                     {
-                        string[] SArry = {
+                        string[] Parts = {
                                              "Insert Into Article_temp (Content,MemberName) Values(", Content,
                                              ",", MemberName,
                                              ")"
                                          };
-                        OleDbHelper.ExecuteNonQuery(String.Concat(SArry));
+                        OleDbHelper.ExecuteNonQuery(String.Concat(Parts));
                     }
                     ViewState["Page"] = 0;
                 }
@@ -300,13 +299,12 @@ namespace DaldeZo.Admin
                         }
                         else if (i == Convert.ToInt32(ViewState["Page"]) && i != 0)
                         {
-                            string SConetnt = Content;
-                            string[] SArry = {
-                                                 SConetnt, "<page>", TextFormat.InString(PageTxt.Text),
+                            string[] Parts = {
+                                                 Content, "<page>", TextFormat.InString(PageTxt.Text),
                                                  "<caption>", PageContent.
                                                                   InDataBaseText, "<page><caption>"
                                              };
-                            Content = String.Concat(SArry);
+                            Content = String.Concat(Parts);
                         }
                         else if (i != Convert.ToInt32(ViewState["Page"]) && i > 0)
                         {
@@ -357,11 +355,11 @@ namespace DaldeZo.Admin
                     string PageDatas;
                     if (PageDrop.SelectedIndex == 0)
                     {
-                        PageDatas = Convert.ToString(PageSplit[PageDrop.SelectedIndex + 1]);
+                        PageDatas = PageSplit[PageDrop.SelectedIndex + 1];
                     }
                     else
                     {
-                        PageDatas = Convert.ToString(PageSplit[PageDrop.SelectedIndex - 1]);
+                        PageDatas = PageSplit[PageDrop.SelectedIndex - 1];
                         PageDrop.SelectedIndex--;
                     }
                     string[] PageSplits = Regex.Split(PageDatas, "<caption>");
@@ -401,15 +399,14 @@ namespace DaldeZo.Admin
                         }
                         else if (i == Convert.ToInt32(ViewState["Page"]) && i > 0)
                         {
-                            string SConetnt = Content;
                             string[]
-                                SArry =
+                                Parts =
                                     {
-                                        SConetnt, "<page>", TextFormat.InString(PageTxt.Text),
+                                        Content, "<page>", TextFormat.InString(PageTxt.Text),
                                         "<caption>",
                                         PageContent.InDataBaseText
                                     };
-                            Content = String.Concat(SArry);
+                            Content = String.Concat(Parts);
                         }
                         else if (i > 0 && i != Convert.ToInt32(ViewState["Page"]))
                         {
