@@ -155,7 +155,7 @@ namespace DaldeZo.Admin
                     {
                         Content = DataReader.GetString(0);
                         DataReader.Close();
-                        string[] temp = System.Text.RegularExpressions.Regex.Split(Content, "<page>");
+                        string[] PageSplit = System.Text.RegularExpressions.Regex.Split(Content, "<page>");
                         if (PageDrop.SelectedIndex == 0)
                         {
                             Content = aContent + "<caption>" + PageContent.InDataBaseText;
@@ -164,18 +164,17 @@ namespace DaldeZo.Admin
                         {
                             if (i == 0 && PageDrop.SelectedIndex > 0)
                             {
-                                Content = temp[i].Replace("'", "''");
+                                Content = PageSplit[i].Replace("'", "''");
                             }
                             else if (i == PageDrop.SelectedIndex && i > 0)
                             {
-                                string aaa = Content;
-                                string[] bbb = new string[] { aaa, "<page>", aContent, "<caption>", PageContent.InDataBaseText, };
-                                Content = string.Concat(bbb);
+                                string[] Parts = new string[] { Content, "<page>", aContent, "<caption>", PageContent.InDataBaseText, };
+                                Content = string.Concat(Parts);
                             }
                             else if (i > 0 && i != PageDrop.SelectedIndex)
                             {
 
-                                Content = Content + "<page>" + temp[i].Replace("'", "''");
+                                Content = Content + "<page>" + PageSplit[i].Replace("'", "''");
                             }
                         }
                         Content = "'" + Content + "'";
@@ -225,7 +224,7 @@ namespace DaldeZo.Admin
                     {
                         Content = DataReader.GetString(0);
                         DataReader.Close();
-                        string[] temp = System.Text.RegularExpressions.Regex.Split(Content, "<page>");
+                        string[] PageSplit = System.Text.RegularExpressions.Regex.Split(Content, "<page>");
                         //此处判断是否为第一页
                         if (Convert.ToInt32(ViewState["Page"]) == 0)
                         {
@@ -235,17 +234,16 @@ namespace DaldeZo.Admin
                             {
                                 if (i == 0 && Convert.ToInt32(ViewState["Page"]) > 0)
                                 {
-                                    Content = temp[i].Replace("'", "''");
+                                    Content = PageSplit[i].Replace("'", "''");
                                 }
                                 else if (i == Convert.ToInt32(ViewState["Page"]) && i > 0)
                                 {
-                                    string aaa = Content;
-                                    string[] bbb = new string[] { aaa, "<page>", TextFormat.InString(PageTxt.Text), "<caption>", PageContent.InDataBaseText, "<page><caption>", };
-                                    Content = string.Concat(bbb);
+                                    string[] Parts = new string[] { Content, "<page>", TextFormat.InString(PageTxt.Text), "<caption>", PageContent.InDataBaseText, "<page><caption>", };
+                                    Content = string.Concat(Parts);
                                 }
                                 else if (i != Convert.ToInt32(ViewState["Page"]) && i > 0)
                                 {
-                                    Content = Content + "<page>" + temp[i].Replace("'", "''");
+                                    Content = Content + "<page>" + PageSplit[i].Replace("'", "''");
                                 }
                             }
                             Content = "'" + Content + "'";
@@ -271,33 +269,33 @@ namespace DaldeZo.Admin
                 {
                     Content = DataReader.GetString(0);
                     DataReader.Close();
-                    string[] temp = System.Text.RegularExpressions.Regex.Split(Content, "<page>");
+                    string[] PageSplit = System.Text.RegularExpressions.Regex.Split(Content, "<page>");
                     string tmpContent = "";
                     for (int i = 0; i < PageDrop.Items.Count; i++)
                     {
                         if (i == (PageDrop.SelectedIndex == 0 ? 1 : 0))
                         {
-                            Content = temp[i].Replace("'", "''");
+                            Content = PageSplit[i].Replace("'", "''");
                         }
                         else if (i != PageDrop.SelectedIndex && i > 0)
                         {
-                            Content = Content + "<page>" + temp[i].Replace("'", "''");
+                            Content = Content + "<page>" + PageSplit[i].Replace("'", "''");
                         }
                     }
                     Content = "'" + Content + "'";
                     OleDbHelper.ExecuteNonQuery("Update Article_temp Set Content=" + Content + " Where MemberName=" + MemberName);
                     if (PageDrop.SelectedIndex == 0)
                     {
-                        tmpContent = Convert.ToString(temp[PageDrop.SelectedIndex + 1]);
+                        tmpContent = PageSplit[PageDrop.SelectedIndex + 1];
                     }
                     else
                     {
-                        tmpContent = Convert.ToString(temp[PageDrop.SelectedIndex - 1]);
+                        tmpContent = PageSplit[PageDrop.SelectedIndex - 1];
                         PageDrop.SelectedIndex -= 1;
                     }
-                    string[] temp2 = System.Text.RegularExpressions.Regex.Split(tmpContent, "<caption>");
-                    PageTxt.Text = TextFormat.OutString(temp2[0]);
-                    PageContent.Text = temp2[1];
+                    string[] PageSplits = System.Text.RegularExpressions.Regex.Split(tmpContent, "<caption>");
+                    PageTxt.Text = TextFormat.OutString(PageSplits[0]);
+                    PageContent.Text = PageSplits[1];
                 }
                 PageDrop.Items.RemoveAt(PageDrop.Items.Count - 1);
                 ViewState["Page"] = PageDrop.SelectedIndex;
@@ -315,8 +313,8 @@ namespace DaldeZo.Admin
                 {
                     Content = DataReader.GetString(0);
                     DataReader.Close();
-                    string[] temp = System.Text.RegularExpressions.Regex.Split(Content, "<page>");
-                    string[] temp2 = temp[PageDrop.SelectedIndex].Split(new string[] { "<caption>" }, StringSplitOptions.None);
+                    string[] PageSplit = System.Text.RegularExpressions.Regex.Split(Content, "<page>");
+                    string[] PageSplits = PageSplit[PageDrop.SelectedIndex].Split(new string[] { "<caption>" }, StringSplitOptions.None);
                     if (Convert.ToInt32(ViewState["Page"]) == 0)
                     {
                         Content = TextFormat.InString(PageTxt.Text) + "<caption>" + PageContent.InDataBaseText;
@@ -325,23 +323,22 @@ namespace DaldeZo.Admin
                     {
                         if (i == 0 && Convert.ToInt32(ViewState["Page"]) > 0)
                         {
-                            Content = temp[i].Replace("'", "''");
+                            Content = PageSplit[i].Replace("'", "''");
                         }
                         else if (i == Convert.ToInt32(ViewState["Page"]) && i > 0)
                         {
-                            string aaa = Content;
-                            string[] bbb = new string[] { aaa, "<page>", TextFormat.InString(PageTxt.Text), "<caption>", PageContent.InDataBaseText, };
-                            Content = string.Concat(bbb);
+                            string[] Parts = new string[] { Content, "<page>", TextFormat.InString(PageTxt.Text), "<caption>", PageContent.InDataBaseText, };
+                            Content = string.Concat(Parts);
                         }
                         else if (i > 0 && i != Convert.ToInt32(ViewState["Page"]))
                         {
-                            Content = Content + "<page>" + temp[i].Replace("'", "''");
+                            Content = Content + "<page>" + PageSplit[i].Replace("'", "''");
                         }
                     }
                     Content = "'" + Content + "'";
                     OleDbHelper.ExecuteNonQuery("Update Article_temp Set Content=" + Content + " Where MemberName=" + MemberName);
-                    PageTxt.Text = TextFormat.OutString(temp2[0]);
-                    PageContent.Text = temp2[1];
+                    PageTxt.Text = TextFormat.OutString(PageSplits[0]);
+                    PageContent.Text = PageSplits[1];
                 }
                 ViewState["Page"] = PageDrop.SelectedIndex;
             }
