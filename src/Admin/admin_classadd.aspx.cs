@@ -50,8 +50,8 @@ namespace DaldeZo.Admin
 			if (this.Page.IsValid) 
 			{
 				string ClassInsertStr;
-				string tempid = "null";
-				string newstempid = "null";
+				string classtemp = "null";
+				string newstemp = "null";
 				string classpic = "null";
 				string linkurl = "null";
 				string classstyle = "null";
@@ -69,19 +69,19 @@ namespace DaldeZo.Admin
 
 					if (!this.ParentClassTempChk.Checked && this.ClassTempDrop.SelectedValue != "")
 					{
-						tempid = "'" + TextFormat.InStrUrl(this.ClassTempDrop.SelectedValue) + "'";
+						classtemp = "'" + TextFormat.InStrUrl(this.ClassTempDrop.SelectedValue) + "'";
 					}
 					else if (this.ParentClassTempChk.Checked && !DataReader.IsDBNull(5))
 					{
-						tempid = "'" + DataReader.GetString(5).Replace("'","''") + "'";
+						classtemp = "'" + DataReader.GetString(5).Replace("'","''") + "'";
 					}
 					if (!this.ParentNewsTempChk.Checked && this.NewsTempDrop.SelectedValue != "")
 					{
-						newstempid = "'" + TextFormat.InStrUrl(this.NewsTempDrop.SelectedValue) + "'";
+						newstemp = "'" + TextFormat.InStrUrl(this.NewsTempDrop.SelectedValue) + "'";
 					}
 					else if (this.ParentNewsTempChk.Checked && !DataReader.IsDBNull(6))
 					{
-						newstempid = "'" + DataReader.GetString(6).Replace("'","''") + "'";
+						newstemp = "'" + DataReader.GetString(6).Replace("'","''") + "'";
 					}
 					if (this.ClassPicTxt.Text != "")
 					{
@@ -132,7 +132,7 @@ namespace DaldeZo.Admin
 						codefoot = "'" + DataReader.GetString(12).Replace("'","''") + "'";
 					}
 
-					ClassInsertStr = "Insert Into aClass (ClassName,Target,Parentid,Orderid" + ",Depth,CanAdd" + ",ImgClass,ShowPic,OnNav,OnClass" + ",ClassTemp,NewsTemp,ClassPic,LinkUrl" + ",ClassStyle,ClassSummary,HeadCode,FootCode" + ") Values('" + ClassName + "'," + this.TargetChk.Checked + ",'" + Convert.ToInt32(DataReader.GetValue(0)) + "'," + (Convert.ToInt32(DataReader.GetValue(4))+1) + "," + (Convert.ToInt32(DataReader.GetValue(3))+1) + "," + !this.AddNews.Checked + "," + this.ImgClass.Checked + "," + this.ShowPicChk.Checked + "," + this.OnNavChk.Checked + "," + this.OnClassChk.Checked + "," + tempid + "," + newstempid + "," + classpic + "," + linkurl + "," + classstyle + "," + classsummary + "," + codehead + "," + codefoot + ")";
+					ClassInsertStr = "Insert Into aClass (ClassName,Target,Parentid,Orderid" + ",Depth,CanAdd" + ",ImgClass,ShowPic,OnNav,OnClass" + ",ClassTemp,NewsTemp,ClassPic,LinkUrl" + ",ClassStyle,ClassSummary,HeadCode,FootCode" + ") Values('" + ClassName + "'," + this.TargetChk.Checked + ",'" + Convert.ToInt32(DataReader.GetValue(0)) + "'," + (Convert.ToInt32(DataReader.GetValue(4))+1) + "," + (Convert.ToInt32(DataReader.GetValue(3))+1) + "," + !this.AddNews.Checked + "," + this.ImgClass.Checked + "," + this.ShowPicChk.Checked + "," + this.OnNavChk.Checked + "," + this.OnClassChk.Checked + "," + classtemp + "," + newstemp + "," + classpic + "," + linkurl + "," + classstyle + "," + classsummary + "," + codehead + "," + codefoot + ")";
 					int ParentId = Convert.ToInt32(DataReader.GetValue(0));
 					int ParentOrderId = Convert.ToInt32(DataReader.GetValue(4));
 					DataReader.Close();
@@ -152,8 +152,8 @@ namespace DaldeZo.Admin
 					#region 大类
 					DataReader.Close();
 
-					tempid	 = (this.ClassTempDrop.SelectedValue != "") ? "'" + TextFormat.InStrUrl(this.ClassTempDrop.SelectedValue) + "'" : tempid;
-					newstempid = (this.NewsTempDrop.SelectedValue != "") ? "'" + TextFormat.InStrUrl(this.NewsTempDrop.SelectedValue) + "'" : newstempid;
+					classtemp	 = (this.ClassTempDrop.SelectedValue != "") ? "'" + TextFormat.InStrUrl(this.ClassTempDrop.SelectedValue) + "'" : classtemp;
+					newstemp = (this.NewsTempDrop.SelectedValue != "") ? "'" + TextFormat.InStrUrl(this.NewsTempDrop.SelectedValue) + "'" : newstemp;
 					classpic = (this.ClassPicTxt.Text != "") ? "'" + TextFormat.InStrUrl(this.ClassPicTxt.Text) + "'" : classpic;
 					linkurl = (this.LinkUrlTxt.Text != "") ? "'" + TextFormat.InStrUrl(this.LinkUrlTxt.Text) + "'" : linkurl;
 					classstyle = (!this.ParentStyleChk.Checked && this.SkinDrop.SelectedValue != "") ? "'" + TextFormat.InStrUrl(this.SkinDrop.SelectedValue) + "'" : classstyle;
@@ -166,7 +166,7 @@ namespace DaldeZo.Admin
 					if (DataReader.Read()) 
 					{
 						int LastClassID = Convert.ToInt32(DataReader.GetValue(0));
-						ClassInsertStr = "Insert Into aClass (ClassName,Target,Parentid,Orderid" + ",Depth,CanAdd" + ",ImgClass,ShowPic,OnNav,OnClass" + ",ClassTemp,NewsTemp,ClassPic,LinkUrl" + ",ClassStyle,ClassSummary,HeadCode,FootCode" + ") Values('" + TextFormat.InString(this.ClassNameTxt.Text) + "'," + this.TargetChk.Checked + ",0," + (Convert.ToInt32(DataReader.GetValue(1))+1) + ",0," + !this.AddNews.Checked + "," + this.ImgClass.Checked + "," + this.ShowPicChk.Checked + "," + this.OnNavChk.Checked + "," + this.OnClassChk.Checked +  "," + tempid  + "," + newstempid  + "," + classpic + "," + linkurl + "," + classstyle + "," + classsummary + "," + codehead + "," + codefoot + ")";
+						ClassInsertStr = "Insert Into aClass (ClassName,Target,Parentid,Orderid" + ",Depth,CanAdd" + ",ImgClass,ShowPic,OnNav,OnClass" + ",ClassTemp,NewsTemp,ClassPic,LinkUrl" + ",ClassStyle,ClassSummary,HeadCode,FootCode" + ") Values('" + TextFormat.InString(this.ClassNameTxt.Text) + "'," + this.TargetChk.Checked + ",0," + (Convert.ToInt32(DataReader.GetValue(1))+1) + ",0," + !this.AddNews.Checked + "," + this.ImgClass.Checked + "," + this.ShowPicChk.Checked + "," + this.OnNavChk.Checked + "," + this.OnClassChk.Checked +  "," + classtemp  + "," + newstemp  + "," + classpic + "," + linkurl + "," + classstyle + "," + classsummary + "," + codehead + "," + codefoot + ")";
 						DataReader.Close();
 						this.command.CommandText = ClassInsertStr;
 						this.command.ExecuteNonQuery();
@@ -177,7 +177,7 @@ namespace DaldeZo.Admin
 					else 
 					{
 						DataReader.Close();
-						ClassInsertStr = "Insert Into aClass (ClassName,Target,Parentid,Orderid" + ",Depth,CanAdd" + ",ImgClass,ShowPic,OnNav,OnClass" + ",ClassTemp,NewsTemp,ClassPic,LinkUrl" + ",ClassStyle,ClassSummary,HeadCode,FootCode" + ") Values('" + TextFormat.InString(this.ClassNameTxt.Text) + "'," + this.TargetChk.Checked + ",0,1,0,"  + !this.AddNews.Checked + "," + this.ImgClass.Checked + "," + this.ShowPicChk.Checked + "," + this.OnNavChk.Checked + "," + this.OnClassChk.Checked + "," + tempid + "," + newstempid +"," + classpic + "," + linkurl + "," + classstyle + "," + classsummary + "," + codehead + "," + codefoot +")";
+						ClassInsertStr = "Insert Into aClass (ClassName,Target,Parentid,Orderid" + ",Depth,CanAdd" + ",ImgClass,ShowPic,OnNav,OnClass" + ",ClassTemp,NewsTemp,ClassPic,LinkUrl" + ",ClassStyle,ClassSummary,HeadCode,FootCode" + ") Values('" + TextFormat.InString(this.ClassNameTxt.Text) + "'," + this.TargetChk.Checked + ",0,1,0,"  + !this.AddNews.Checked + "," + this.ImgClass.Checked + "," + this.ShowPicChk.Checked + "," + this.OnNavChk.Checked + "," + this.OnClassChk.Checked + "," + classtemp + "," + newstemp +"," + classpic + "," + linkurl + "," + classstyle + "," + classsummary + "," + codehead + "," + codefoot +")";
 						this.command.CommandText = ClassInsertStr;
 						this.command.ExecuteNonQuery();
 					}
