@@ -36,19 +36,19 @@ namespace DaldeZo.Admin
         //********删除
         protected void DeleteBtn_Click(object sender, System.EventArgs e)
         {
-            string MsgIdArray = null;
+            string KeyIdArray = null;
             foreach (DataGridItem Item in KeyGrid.Items)
             {
                 CheckBox Cb = (CheckBox)Item.FindControl("KeyChk");
                 if (Cb.Checked)
                 {
-                    MsgIdArray += "," + KeyGrid.DataKeys[Item.ItemIndex];
+                    KeyIdArray += "," + KeyGrid.DataKeys[Item.ItemIndex];
                 }
             }
-            if (MsgIdArray != null)
+            if (KeyIdArray != null)
             {
                 //********执行删除所有被选中留言
-                Data.OleDbHelper.ExecuteNonQuery("Delete From aKey Where Keyid in (" + MsgIdArray.TrimStart(',') + ")");
+                Data.OleDbHelper.ExecuteNonQuery("Delete From aKey Where Keyid in (" + KeyIdArray.TrimStart(',') + ")");
                 //********写入日志
                 Data.OleDbHelper.ExecuteNonQuery("Insert Into Logs (MemberName,LogContent) Values('" + TextFormat.InString(Request.Cookies["MemberName"].Value) + "','删除关键字')");
             }
