@@ -225,9 +225,9 @@ namespace DaldeZo.Admin
                     DataReader =
                         OleDbHelper.
                             ExecuteReader("Select MemberName From Article_temp Where MemberName=" + MemberName);
-                    bool cc = DataReader.Read();
+                    bool has = DataReader.Read();
                     DataReader.Close();
-                    if (cc)
+                    if (has)
                     {
                         OleDbHelper.
                             ExecuteNonQuery("Update Article_temp Set Content=" + Content +
