@@ -182,17 +182,17 @@ namespace DaldeZo.Admin
                 }
 
                 //StringBuilder 实例化
-                StringBuilder strtemp = new StringBuilder();
-                strtemp.Append
+                StringBuilder sqlstr = new StringBuilder();
+                sqlstr.Append
                     ("Insert Into Article (Classid,Title,Content,Summary,Nkey,IndexTop,HeadLine,HighLight,Passed,SortTop,ImgNews,TitleImg,Topicid,AddUserName,Source,SourceUrl,Author,AuthorEmail,ReMark,VipNews,MemberNews) Values");
-                strtemp.Append
+                sqlstr.Append
                     ("(" + Classid + "," + Title + "," + Content + "," + Summary + "," + Nkey + "," + IndexTopChk.Checked + "," + HeadLineChk.Checked + ","
                     + HighLightChk.Checked + "," + PassedChk.Checked + "," + SortTopChk.Checked + "," + ImgNewsChk.Checked + "," + TitleImg);
-                strtemp.Append
+                sqlstr.Append
                     ("," + Topicid + "," + MemberName + "," + Source + "," + SourceUrl + "," + Author + "," + AuthorEmail + "," + ReMarkChk.Checked + ","
                     + (VipNewsChk.Checked && MemberNewsChk.Checked) + "," + MemberNewsChk.Checked + ")");
 
-                OleDbHelper.ExecuteNonQuery(strtemp.ToString());
+                OleDbHelper.ExecuteNonQuery(sqlstr.ToString());
                 OleDbHelper.ExecuteNonQuery("Update Member Set AddNum=AddNum+1 Where MemberName=" + MemberName);
                 OleDbHelper.ExecuteNonQuery("Insert Into Logs (MemberName,LogContent) Values('" + TextFormat.InString(Request.Cookies["MemberName"].Value) + "','添加新闻')");
 
