@@ -73,8 +73,7 @@ namespace DaldeZo.Admin
                     BulletinTitleTxt.Text = TextFormat.OutString(DataReader.GetValue(0).ToString());
                     BulletinBodyTxt.Text = DataReader.GetValue(1).ToString();
                     //单独取出时间部分
-                    DateTime TempDate = DataReader.GetDateTime(2);
-                    EndDate = TempDate.ToShortDateString();
+                    EndDate = DataReader.GetDateTime(2).ToShortDateString();
                     DataReader.Close();
 
                     Header.Title = ApplicationInfo.ApplicationName + " - 编辑公告";
