@@ -89,8 +89,7 @@ namespace DaldeZo.Admin
             ServerArea = TimeZone.TotalHours > 0 ? "+" + TimeZone.TotalHours.ToString() : TimeZone.TotalHours.ToString();
 
             ServerTimeOut = Server.ScriptTimeout.ToString();
-            Double T = Environment.TickCount / 3600000.0;
-            ServerStart = T.ToString("N2");
+            ServerStart = (Environment.TickCount / 3600000.0).ToString("N2");
 
             PrStart = GetPrStart();
             AspNetN = GetAspNetN();
