@@ -135,101 +135,101 @@ namespace DaldeZo.Admin
                 else
                 {
                     this.DataReader.Close();
-                    string item = "MemberName,MemberPass,Groupid,Email,HideEmail,QQ,ICQ,MSN,Question,Answer,Sex,Birthday,RealName,Country,Province,City,Phone,Address,Postcode,BloodType,Job,Edu,School,Photo,Introduction";
-                    string str2 = "null";
-                    string str3 = "null";
-                    string str4 = "null";
-                    string str5 = "null";
-                    string str6 = "null";
-                    string str7 = "null";
-                    string str8 = "null";
-                    string str9 = "null";
-                    string str10 = "null";
-                    string str11 = "null";
-                    string str12 = "null";
-                    string str13 = "null";
-                    string str14 = "null";
-                    string str15 = "null";
-                    string str16 = "null";
+                    string columns = "MemberName,MemberPass,Groupid,Email,HideEmail,QQ,ICQ,MSN,Question,Answer,Sex,Birthday,RealName,Country,Province,City,Phone,Address,Postcode,BloodType,Job,Edu,School,Photo,Introduction";
+                    string qq = "null";
+                    string icq = "null";
+                    string msn = "null";
+                    string birthday = "null";
+                    string realName = "null";
+                    string country = "null";
+                    string province = "null";
+                    string city = "null";
+                    string phone = "null";
+                    string address = "null";
+                    string postcode = "null";
+                    string bloodType = "null";
+                    string school = "null";
+                    string photo = "null";
+                    string introduction = "null";
                     MemberPassTxt.Text = DaldeZo.Function.TextFormat.EncryptPassWord(MemberPassTxt.Text);
                     QQTxt.Text = DaldeZo.Function.TextFormat.InString(QQTxt.Text);
                     if (QQTxt.Text != "")
                     {
-                        str2 = "'" + QQTxt.Text + "'";
+                        qq = "'" + QQTxt.Text + "'";
                     }
                     IcqTxt.Text = DaldeZo.Function.TextFormat.InString(IcqTxt.Text);
                     if (IcqTxt.Text != "")
                     {
-                        str3 = "'" + IcqTxt.Text + "'";
+                        icq = "'" + IcqTxt.Text + "'";
                     }
                     MsnTxt.Text = DaldeZo.Function.TextFormat.InStrUrl(MsnTxt.Text);
                     if (MsnTxt.Text != "")
                     {
-                        str4 = "'" + MsnTxt.Text + "'";
+                        msn = "'" + MsnTxt.Text + "'";
                     }
                     QuestionTxt.Text = DaldeZo.Function.TextFormat.InString(QuestionTxt.Text);
                     AnswerTxt.Text = DaldeZo.Function.TextFormat.InString(AnswerTxt.Text);
-                    DateTime birthday;
-                    if (!BirthdayChk.Checked && DateTime.TryParse(BirthdayTxt.Text, out birthday))
+                    DateTime birthdayDate;
+                    if (!BirthdayChk.Checked && DateTime.TryParse(BirthdayTxt.Text, out birthdayDate))
                     {
-                        str5 = "#" + birthday.ToString("yyyy-MM-dd") + "#";
+                        birthday = "#" + birthdayDate.ToString("yyyy-MM-dd") + "#";
                     }
                     RealNameTxt.Text = DaldeZo.Function.TextFormat.InString(RealNameTxt.Text);
                     if (RealNameTxt.Text != "")
                     {
-                        str6 = "'" + RealNameTxt.Text + "'";
+                        realName = "'" + RealNameTxt.Text + "'";
                     }
                     CountryTxt.Text = DaldeZo.Function.TextFormat.InString(CountryTxt.Text);
                     if (CountryTxt.Text != "")
                     {
-                        str7 = "'" + CountryTxt.Text + "'";
+                        country = "'" + CountryTxt.Text + "'";
                     }
                     ProvinceTxt.Text = DaldeZo.Function.TextFormat.InString(ProvinceTxt.Text);
                     if (ProvinceTxt.Text != "")
                     {
-                        str8 = "'" + ProvinceTxt.Text + "'";
+                        province = "'" + ProvinceTxt.Text + "'";
                     }
                     CityTxt.Text = DaldeZo.Function.TextFormat.InString(CityTxt.Text);
                     if (CityTxt.Text != "")
                     {
-                        str9 = "'" + CityTxt.Text + "'";
+                        city = "'" + CityTxt.Text + "'";
                     }
                     PhoneTxt.Text = DaldeZo.Function.TextFormat.InString(PhoneTxt.Text);
                     if (PhoneTxt.Text != "")
                     {
-                        str10 = "'" + PhoneTxt.Text + "'";
+                        phone = "'" + PhoneTxt.Text + "'";
                     }
                     AddressTxt.Text = DaldeZo.Function.TextFormat.InString(AddressTxt.Text);
                     if (AddressTxt.Text != "")
                     {
-                        str11 = "'" + AddressTxt.Text + "'";
+                        address = "'" + AddressTxt.Text + "'";
                     }
                     PostcodeTxt.Text = DaldeZo.Function.TextFormat.InString(PostcodeTxt.Text);
                     if (PostcodeTxt.Text != "")
                     {
-                        str12 = "'" + PostcodeTxt.Text + "'";
+                        postcode = "'" + PostcodeTxt.Text + "'";
                     }
                     if (BloodTypeDrop.SelectedIndex != 0)
                     {
-                        str13 = "'" + BloodTypeDrop.SelectedValue + "'";
+                        bloodType = "'" + BloodTypeDrop.SelectedValue + "'";
                     }
                     SchoolTxt.Text = DaldeZo.Function.TextFormat.InString(SchoolTxt.Text);
                     if (SchoolTxt.Text != "")
                     {
-                        str14 = "'" + SchoolTxt.Text + "'";
+                        school = "'" + SchoolTxt.Text + "'";
                     }
                     PhotoTxt.Text = DaldeZo.Function.TextFormat.InStrUrl(PhotoTxt.Text);
                     if (PhotoTxt.Text != "")
                     {
-                        str15 = "'" + PhotoTxt.Text + "'";
+                        photo = "'" + PhotoTxt.Text + "'";
                     }
                     if (IntroductionTxt.Text != "")
                     {
-                        str16 = "'" + DaldeZo.Function.TextFormat.InMultiLine(IntroductionTxt.Text, 0xff) + "'";
+                        introduction = "'" + DaldeZo.Function.TextFormat.InMultiLine(IntroductionTxt.Text, 0xff) + "'";
                     }
                     System.Text.StringBuilder builder = new System.Text.StringBuilder();
-                    builder.Append("'" + MemberNameTxt.Text + "','" + MemberPassTxt.Text + "'," + GroupDrop.SelectedValue + ",'" + EmailTxt.Text + "'," + HideEmailChk.Checked + "," + str2 + "," + str3 + "," + str4 + ",'" + QuestionTxt.Text + "','" + AnswerTxt.Text + "'," + SexRadl.SelectedValue + "," + str5 + "," + str6 + "," + str7 + "," + str8 + "," + str9 + "," + str10 + "," + str11 + "," + str12 + "," + str13 + ",'" + JobDrop.SelectedValue + "','" + EduDrop.SelectedValue + "'," + str14 + "," + str15 + "," + str16);
-                    DaldeZo.Data.OleDbHelper.ExecuteNonQuery("Insert Into Member (" + item + ") Values(" + builder.ToString() + ")");
+                    builder.Append("'" + MemberNameTxt.Text + "','" + MemberPassTxt.Text + "'," + GroupDrop.SelectedValue + ",'" + EmailTxt.Text + "'," + HideEmailChk.Checked + "," + qq + "," + icq + "," + msn + ",'" + QuestionTxt.Text + "','" + AnswerTxt.Text + "'," + SexRadl.SelectedValue + "," + birthday + "," + realName + "," + country + "," + province + "," + city + "," + phone + "," + address + "," + postcode + "," + bloodType + ",'" + JobDrop.SelectedValue + "','" + EduDrop.SelectedValue + "'," + school + "," + photo + "," + introduction);
+                    DaldeZo.Data.OleDbHelper.ExecuteNonQuery("Insert Into Member (" + columns + ") Values(" + builder.ToString() + ")");
                     DaldeZo.Data.OleDbHelper.ExecuteNonQuery("Update Groups Set MemberNum=MemberNum+1 Where Groupid=" + GroupDrop.SelectedValue);
                     DaldeZo.Data.OleDbHelper.ExecuteNonQuery("Insert Into Logs (MemberName,LogContent) Values('" + DaldeZo.Function.TextFormat.InString(base.Request.Cookies["MemberName"].Value) + "','添加会员')");
                 }
