@@ -214,131 +214,131 @@ namespace DaldeZo
                     else
                     {
                         this.DataReader.Close();
-                        string str = "MemberPass";
-                        string str2 = "null";
-                        string str3 = "null";
-                        string str4 = "null";
-                        string str5 = "null";
-                        string str6 = "null";
-                        string str7 = "null";
-                        string str8 = "null";
-                        string str9 = "null";
-                        string str10 = "null";
-                        string str11 = "null";
-                        string str12 = "null";
-                        string str13 = "null";
-                        string str14 = "null";
-                        string str15 = "null";
-                        string str16 = "null";
+                        string memberPass = "MemberPass";
+                        string qq = "null";
+                        string icq = "null";
+                        string msn = "null";
+                        string birthday = "null";
+                        string realName = "null";
+                        string country = "null";
+                        string province = "null";
+                        string city = "null";
+                        string phone = "null";
+                        string address = "null";
+                        string postcode = "null";
+                        string bloodType = "null";
+                        string school = "null";
+                        string photo = "null";
+                        string introduction = "null";
                         if (this.ReMemberPassTxt.Text != "")
                         {
-                            str = TextFormat.EncryptPassWord(this.ReMemberPassTxt.Text);
-                            str = "'" + str + "'";
+                            memberPass = TextFormat.EncryptPassWord(this.ReMemberPassTxt.Text);
+                            memberPass = "'" + memberPass + "'";
                         }
                         this.QQTxt.Text = TextFormat.InString(this.QQTxt.Text);
                         if (this.QQTxt.Text != "")
                         {
-                            str2 = "'" + this.QQTxt.Text + "'";
+                            qq = "'" + this.QQTxt.Text + "'";
                         }
                         this.IcqTxt.Text = TextFormat.InString(this.IcqTxt.Text);
                         if (this.IcqTxt.Text != "")
                         {
-                            str3 = "'" + this.IcqTxt.Text + "'";
+                            icq = "'" + this.IcqTxt.Text + "'";
                         }
                         this.MsnTxt.Text = TextFormat.InStrUrl(this.MsnTxt.Text);
                         if (this.MsnTxt.Text != "")
                         {
-                            str4 = "'" + this.MsnTxt.Text + "'";
+                            msn = "'" + this.MsnTxt.Text + "'";
                         }
                         this.QuestionTxt.Text = TextFormat.InString(this.QuestionTxt.Text);
                         this.AnswerTxt.Text = TextFormat.InString(this.AnswerTxt.Text);
-                        DateTime birthday;
-                        if (!this.BirthdayChk.Checked && DateTime.TryParse(this.BirthdayTxt.Text, out birthday))
+                        DateTime birthdayDate;
+                        if (!this.BirthdayChk.Checked && DateTime.TryParse(this.BirthdayTxt.Text, out birthdayDate))
                         {
-                            str5 = "#" + birthday.ToString("yyyy-MM-dd") + "#";
+                            birthday = "#" + birthdayDate.ToString("yyyy-MM-dd") + "#";
                         }
                         this.RealNameTxt.Text = TextFormat.InString(this.RealNameTxt.Text);
                         if (this.RealNameTxt.Text != "")
                         {
-                            str6 = "'" + this.RealNameTxt.Text + "'";
+                            realName = "'" + this.RealNameTxt.Text + "'";
                         }
                         this.CountryTxt.Text = TextFormat.InString(this.CountryTxt.Text);
                         if (this.CountryTxt.Text != "")
                         {
-                            str7 = "'" + this.CountryTxt.Text + "'";
+                            country = "'" + this.CountryTxt.Text + "'";
                         }
                         this.ProvinceTxt.Text = TextFormat.InString(this.ProvinceTxt.Text);
                         if (this.ProvinceTxt.Text != "")
                         {
-                            str8 = "'" + this.ProvinceTxt.Text + "'";
+                            province = "'" + this.ProvinceTxt.Text + "'";
                         }
                         this.CityTxt.Text = TextFormat.InString(this.CityTxt.Text);
                         if (this.CityTxt.Text != "")
                         {
-                            str9 = "'" + this.CityTxt.Text + "'";
+                            city = "'" + this.CityTxt.Text + "'";
                         }
                         this.PhoneTxt.Text = TextFormat.InString(this.PhoneTxt.Text);
                         if (this.PhoneTxt.Text != "")
                         {
-                            str10 = "'" + this.PhoneTxt.Text + "'";
+                            phone = "'" + this.PhoneTxt.Text + "'";
                         }
                         this.AddressTxt.Text = TextFormat.InString(this.AddressTxt.Text);
                         if (this.AddressTxt.Text != "")
                         {
-                            str11 = "'" + this.AddressTxt.Text + "'";
+                            address = "'" + this.AddressTxt.Text + "'";
                         }
                         this.PostcodeTxt.Text = TextFormat.InString(this.PostcodeTxt.Text);
                         if (this.PostcodeTxt.Text != "")
                         {
-                            str12 = "'" + this.PostcodeTxt.Text + "'";
+                            postcode = "'" + this.PostcodeTxt.Text + "'";
                         }
                         if (this.BloodTypeDrop.SelectedIndex != 0)
                         {
-                            str13 = "'" + this.BloodTypeDrop.SelectedValue.Replace("'", "''") + "'";
+                            bloodType = "'" + this.BloodTypeDrop.SelectedValue.Replace("'", "''") + "'";
                         }
                         this.SchoolTxt.Text = TextFormat.InString(this.SchoolTxt.Text);
                         if (this.SchoolTxt.Text != "")
                         {
-                            str14 = "'" + this.SchoolTxt.Text + "'";
+                            school = "'" + this.SchoolTxt.Text + "'";
                         }
                         this.PhotoTxt.Text = TextFormat.InStrUrl(this.PhotoTxt.Text);
                         if (this.PhotoTxt.Text != "")
                         {
-                            str15 = "'" + this.PhotoTxt.Text + "'";
+                            photo = "'" + this.PhotoTxt.Text + "'";
                         }
                         this.IntroductionTxt.Text = TextFormat.InMultiLine(this.IntroductionTxt.Text, 0xff);
                         if (this.IntroductionTxt.Text != "")
                         {
-                            str16 = "'" + this.IntroductionTxt.Text + "'";
+                            introduction = "'" + this.IntroductionTxt.Text + "'";
                         }
                         StringBuilder builder = new StringBuilder();
                         string[] textArray1 = new string[] { 
-                            "MemberName='", this.MemberNameTxt.Text, "',MemberPass=", str, ",Groupid=", Convert.ToInt32(this.GroupDrop.SelectedValue).ToString(), ",Email='", this.EmailTxt.Text, "',HideEmail=", this.HideEmailChk.Checked.ToString(), ",QQ=", str2, ",ICQ=", 
-                            str3, ",MSN=", str4
+                            "MemberName='", this.MemberNameTxt.Text, "',MemberPass=", memberPass, ",Groupid=", Convert.ToInt32(this.GroupDrop.SelectedValue).ToString(), ",Email='", this.EmailTxt.Text, "',HideEmail=", this.HideEmailChk.Checked.ToString(), ",QQ=", qq, ",ICQ=", 
+                            icq, ",MSN=", msn
                          };
                         builder.Append(string.Concat(textArray1));
-                        string[] textArray2 = new string[] { ",Question='", this.QuestionTxt.Text, "',Answer='", this.AnswerTxt.Text, "',Sex=", (this.SexRadl.SelectedIndex == 1).ToString(), ",Birthday=", str5, ",RealName=", str6 };
+                        string[] textArray2 = new string[] { ",Question='", this.QuestionTxt.Text, "',Answer='", this.AnswerTxt.Text, "',Sex=", (this.SexRadl.SelectedIndex == 1).ToString(), ",Birthday=", birthday, ",RealName=", realName };
                         builder.Append(string.Concat(textArray2));
                         string[] textArray3 = new string[] { 
-                            ",Country=", str7, ",Province=", str8, ",City=", str9, ",Phone=", str10, ",Address=", str11, ",Postcode=", 
-                            str12, ",BloodType=", str13
+                            ",Country=", country, ",Province=", province, ",City=", city, ",Phone=", phone, ",Address=", address, ",Postcode=", 
+                            postcode, ",BloodType=", bloodType
                          };
                         builder.Append(string.Concat(textArray3));
-                        string[] textArray4 = new string[] { ",Job='", this.JobDrop.SelectedValue.Replace("'", "''"), "',Edu='", this.EduDrop.SelectedValue.Replace("'", "''"), "',School=", str14, ",Photo=", str15, ",Introduction=", str16 };
+                        string[] textArray4 = new string[] { ",Job='", this.JobDrop.SelectedValue.Replace("'", "''"), "',Edu='", this.EduDrop.SelectedValue.Replace("'", "''"), "',School=", school, ",Photo=", photo, ",Introduction=", introduction };
                         builder.Append(string.Concat(textArray4));
                         OleDbHelper.ExecuteNonQuery("Update Member Set " + builder.ToString() + " Where Memberid=" + Convert.ToInt32(base.Request.QueryString["id"]));
-                        string str17 = base.ViewState["MemberName"].ToString();
-                        if (this.MemberNameTxt.Text != str17)
+                        string oldMemberName = base.ViewState["MemberName"].ToString();
+                        if (this.MemberNameTxt.Text != oldMemberName)
                         {
-                            string[] textArray5 = new string[] { "Update Article Set AddUserName='", this.MemberNameTxt.Text, "' Where AddUserName='", str17, "'" };
+                            string[] textArray5 = new string[] { "Update Article Set AddUserName='", this.MemberNameTxt.Text, "' Where AddUserName='", oldMemberName, "'" };
                             OleDbHelper.ExecuteNonQuery(string.Concat(textArray5));
-                            string[] textArray6 = new string[] { "Update Article_temp Set MemberName='", this.MemberNameTxt.Text, "' Where MemberName='", str17, "'" };
+                            string[] textArray6 = new string[] { "Update Article_temp Set MemberName='", this.MemberNameTxt.Text, "' Where MemberName='", oldMemberName, "'" };
                             OleDbHelper.ExecuteNonQuery(string.Concat(textArray6));
-                            string[] textArray7 = new string[] { "Update aLink Set MemberName='", this.MemberNameTxt.Text, "' Where MemberName='", str17, "'" };
+                            string[] textArray7 = new string[] { "Update aLink Set MemberName='", this.MemberNameTxt.Text, "' Where MemberName='", oldMemberName, "'" };
                             OleDbHelper.ExecuteNonQuery(string.Concat(textArray7));
-                            string[] textArray8 = new string[] { "Update aBulletin Set MemberName='", this.MemberNameTxt.Text, "' Where MemberName='", str17, "'" };
+                            string[] textArray8 = new string[] { "Update aBulletin Set MemberName='", this.MemberNameTxt.Text, "' Where MemberName='", oldMemberName, "'" };
                             OleDbHelper.ExecuteNonQuery(string.Concat(textArray8));
-                            string[] textArray9 = new string[] { "Update Remark Set MemberName='", this.MemberNameTxt.Text, "' Where MemberName='", str17, "'" };
+                            string[] textArray9 = new string[] { "Update Remark Set MemberName='", this.MemberNameTxt.Text, "' Where MemberName='", oldMemberName, "'" };
                             OleDbHelper.ExecuteNonQuery(string.Concat(textArray9));
                         }
                         if (this.GroupDrop.SelectedValue != base.ViewState["Groupid"].ToString())
