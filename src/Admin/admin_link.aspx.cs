@@ -27,23 +27,22 @@ namespace DaldeZo.Admin
             set.DataBind();
             this.NextPrev = PagedLink.GetNextPrev("admin_link.aspx", set.PageCount, set.CurrentPage, true);
             this.Pagination = PagedLink.GetNumericPages("admin_link.aspx", set.PageCount, set.CurrentPage, false, true);
-            DataSet set2 = new DataSet();
+            DataSet dataSet = new DataSet();
             string strSQL = "Select Memberid,MemberName,Groupid From Member";
-            DataSet dataSet = set2;
             string[] tables = new string[] { "Member" };
             OleDbHelper.FillDataset(strSQL, dataSet, tables);
             set.PagedTable.Columns.Add("Memberid", typeof(int));
             for (int i = 0; i < set.PagedTable.Rows.Count; i++)
             {
-                for (int j = 0; j < set2.Tables["Member"].Rows.Count; j++)
+                for (int j = 0; j < dataSet.Tables["Member"].Rows.Count; j++)
                 {
-                    if (set.PagedTable.Rows[i]["MemberName"].ToString() == set2.Tables["Member"].Rows[j]["MemberName"].ToString())
+                    if (set.PagedTable.Rows[i]["MemberName"].ToString() == dataSet.Tables["Member"].Rows[j]["MemberName"].ToString())
                     {
-                        set.PagedTable.Rows[i]["Memberid"] = set2.Tables["Member"].Rows[j]["Memberid"];
+                        set.PagedTable.Rows[i]["Memberid"] = dataSet.Tables["Member"].Rows[j]["Memberid"];
                     }
                 }
             }
-            set2.Dispose();
+            dataSet.Dispose();
             this.LinkGrid.DataSource = set.PagedTable;
             this.LinkGrid.DataKeyField = "Linkid";
             this.LinkGrid.AutoGenerateColumns = false;
