@@ -56,8 +56,8 @@ namespace DaldeZo.Admin
             //任务列表
             foreach (DataGridItem MyDG in MessageGrid.Items)
             {
-                CheckBox LFMChk = (CheckBox)MyDG.FindControl("MessageChk");
-                if (LFMChk.Checked)
+                CheckBox MessageChk = (CheckBox)MyDG.FindControl("MessageChk");
+                if (MessageChk.Checked)
                 {
                     Messageids += "," + MessageGrid.DataKeys[MyDG.ItemIndex];
                 }
