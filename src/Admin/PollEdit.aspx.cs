@@ -30,38 +30,38 @@ namespace DaldeZo.Admin
         {
             if ((Request.QueryString["id"] != null) && ((Request.QueryString["id"] != "") && (Convert.ToInt32(Request.QueryString["id"]) > 0)))
             {
-                string[] strArray = null;
-                string[] strArray2 = null;
+                string[] items = null;
+                string[] votes = null;
                 IDataReader reader = OleDbHelper.ExecuteReader("Select * From aPoll Where Voteid=" + Convert.ToInt32(Request.QueryString["id"]));
                 if (reader.Read())
                 {
                     this.VoteTitleTxt.Text = TextFormat.OutString(reader.GetString(1));
                     this.VoteItemsTxt.Text = TextFormat.OutString(reader.GetString(2));
-                    strArray = this.VoteItemsTxt.Text.Split(new char[] { '\n' });
-                    strArray2 = reader.GetString(3).Split(new char[] { '\n' });
+                    items = this.VoteItemsTxt.Text.Split(new char[] { '\n' });
+                    votes = reader.GetString(3).Split(new char[] { '\n' });
                     this.MultipleChk.Checked = reader.GetBoolean(4);
                     this.InIndexChk.Checked = reader.GetBoolean(5);
                     this.CanViewChk.Checked = reader.GetBoolean(6);
                     reader.Close();
-                    foreach (string str in strArray2)
+                    foreach (string vote in votes)
                     {
-                        this.VoteSum += Convert.ToInt32(str);
+                        this.VoteSum += Convert.ToInt32(vote);
                     }
                     StringBuilder builder = new StringBuilder();
                     builder.Append(System.Environment.NewLine + "<table width=\"96%\">" + System.Environment.NewLine);
-                    for (int i = 0; i < strArray.Length; i++)
+                    for (int i = 0; i < items.Length; i++)
                     {
                         builder.Append("\t<tr>" + System.Environment.NewLine);
-                        builder.Append("\t\t<td style=\"width: 100px\">" + strArray[i] + "</td>" + System.Environment.NewLine);
+                        builder.Append("\t\t<td style=\"width: 100px\">" + items[i] + "</td>" + System.Environment.NewLine);
                         builder.Append("\t\t<td>" + System.Environment.NewLine);
                         builder.Append("<table cellpadding=\"0\" cellspacing=\"0\">" + System.Environment.NewLine);
                         builder.Append("\t<tr>" + System.Environment.NewLine);
                         builder.Append("\t\t<td>" + System.Environment.NewLine);
                         builder.Append("\t\t\t<img alt=\"\" src=\"../Images/voteBar_l.gif\" height=\"20\" width=\"10\" />");
-                        builder.Append("<img alt=\"\" src=\"../Images/voteBar_m.gif\" height=\"20\" width=\"" + ((this.VoteSum == 0) ? 0 : ((Convert.ToInt32(strArray2[i]) * 100) / this.VoteSum)) * 2 + "\" />");
+                        builder.Append("<img alt=\"\" src=\"../Images/voteBar_m.gif\" height=\"20\" width=\"" + ((this.VoteSum == 0) ? 0 : ((Convert.ToInt32(votes[i]) * 100) / this.VoteSum)) * 2 + "\" />");
                         builder.Append("<img src=\"../Images/voteBar_r.gif\" height=\"20\" width=\"10\" />" + System.Environment.NewLine);
                         builder.Append("\t\t</td>" + System.Environment.NewLine);
-                        builder.Append("\t\t<td>&nbsp;" + ((this.VoteSum == 0) ? ((double) 0.0) : Math.Round((double) ((Convert.ToSingle(strArray2[i]) * 100f) / ((float) this.VoteSum)), 2)) + "%&nbsp;&nbsp;Ballot:" + strArray2[i] + "</td>" + System.Environment.NewLine);
+                        builder.Append("\t\t<td>&nbsp;" + ((this.VoteSum == 0) ? 0.0 : Math.Round((double) ((Convert.ToSingle(votes[i]) * 100f) / ((float) this.VoteSum)), 2)) + "%&nbsp;&nbsp;Ballot:" + votes[i] + "</td>" + System.Environment.NewLine);
                         builder.Append("\t</tr>" + System.Environment.NewLine);
                         builder.Append("</table>" + System.Environment.NewLine);
                         builder.Append("\t\t</td>" + System.Environment.NewLine);
@@ -115,17 +115,17 @@ namespace DaldeZo.Admin
             {
                 this.VoteTitleTxt.Text = TextFormat.InString(this.VoteTitleTxt.Text);
                 this.VoteItemsTxt.Text = TextFormat.InMultiLine(this.VoteItemsTxt.Text, 0xff, false);
-                string str = "";
-                foreach (string str2 in this.VoteItemsTxt.Text.Split(new char[] { '\n' }))
+                string voteNum = "";
+                foreach (string item in this.VoteItemsTxt.Text.Split(new char[] { '\n' }))
                 {
-                    str = str + "0" + System.Environment.NewLine;
+                    voteNum = voteNum + "0" + System.Environment.NewLine;
                 }
                 IDbCommand com = OleDbHelper.CreateCommand("Update aPoll Set VoteTitle=?,VoteItems=?,VoteNum=?,Multiple=?,inIndex=?,CanView=? Where Voteid=?");
                 try
                 {
                     AddParameter(com, this.VoteTitleTxt.Text);
                     AddParameter(com, this.VoteItemsTxt.Text);
-                    AddParameter(com, str.Trim());
+                    AddParameter(com, voteNum.Trim());
                     AddParameter(com, this.MultipleChk.Checked);
                     AddParameter(com, this.InIndexChk.Checked);
                     AddParameter(com, this.CanViewChk.Checked);
