@@ -63,7 +63,7 @@ namespace DaldeZo.Admin
                 this.VoteTitleTxt.Text = TextFormat.InString(this.VoteTitleTxt.Text);
                 this.VoteItemsTxt.Text = TextFormat.InMultiLine(this.VoteItemsTxt.Text, 0xff, false);
                 StringBuilder builder = new StringBuilder();
-                foreach (string str in this.VoteItemsTxt.Text.Split(new char[] { '\n' }))
+                foreach (string item in this.VoteItemsTxt.Text.Split(new char[] { '\n' }))
                 {
                     builder.Append("0" + Environment.NewLine);
                 }
