@@ -158,8 +158,8 @@ namespace DaldeZo.Admin
             string mailSubject = SelChildNode.SelectSingleNode("MailSubject").InnerText;
             string mailBody = SelChildNode.SelectSingleNode("MailBody").InnerText;
             string search = SelChildNode.SelectSingleNode("Search").InnerText;
-            int item = Convert.ToInt32(SelChildNode.Attributes["LasterUserID"].Value);
-            string queryString = "Select Email,Memberid From Member where Memberid>= " + item;
+            int startMemberid = Convert.ToInt32(SelChildNode.Attributes["LasterUserID"].Value);
+            string queryString = "Select Email,Memberid From Member where Memberid>= " + startMemberid;
             if (search != string.Empty && search != null)
             {
                 queryString = queryString + " and " + search;
@@ -178,7 +178,7 @@ namespace DaldeZo.Admin
                 {
                     mailAddress.Append("," + DataReader.GetValue(0).ToString());
                 }
-                item = Convert.ToInt32(DataReader.GetValue(1)) + 1;
+                startMemberid = Convert.ToInt32(DataReader.GetValue(1)) + 1;
             }
             DataReader.Close();
 
@@ -200,7 +200,7 @@ namespace DaldeZo.Admin
             {
                 MessageBox.Show("邮件未能正确发送。"+mailAddress.ToString(), false);
             }
-            SelChildNode.Attributes["LasterUserID"].Value = item.ToString();
+            SelChildNode.Attributes["LasterUserID"].Value = startMemberid.ToString();
             SelChildNode.OwnerDocument.Save(FilePath);
             MessageBox.Show("邮件已成功发送。", false);
 
