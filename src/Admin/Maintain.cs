@@ -71,9 +71,9 @@ namespace DaldeZo.Admin {
 			String SourceConnectionStr="Provider=Microsoft.Jet.OLEDB.4.0;Data Source=" + DataBaseFilePath + ".bak";
 			String DestConnectionStr  ="Provider=Microsoft.Jet.OLEDB.4.0;Data Source=" + DataBaseFilePath;
 
-			JetEngine myjet=new JetEngine();
+			JetEngine Engine=new JetEngine();
 			try {
-				myjet.CompactDatabase(SourceConnectionStr,DestConnectionStr);
+				Engine.CompactDatabase(SourceConnectionStr,DestConnectionStr);
 			} catch {
 				File.Copy(DataBaseFilePath + ".bak",DataBaseFilePath,true);
 				throw;
