@@ -98,9 +98,8 @@ namespace DaldeZo.Admin
 				CurrentFile.Text = "找不到该文件，请确认文件是否存在！";
 				return;
 			}
-            string Contents = FileBody.Text;
             StreamWriter FileStr = new StreamWriter(FilePath, false, Encoding.GetEncoding("gb2312"));
-            FileStr.Write(Contents);
+            FileStr.Write(FileBody.Text);
             FileStr.Close();
             CurrentFile.Text = "修改成功！";
 		}
