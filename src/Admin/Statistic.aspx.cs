@@ -29,7 +29,7 @@ namespace DaldeZo.Admin
                 }
                 XmlDocument xmlDoc = new XmlDocument();
                 xmlDoc.Load(ApplicationInfo.PhysicalApplicationPath + "Config/Statistic.xml");
-                int Count = Convert.ToInt32(xmlDoc.GetElementsByTagName("Visitor").Count);
+                int Count = xmlDoc.GetElementsByTagName("Visitor").Count;
 
                 //绑定数据
                 DataTable dt = new DataTable();
