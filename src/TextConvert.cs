@@ -104,8 +104,8 @@ namespace DaldeZo {
         }
         #endregion
 
-        #region KeyWordHeighLight(string instr, string[] sArray) 关键字高亮
-        public static string KeyWordHeighLight(string instr, string[] sArray) {
+        #region KeyWordHighLight(string instr, string[] sArray) 关键字高亮
+        public static string KeyWordHighLight(string instr, string[] sArray) {
             for (int i = 0; i < sArray.Length; i++) {
                 instr = instr.Replace(sArray[i], "<&" + i + ">");
             }

@@ -114,7 +114,7 @@ namespace DaldeZo.Pages
     /// <param name="instr">输入字符串</param>
     protected static string HighLight(string instr)
     {
-			return TextConvert.KeyWordHeighLight(instr,KeyWords);
+			return TextConvert.KeyWordHighLight(instr,KeyWords);
     }
 
     /// <summary>
@@ -126,7 +126,7 @@ namespace DaldeZo.Pages
     /// <param name="Time">发布时间</param>
     protected static string HighLight(int Pageid,string PageTitle,int Count,DateTime Time)
     {
-			return "<a href=\""+ApplicationInfo.ApplicationPath+((Common.ConfigInfo.Rewriter==false)?"shownews.aspx?Newsid="+Pageid:"n"+Pageid+"."+Common.ConfigInfo.UrlRewriteExt)+"\" target=\"_blank\" title=\""+PageTitle+"\">"+TextConvert.KeyWordHeighLight(TextFormat.OutString(PageTitle,Count,true),KeyWords)+"</a>"+TextConvert.GetNewImage(Time);
+			return "<a href=\""+ApplicationInfo.ApplicationPath+((Common.ConfigInfo.Rewriter==false)?"shownews.aspx?Newsid="+Pageid:"n"+Pageid+"."+Common.ConfigInfo.UrlRewriteExt)+"\" target=\"_blank\" title=\""+PageTitle+"\">"+TextConvert.KeyWordHighLight(TextFormat.OutString(PageTitle,Count,true),KeyWords)+"</a>"+TextConvert.GetNewImage(Time);
 		}
     #endregion
     
