@@ -184,9 +184,9 @@ namespace DaldeZo.Admin
 
             XmlDoc = new XmlDocument();
             XmlDoc.Load(Server.MapPath("../Config/AppConfig.config"));
-            string STRSERVER = XmlDoc.GetElementsByTagName("SmtpServer").Item(0).Attributes["value"].Value.ToString();
-            string STRSENDNAME = XmlDoc.GetElementsByTagName("SmtpName").Item(0).Attributes["value"].Value.ToString();
-            string STRSENDPWD = XmlDoc.GetElementsByTagName("SmtpPass").Item(0).Attributes["value"].Value.ToString();
+            string SmtpServer = XmlDoc.GetElementsByTagName("SmtpServer").Item(0).Attributes["value"].Value;
+            string SmtpName = XmlDoc.GetElementsByTagName("SmtpName").Item(0).Attributes["value"].Value;
+            string SmtpPass = XmlDoc.GetElementsByTagName("SmtpPass").Item(0).Attributes["value"].Value;
 
             string MailFrom = Common.ConfigInfo.MasterEmail;
             MailFrom = MailFrom == string.Empty ? "webmaster@mail.example" : MailFrom;
@@ -194,7 +194,7 @@ namespace DaldeZo.Admin
             WebSendMail mail = new WebSendMail();
             try
             {
-                mail.Send(MailFrom, TextFormat.InString(mailAddress.ToString()).Replace(",", ";"), mailSubject, mailBody, STRSERVER, STRSENDNAME, STRSENDPWD);
+                mail.Send(MailFrom, TextFormat.InString(mailAddress.ToString()).Replace(",", ";"), mailSubject, mailBody, SmtpServer, SmtpName, SmtpPass);
             }
             catch
             {
